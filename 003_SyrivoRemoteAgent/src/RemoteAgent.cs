@@ -102,7 +102,7 @@ namespace Syrivo.RemoteAgent
 
                     if (command.ExitStatus >= 0)
                     {
-                        ScriptTerminatedWithCode?.Invoke(this, command.ExitStatus, command.Error);
+                        ScriptTerminatedWithCode?.Invoke(this, command.ExitStatus.Value, command.Error);
                     }
                 });
             }
