@@ -1,0 +1,25 @@
+#!/usr/bin/env bash
+# Builds and runs every test of the solution. The RemoteAgent and sensor tests reach a sensor over
+# SSH: here the sensor is this machine, an OpenSSH server from Debian on 127.0.0.1 with a test user
+# whose password is made anew each run. On a fresh machine this installs what that needs.
+set -euo pipefail
+cd "$(dirname "$0")/.."
+
+if [ ! -x /usr/sbin/sshd ]; then
+    apt-get update -qq
+    DEBIAN_FRONTEND=noninteractive apt-get install -y -qq openssh-server >/dev/null
+fi
+
+export SENSOR_TEST_HOST=127.0.0.1
+export SENSOR_TEST_PORT=${SENSOR_TEST_PORT:-2222}
+export SENSOR_TEST_USER=sensortest
+export SENSOR_TEST_PASSWORD=$(head -c 12 /dev/urandom | od -An -tx1 | tr -d ' \n')
+id "$SENSOR_TEST_USER" >/dev/null 2>&1 || useradd -m -s /bin/bash "$SENSOR_TEST_USER"
+echo "$SENSOR_TEST_USER:$SENSOR_TEST_PASSWORD" | chpasswd
+mkdir -p /run/sshd
+ssh-keygen -A >/dev/null
+/usr/sbin/sshd -p "$SENSOR_TEST_PORT" -o ListenAddress=127.0.0.1 -o PasswordAuthentication=yes \
+    -o PidFile=/tmp/wifiexplorer-test-sshd.pid
+trap 'kill "$(cat /tmp/wifiexplorer-test-sshd.pid)" 2>/dev/null || true' EXIT
+
+dotnet test WiFiExplorer.sln "$@"
