@@ -107,7 +107,7 @@ namespace WiFiExplorer
         public static bool TryParsePacket(IPacket packet, LinkTypes linkType, out List<ScanNetwork>? scanNetworks)
         {
             scanNetworks = default;
-            DateTime seen = DateTime.UtcNow;
+            DateTime seen = DateTime.UnixEpoch.AddSeconds(packet.Seconds).AddTicks((long)packet.Microseconds * 10);
             if (linkType == LinkTypes.IEEE802_11_RADIOTAP)
             {
                 ScanNetwork? scanNetwork = ParseIeee80211Radiotap(packet.Data, seen);
@@ -273,7 +273,7 @@ namespace WiFiExplorer
             offset += 2;
 
             // Capability bit 4 is the Privacy bit; this is only a first guess at security.
-            SecurityMode securityMode = (capabilityInformation & (1 << 4)) != 0 ? SecurityMode.Privacy : SecurityMode.None;
+            SecurityMode securityMode = (capabilityInformation & (1 << 4)) != 0 ? SecurityMode.Wep : SecurityMode.Open;
 
             // A fixed part without any elements is rejected.
             if (offset >= packetLength)
@@ -328,8 +328,8 @@ namespace WiFiExplorer
 
                 switch ((IeTypes)ieType)
                 {
-                    case IeTypes.Channel:
-                    case IeTypes.HTInformation:
+                    case IeTypes.DsssParameterSet:
+                    case IeTypes.HtOperation:
                         {
                             if (ieLength >= 1)
                             {
@@ -457,7 +457,7 @@ namespace WiFiExplorer
                                 {
                                     var subieType = subelements[nOffset++] & 0xFF;
                                     var subieLength = subelements[nOffset++] & 0xFF;
-                                    if (subieType == (int)IeTypes.NonTransmittedBssidProfile)
+                                    if (subieType == (int)IeTypes.NontransmittedBssidCapability)
                                     {
                                         nonTransmittedProfiles.Add(new List<byte[]>());
                                     }

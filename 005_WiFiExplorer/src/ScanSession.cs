@@ -210,7 +210,7 @@ namespace WiFiExplorer
 
 		private void LoadFromPcap(string fileName)
 		{
-			IReader reader = IReaderFactory.GetReader(fileName);
+			PcapngUtils.Common.IReader reader = IReaderFactory.GetReader(fileName);
 
 			// A capture replaces the whole session, while CSV imports append to it.
 			Results.Clear();
@@ -265,16 +265,16 @@ namespace WiFiExplorer
 					foreach (var network in networks)
 					{
 						// Snapshots cover 10-second windows that start at the first radiotap
-						// packet. If the first packet is at 100 s, the window closes at 110. A
+						// packet. If the first packet is at 100 s, the window closes before 110. A
 						// network seen at 125 then stores the 100 snapshot, stores an empty 110
 						// snapshot, opens 120 and moves the boundary to 130.
-						if (network.Seen.CompareTo(timestamp) > 0)
+						if (network.Seen.CompareTo(timestamp) >= 0)
 						{
 							Results.Add(results);
 
 							results = new ScanResults(timestamp);
 							timestamp += TimeSpan.FromSeconds(interval);
-							while (network.Seen.CompareTo(timestamp) > 0)
+							while (network.Seen.CompareTo(timestamp) >= 0)
 							{
 								Results.Add(results);
 
