@@ -41,7 +41,7 @@ namespace WiFiExplorer
 
         #region Properties
         public static readonly DependencyProperty ShowSuppressionButtonProperty = DependencyProperty.Register("ShowSuppressionButton", typeof(bool), typeof(AlertDialog), new PropertyMetadata(false));
-        public static readonly DependencyProperty AlertStyleProperty = DependencyProperty.Register("AlertStyle", typeof(AlertStyle), typeof(AlertDialog), new PropertyMetadata(AlertStyle.None));
+        public static readonly DependencyProperty AlertStyleProperty = DependencyProperty.Register("AlertStyle", typeof(AlertStyle), typeof(AlertDialog), new PropertyMetadata(AlertStyle.None, AlertStyle_Changed));
 
         /// <summary>
         /// Defaults to FirstButton, so closing the window without a click reports the first button.
@@ -58,6 +58,17 @@ namespace WiFiExplorer
         {
             get => (AlertStyle)GetValue(AlertStyleProperty);
             set => SetValue(AlertStyleProperty, value);
+        }
+
+        /// <summary>
+        /// Shows the one badge that matches the style; the XAML starts with all three collapsed.
+        /// </summary>
+        private static void AlertStyle_Changed(DependencyObject d, DependencyPropertyChangedEventArgs e)
+        {
+            AlertDialog alert = (AlertDialog)d;
+            alert.WarningIconImage.Visibility = alert.AlertStyle == AlertStyle.Warning ? Visibility.Visible : Visibility.Collapsed;
+            alert.InformationIconImage.Visibility = alert.AlertStyle == AlertStyle.Information ? Visibility.Visible : Visibility.Collapsed;
+            alert.ErrorIconImage.Visibility = alert.AlertStyle == AlertStyle.Error ? Visibility.Visible : Visibility.Collapsed;
         }
         #endregion
 

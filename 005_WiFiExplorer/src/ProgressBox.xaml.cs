@@ -1,5 +1,4 @@
 using System.Windows;
-using WiFiExplorer.Resources.Localization;
 
 namespace WiFiExplorer
 {

@@ -1,0 +1,11 @@
+using System;
+
+namespace wyDay.TurboActivate
+{
+    /// <summary>
+    /// Arguments of the TrialCallbackHandler.
+    /// </summary>
+    public class StatusArgs : EventArgs
+    {
+    }
+}
