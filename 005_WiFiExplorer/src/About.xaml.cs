@@ -4,7 +4,6 @@ using System;
 using System.Windows.Interop;
 using System.Windows.Controls;
 using System.Windows.Media.Imaging;
-using WiFiExplorer.ManagedNativeWifi;
 using wyDay.TurboActivate;
 
 

@@ -25,6 +25,7 @@ using Meziantou.Framework.Win32;
 using WiFiExplorer.Extensions;
 using WiFiExplorer.Managers;
 using WiFiExplorer.Properties;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 namespace WiFiExplorer
 {

@@ -11,8 +11,8 @@ using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
-using WiFiExplorer.Dialogs;
 using WiFiExplorer.Properties;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 namespace WiFiExplorer
 {

@@ -19,9 +19,8 @@ namespace WiFiExplorer
     using Microsoft.Win32;
     using Syrivo.Collections;
 
-    using NotificationCenter;
-    using Radiotap;
-    using WiFiExplorer.Utilities;
+    using Syrivo.NotificationCenter;
+    using Syrivo.Radiotap;
 
     using Telerik.Windows.Controls;
     using Converters;
@@ -252,7 +251,7 @@ namespace WiFiExplorer
 
             // When the Wi-Fi subsystem fails to start, the window is shown but no scan mode list
             // is built and no scan or file is opened.
-            var wifiSubsystemIsInitialized = await InitWiFiSubsystem();
+            var wifiSubsystemIsInitialized = await InitializeWifiSubsystem();
 
             if (wifiSubsystemIsInitialized == false)
             {

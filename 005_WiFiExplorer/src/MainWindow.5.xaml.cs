@@ -14,8 +14,8 @@ using Telerik.Windows.Controls.GridView;
 using Telerik.Windows.Data;
 using WiFiExplorer.Preferences;
 using WiFiExplorer.Properties;
-using NotificationCenter;
-using WiFiExplorer.Vendors;
+using Syrivo.NotificationCenter;
+using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 
 namespace WiFiExplorer
 {
@@ -556,7 +556,7 @@ namespace WiFiExplorer
         private void MenuItemDeactivate_Click(object sender, RoutedEventArgs e) {
             // The shutdown runs only in the DeactivateAsync callback, and only after the user
             // confirms.
-            if (AlertDialog.ShowConfirmationAlert(this.Window, "Do you want to deactivate this copy of WiFi Explorer Pro?", "Once deactivated, you may use your license key to activate WiFi Explorer Pro on another computer.", "Deactivate", "Cancel") == AlertResult.FirstButton) {
+            if (AlertDialog.ShowConfirmationAlert(this, "Do you want to deactivate this copy of WiFi Explorer Pro?", "Once deactivated, you may use your license key to activate WiFi Explorer Pro on another computer.", "Deactivate", "Cancel") == AlertResult.FirstButton) {
                 this.DeactivateAsync(() => {
                     AlertDialog alert = new AlertDialog() { Owner = this };
                     alert.FirstButton.Content = "Quit";

@@ -28,12 +28,7 @@ using NaturalSort.Extension;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
-using WiFiExplorer.Charms;
-using WiFiExplorer.Drawing;
-using WiFiExplorer.FieldData;
 using WiFiExplorer.Helpers;
-using WiFiExplorer.Helpers.FieldHelpers.Signature;
-using WiFiExplorer.IO;
 using WiFiExplorer.Preferences;
 using GridViewColumn = Telerik.Windows.Controls.GridViewColumn;
 

@@ -35,6 +35,14 @@ namespace wyDay.TurboActivate
             throw new NotActivatedException();
         }
 
+        /// <summary>
+        /// No key is ever saved, so there is none to give.
+        /// </summary>
+        public string? GetPKey()
+        {
+            return null;
+        }
+
         public bool IsActivated()
         {
             return false;
