@@ -18,6 +18,11 @@ namespace WiFiExplorer
         /// Seconds without a fresh sighting before a network is treated as stale.
         /// </summary>
         public const int StaleThresholdSeconds = 45;
+        /// <summary>
+        /// Seconds of one live scan cycle: the scan engines hand on what they heard this often, as
+        /// a capture file is read in snapshots of this length.
+        /// </summary>
+        public const int ScanIntervalSeconds = 10;
         public const int UnitsDbm = 0;
         public const int UnitsPercentage = 1;
         /// <summary>
