@@ -10,7 +10,6 @@ using PcapngUtils;
 using PcapngUtils.Common;
 using Syrivo.RemoteAgent;
 using Syrivo.Sensor;
-using WiFiExplorer.Preferences;
 
 namespace WiFiExplorer
 {
