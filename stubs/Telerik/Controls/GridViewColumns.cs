@@ -186,11 +186,14 @@ namespace Telerik.Windows.Controls
     }
 
     /// <summary>
-    /// A text column; CellEditTemplate, when set, replaces its text box while editing.
+    /// A text column; CellTemplate, when set, replaces its text, and CellEditTemplate its text box
+    /// while editing.
     /// </summary>
     public class GridViewDataColumn : GridViewBoundColumnBase
     {
         public TextTrimming TextTrimming { get; set; }
+
+        public DataTemplate? CellTemplate { get; set; }
 
         public bool IsReadOnly
         {
@@ -202,6 +205,11 @@ namespace Telerik.Windows.Controls
 
         public override FrameworkElement CreateCellElement(GridViewCell cell, object dataItem)
         {
+            if (this.CellTemplate != null)
+            {
+                return new ContentPresenter { Content = dataItem, ContentTemplate = this.CellTemplate };
+            }
+
             FrameworkElement element = base.CreateCellElement(cell, dataItem);
             if (element is TextBlock textBlock)
             {
