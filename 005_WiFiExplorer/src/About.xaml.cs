@@ -20,7 +20,7 @@ namespace WiFiExplorer
 
             // Stays blank here; the key is only read when copying.
             LicenseKey.Content = String.Empty;
-            AppIconImage.Source = new BitmapImage(new Uri("pack://application:,,,/WiFi Explorer Pro;component/AppIcon.ico"));
+            AppIconImage.Source = new BitmapImage(new Uri("pack://application:,,,/AppIcon.ico"));
             AppNameLabel.Content = "WiFi Explorer Pro";
             AppVersionLabel.Content = string.Empty;
             AppVersionDescription.Content = string.Empty;

@@ -63,11 +63,22 @@ namespace WiFiExplorer
             mainWindow.Show(e.Args.FirstOrDefault());
         }
 
+        /// <summary>
+        /// Filters and annotations are changed only through the main window and saved here; the
+        /// sensors and profiles are saved where they are edited. A run that ended at the licence
+        /// dialog saves nothing.
+        /// </summary>
         protected override void OnExit(ExitEventArgs e)
         {
-            // The main window skips the vendor database check on the first run only.
-            Settings.Default.FirstTimeRun = false;
-            Settings.Default.Save();
+            if (MainWindow is MainWindow)
+            {
+                FilterManager.SharedManager.Save();
+                AnnotationManager.SharedManager.Save();
+
+                // The main window skips the vendor database check on the first run only.
+                Settings.Default.FirstTimeRun = false;
+                Settings.Default.Save();
+            }
 
             base.OnExit(e);
         }
