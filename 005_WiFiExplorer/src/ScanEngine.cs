@@ -13,17 +13,10 @@ namespace WiFiExplorer
     /// Scans through a wireless interface of this computer. Each cycle asks the interface to scan
     /// and hands on its BSS list as one ScanResults, until stopped or until the interface fails.
     /// </summary>
-    public class ScanEngine : IScanEngine
+    public class ScanEngine : ScanEngineBase
     {
-        public event IScanEngine.NetworksFoundEventDelegate? NetworksFound;
-        public event IScanEngine.ScanStartedEventDelegate? ScanStarted;
-        public event IScanEngine.ScanCompletedEventDelegate? ScanCompleted;
-        public event IScanEngine.ScanFailedEventDelegate? ScanFailed;
-
         public Guid InterfaceId { get; }
 
-        private readonly object _lock = new();
-        private bool _isRunning;
         private CancellationTokenSource? _cancellation;
 
         public ScanEngine(Guid interfaceId)
@@ -31,17 +24,13 @@ namespace WiFiExplorer
             InterfaceId = interfaceId;
         }
 
-        public void Start()
+        public override void Start()
         {
-            lock (_lock)
-            {
-                if (_isRunning)
-                    return;
-                _isRunning = true;
-                _cancellation = new CancellationTokenSource();
-            }
+            if (!Begin())
+                return;
+            _cancellation = new CancellationTokenSource();
 
-            ScanStarted?.Invoke(this);
+            OnScanStarted();
             var token = _cancellation.Token;
             Task.Run(() => Scan(token));
         }
@@ -50,19 +39,10 @@ namespace WiFiExplorer
         /// ScanCompleted is raised here, before Stop returns, since the main window unhooks its
         /// handlers right after.
         /// </summary>
-        public void Stop()
+        public override void Stop()
         {
             _cancellation?.Cancel();
-            if (Finish())
-                ScanCompleted?.Invoke(this);
-        }
-
-        public bool IsRunning()
-        {
-            lock (_lock)
-            {
-                return _isRunning;
-            }
+            Complete();
         }
 
         private async Task Scan(CancellationToken token)
@@ -94,8 +74,7 @@ namespace WiFiExplorer
                         }
                     }
 
-                    if (!token.IsCancellationRequested)
-                        NetworksFound?.Invoke(this, results);
+                    OnNetworksFound(results);
 
                     await Task.Delay(TimeSpan.FromSeconds(Constants.ScanIntervalSeconds), token);
                 }
@@ -140,30 +119,5 @@ namespace WiFiExplorer
             return scanNetworks;
         }
 
-        /// <summary>
-        /// Ends the scan; ScanCompleted goes first so that the main window, which stops the scan
-        /// when told of the failure, has not unhooked it yet.
-        /// </summary>
-        private void Fail(ScanEngineError error)
-        {
-            if (Finish())
-            {
-                ScanCompleted?.Invoke(this);
-                ScanFailed?.Invoke(this, error);
-            }
-        }
-
-        /// <summary>
-        /// Returns true for the one caller that ends the running scan.
-        /// </summary>
-        private bool Finish()
-        {
-            lock (_lock)
-            {
-                var wasRunning = _isRunning;
-                _isRunning = false;
-                return wasRunning;
-            }
-        }
     }
 }

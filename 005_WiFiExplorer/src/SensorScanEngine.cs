@@ -18,18 +18,11 @@ namespace WiFiExplorer
     /// there and writes what the sensor's wireless interface hears as pcap, and the networks in it
     /// are handed on once per scan interval. The script's exit code tells what failed.
     /// </summary>
-    public class SensorScanEngine : IScanEngine
+    public class SensorScanEngine : ScanEngineBase
     {
-        public event IScanEngine.NetworksFoundEventDelegate? NetworksFound;
-        public event IScanEngine.ScanStartedEventDelegate? ScanStarted;
-        public event IScanEngine.ScanCompletedEventDelegate? ScanCompleted;
-        public event IScanEngine.ScanFailedEventDelegate? ScanFailed;
-
         public Sensor Sensor { get; }
 
         private readonly RemoteAgent _agent;
-        private readonly object _lock = new();
-        private bool _isRunning;
         private Task? _reading;
 
         public SensorScanEngine(Sensor sensor)
@@ -43,14 +36,10 @@ namespace WiFiExplorer
             _agent.CredentialForAgent += RemoteAgent_CredentialForAgent;
         }
 
-        public void Start()
+        public override void Start()
         {
-            lock (_lock)
-            {
-                if (_isRunning)
-                    return;
-                _isRunning = true;
-            }
+            if (!Begin())
+                return;
 
             _agent.RunScript(CaptureScript());
         }
@@ -60,19 +49,10 @@ namespace WiFiExplorer
         /// ScanCompleted is raised here, before Stop returns, since the main window unhooks its
         /// handlers right after.
         /// </summary>
-        public void Stop()
+        public override void Stop()
         {
             _agent.StopScript();
-            if (Finish())
-                ScanCompleted?.Invoke(this);
-        }
-
-        public bool IsRunning()
-        {
-            lock (_lock)
-            {
-                return _isRunning;
-            }
+            Complete();
         }
 
         /// <summary>
@@ -126,18 +106,14 @@ namespace WiFiExplorer
 
         public void RemoteAgent_ScriptStarted(RemoteAgent agent, string pipeHandleAsString)
         {
-            ScanStarted?.Invoke(this);
+            OnScanStarted();
 
             // The pipe is read off the agent's thread, which is the one filling it.
             _reading = Task.Run(() =>
             {
                 try
                 {
-                    ReadCapture(new AnonymousPipeClientStream(PipeDirection.In, pipeHandleAsString), results =>
-                    {
-                        if (IsRunning())
-                            NetworksFound?.Invoke(this, results);
-                    });
+                    ReadCapture(new AnonymousPipeClientStream(PipeDirection.In, pipeHandleAsString), OnNetworksFound);
                 }
                 catch (Exception exception)
                 {
@@ -159,8 +135,7 @@ namespace WiFiExplorer
 
             if (exitCode == 0)
             {
-                if (Finish())
-                    ScanCompleted?.Invoke(this);
+                Complete();
             }
             else
             {
@@ -256,31 +231,6 @@ namespace WiFiExplorer
                 networksFound(results);
         }
 
-        /// <summary>
-        /// Ends the scan; ScanCompleted goes first so that the main window, which stops the scan
-        /// when told of the failure, has not unhooked it yet.
-        /// </summary>
-        private void Fail(ScanEngineError error)
-        {
-            if (Finish())
-            {
-                ScanCompleted?.Invoke(this);
-                ScanFailed?.Invoke(this, error);
-            }
-        }
-
-        /// <summary>
-        /// Returns true for the one caller that ends the running scan.
-        /// </summary>
-        private bool Finish()
-        {
-            lock (_lock)
-            {
-                var wasRunning = _isRunning;
-                _isRunning = false;
-                return wasRunning;
-            }
-        }
 
         private string CredentialName()
         {
