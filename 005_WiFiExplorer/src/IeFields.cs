@@ -366,8 +366,8 @@ namespace WiFiExplorer
         /* 9.4.2.45 RM Enabled Capabilities element */
         public const byte RmEnabledCapB32Mask = 0x01;
         public const byte RmEnabledCapB33Mask = 0x02;
-        public const byte RmEnabledCapB34Mask = 0x40;
-        public const byte RmEnabledCapB35Mask = 0x80;
+        public const byte RmEnabledCapB34Mask = 0x04;
+        public const byte RmEnabledCapB35Mask = 0x08;
         /// <summary>
         /// This is four bits, read with &gt;&gt; 4.
         /// </summary>
@@ -1592,7 +1592,7 @@ namespace WiFiExplorer
         public const string EhtCapPhyB0ToB15BeamformeeSsEqual320MhzDesc = "Beamformee SS (= 320 MHz)";
 
         /* Figure 9-1076b—EHT PHY Capabilities Information field format (Continued) */
-        public const ushort EhtCapPhyB16ToB31NSoundingDimELT80MhzMask = 0x0003;
+        public const ushort EhtCapPhyB16ToB31NSoundingDimELT80MhzMask = 0x0007;
         /// <summary>
         /// Each of these two fields is three bits, read with &gt;&gt; 3 and &gt;&gt; 6
         /// respectively.

@@ -621,10 +621,10 @@ namespace WiFiExplorer
 
             var bitmapControlField = field.AddSubfield("Bitmap Control", $"0x{dtimBitmapControl:X2}", "", null, null, InfoElementFieldOption.None);
             bitmapControlField.AddBitfieldWith8BitMask(
-                name: "Multicast", mask: 0x01, byteToCheck: dtimBitmapControl, naming: "", id: "dot11.tim.multicast"
+                name: "Multicast", mask: 0x01, dtimBitmapControl, "", "dot11.tim.multicast"
             );
             bitmapControlField.AddBitfieldWith8BitMask(
-                name: "Bitmap Offset", mask: 0xFE, byteToCheck: dtimBitmapControl, naming: "", id: "dot11.tim.bitmap_offset"
+                name: "Bitmap Offset", mask: 0xFE, dtimBitmapControl, "", "dot11.tim.bitmap_offset"
             );
 
             // The three reads above throw on elements shorter than 3 bytes, so this subtraction
@@ -910,27 +910,27 @@ namespace WiFiExplorer
             var erpInfoField = field.AddSubfield("ERP Flags", $"0x{erpInfo:X2}", "", null, null, InfoElementFieldOption.None);
 
             erpInfoField.AddBoolBitfieldWith8BitMask(
-                name: "Non ERP Present", mask: 0x01, byteToCheck: erpInfo, trueString: "A non-ERP station is associated to the BSS",
-                falseString: "Not set", id: "dot11.erp.non_erp_present", naming: "", description: ""
+                name: "Non ERP Present", mask: 0x01, erpInfo, trueString: "A non-ERP station is associated to the BSS",
+                falseString: "Not set", "dot11.erp.non_erp_present", "", ""
             );
             // These checks test the same bits as the masks passed above, so each note appears
             // exactly when its flag row shows true.
             if (((erpInfo >> 0) & 0x01) != 0) notes.Add("Non-ERP Stations Present");
 
             erpInfoField.AddBoolBitfieldWith8BitMask(
-                name: "Use Protection", mask: 0x02, byteToCheck: erpInfo, trueString: "Set",
-                falseString: "Not set", id: "dot11.erp.use_protection", naming: "", description: ""
+                name: "Use Protection", mask: 0x02, erpInfo, trueString: "Set",
+                falseString: "Not set", "dot11.erp.use_protection", "", ""
             );
             if (((erpInfo >> 1) & 0x01) != 0) notes.Add("Use Protection Set");
 
             erpInfoField.AddBoolBitfieldWith8BitMask(
-                name: "Barker Preamble Mode", mask: 0x04, byteToCheck: erpInfo, trueString: "At least one associated non-ERP station is not capable of using short preamble",
-                falseString: "Not set", id: "dot11.erp.barker_preamble_mode", naming: "Set", description: "Not set"
+                name: "Barker Preamble Mode", mask: 0x04, erpInfo, trueString: "At least one associated non-ERP station is not capable of using short preamble",
+                falseString: "Not set", "dot11.erp.barker_preamble_mode", "Set", "Not set"
             );
             if (((erpInfo >> 2) & 0x01) != 0) notes.Add("Barker Preamble Mode Set");
 
             // The upper five bits are shown together as one reserved value.
-            erpInfoField.AddBitfieldWith8BitMask(name: "Reserved", mask: 0xF8, byteToCheck: erpInfo, naming: "", id: null, options: InfoElementFieldOption.None);
+            erpInfoField.AddBitfieldWith8BitMask(name: "Reserved", mask: 0xF8, erpInfo, "", null, options: InfoElementFieldOption.None);
 
             return "dot11.erp";
         }

@@ -6,7 +6,7 @@ namespace WiFiExplorer;
 /// </summary>
 public class InfoElementBitfield : InfoElementField {
 	public InfoElementBitfield(InfoElementField parent, string bitmask, string name, string encoding, string identifier = null, InfoElementFieldOption options = InfoElementFieldOption.None)
-		: base(parent, -1, -1, bitmask, string.IsNullOrEmpty(encoding) ? name : string.Format("{0}:", name), encoding, filtername: parent.FilterName) {
+		: base(parent, -1, -1, bitmask, string.IsNullOrEmpty(encoding) ? name : string.Format("{0}:", name), encoding, null, parent.FilterName) {
 		Identifier = identifier;
 		Title = name;
 		Field = string.IsNullOrEmpty(encoding) ? name : encoding;
