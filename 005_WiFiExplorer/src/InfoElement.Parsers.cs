@@ -1003,7 +1003,7 @@ namespace WiFiExplorer
                         i += 2 + length;
                     }
                 }
-                else
+                else if (subelementLength > 0)
                 {
                     field.AddSubfield(subelementId == 221 ? "Vendor Specific" : $"Subelement {subelementId}", Data, i, subelementLength);
                 }
