@@ -831,7 +831,7 @@ namespace WiFiExplorer
                 switch (SecurityMode)
                 {
                     case SecurityMode.Wep:
-                    case SecurityMode.Wep128:
+                    case SecurityMode.DynamicWep:
                         return true;
 
                     default:
@@ -3590,7 +3590,7 @@ namespace WiFiExplorer
 
                 // Fallback when no operation element set a width and the scan did not report one:
                 // an HT secondary offset implies 40 MHz, and anything else is 20 MHz.
-                if (channelWidth == ChannelWidth.ChannelWidthUnknown)
+                if (channelWidth == ChannelWidth.Unknown)
                 {
                     if (channelOffset != SecondaryChannelOffset.None)
                     {
@@ -4779,7 +4779,7 @@ namespace WiFiExplorer
 
                 fieldIndex[field.Identifier] = new InfoElementFieldValue(fieldValue);
 
-                if (field.Options != FieldOptionsFlags.None)
+                if (field.Options != InfoElementFieldOption.None)
                 {
                     fieldIndex.SetOptions(field.Identifier, field.Options);
                 }
