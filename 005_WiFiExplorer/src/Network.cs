@@ -1406,11 +1406,12 @@ namespace WiFiExplorer
                         // _networkFields, the snapshot taken at the end of SetParameters.
                         bool? comparisonResult = null;
 
-                        // With at least two tokens following, the next token is taken as the
-                        // operator. With fewer, the field's presence is the result. Example:
-                        // "dot11.net.channel == 36" compares, while a trailing "dot11.net.vendor"
-                        // is true whenever a vendor is known.
-                        if (i + 2 < tokens.Count)
+                        // When a comparison operator and a value follow, the field is compared;
+                        // otherwise the field's presence is the result. Example:
+                        // "dot11.net.channel == 36" compares, while "dot11.net.vendor AND 5GHz"
+                        // is true for a 5 GHz network whose vendor is known. A field the
+                        // network lacks fails any comparison.
+                        if (i + 2 < tokens.Count && operatorTokens.Contains(tokens[i + 1]))
                         {
                             string operation = tokens[i + 1];
                             string value = tokens[i + 2].Trim('\"');
@@ -1418,6 +1419,7 @@ namespace WiFiExplorer
                             if (operatorTokens.Contains(operation))
                             {
                                 i += 2;
+                                comparisonResult = false;
 
                                 if (_networkFields is not null && _networkFields.TryGetValue(token, out var networkFieldValue))
                                 {
@@ -1439,7 +1441,7 @@ namespace WiFiExplorer
                     {
                         bool? comparisonResult = null;
 
-                        if (i + 2 < tokens.Count)
+                        if (i + 2 < tokens.Count && operatorTokens.Contains(tokens[i + 1]))
                         {
                             string operation = tokens[i + 1];
                             string value = tokens[i + 2].Trim('\"');
