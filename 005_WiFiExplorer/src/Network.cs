@@ -4497,18 +4497,16 @@ namespace WiFiExplorer
                 securityMode = SecurityMode.Open;
             }
 
-            // A WEP mode from the scan that was not replaced above ends as Unknown.
-            if (securityMode == SecurityMode.Wep)
-            {
-                securityMode = SecurityMode.Unknown;
-            }
+            // A WEP mode from the scan that was not replaced above stays WEP: privacy without RSN or
+            // WPA elements is WEP, which IsSecurityWEP and the "wep" filter term look for.
 
             SecurityMode = securityMode;
             CipherType = cipherType;
 
-            // Adding 2 moves the value two places along FastTransitionMode. Reordering that enum
-            // changes which mode this yields.
-            FastTransitionMode = wpa3FastTransition
+            // Adding 2 moves the value two places along FastTransitionMode, from a mobility domain
+            // without an FT AKM to its adaptive mode. Reordering that enum changes which mode this
+            // yields. Without a mobility domain the mode stays Unknown.
+            FastTransitionMode = wpa3FastTransition && fastTransition != FastTransitionMode.Unknown
                 ? fastTransition + 2
                 : fastTransition;
 
