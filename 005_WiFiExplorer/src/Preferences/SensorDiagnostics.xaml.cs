@@ -168,13 +168,13 @@ public partial class SensorDiagnostics
 			// The asterisks make AppendOutput show the word in red.
 			switch (error)
 			{
-				case RemoteAgentError.HostnameResolutionFailed:
+				case RemoteAgentError.HostnameResolutionError:
 					AppendOutput($"*no such hostname*{Environment.NewLine}");
 					break;
-				case RemoteAgentError.AuthenticationFailed:
+				case RemoteAgentError.InvalidCredentialsError:
 					AppendOutput($"*invalid credentials*{Environment.NewLine}");
 					break;
-				case RemoteAgentError.ScriptCanceled:
+				case RemoteAgentError.UserCanceledError:
 					AppendOutput($"*canceled*{Environment.NewLine}");
 					break;
 				default:
