@@ -11,7 +11,7 @@ namespace WiFiExplorer.Managers
 {
     /// <summary>
     /// The column profiles of the networks grid, one of them selected, kept in profiles.json. The
-    /// default profile is always there and can be neither removed nor renamed.
+    /// default profile is always there and cannot be removed; the profiles page keeps its name.
     /// </summary>
     public class ProfileManager : ObservableCollection<ColumnProfile>
     {
