@@ -8,8 +8,8 @@ using Xunit;
 
 /// <summary>
 /// Runs the diagnostics script, read from the program's resource as SensorDiagnostics reads it,
-/// on the loopback SSH sensor that tests/run.sh starts. That machine has no wireless interface
-/// and its test user is neither root nor allowed sudo.
+/// on the loopback SSH sensor that tests/run.sh starts. That machine has no wireless interface,
+/// its capture tool is the tcpdump stand-in of stubs/sensor, and its test user is not root.
 /// </summary>
 public class SensorDiagnosticsScriptTests
 {
@@ -35,8 +35,8 @@ public class SensorDiagnosticsScriptTests
         Assert.Equal(0, exitCode);
         Assert.StartsWith("Sensor: ", lines[0]);
         Assert.Equal("[*x*] Wireless interface: none found", lines[1]);
-        Assert.Matches(@"^\[(ok|\*x\*)\] Capture tool: ", lines[2]);
+        Assert.Matches(@"^\[ok\] Capture tool: /.*/tcpdump$", lines[2]);
         Assert.Matches(@"^\[(ok|--)\] Active scan tool: ", lines[3]);
-        Assert.Equal($"[*x*] Rights: {Setting("SENSOR_TEST_USER")} is not root and may not use sudo without a password", lines[4]);
+        Assert.Equal($"[*x*] Rights: {Setting("SENSOR_TEST_USER")} is not root and tcpdump has no capture capabilities", lines[4]);
     }
 }

@@ -36,7 +36,7 @@ public partial class SensorsPreferences
 		}
 	}
 
-	private void SensorsGridView_AddingNewDataItem(object sender, GridViewAddingNewEventArgs e)
+	private void SensorsGridView_AddingNewDataItem(object? sender, GridViewAddingNewEventArgs e)
 	{
 		// Port 22, any interface and Auto mode, as the Sensor constructor defaults them.
 		e.NewObject = new Sensor(Guid.NewGuid(), "New Sensor", string.Empty);
@@ -50,7 +50,7 @@ public partial class SensorsPreferences
 		}
 	}
 
-	private void SensorsGridView_PreparingCellForEdit(object sender, GridViewPreparingCellForEditEventArgs e)
+	private void SensorsGridView_PreparingCellForEdit(object? sender, GridViewPreparingCellForEditEventArgs e)
 	{
 		if (e.EditingElement is TextBox textBox)
 		{
@@ -59,7 +59,7 @@ public partial class SensorsPreferences
 		}
 	}
 
-	private void SensorsGridView_CellEditEnded(object sender, GridViewCellEditEndedEventArgs e)
+	private void SensorsGridView_CellEditEnded(object? sender, GridViewCellEditEndedEventArgs e)
 	{
 		if (e.Cell.DataContext is not Sensor sensor)
 		{

@@ -26,8 +26,8 @@ else
     fail "Wireless interface: none found"
 fi
 
-# Passive mode captures with tcpdump; Active mode scans with scandump, which Passive mode
-# does without.
+# Passive mode captures with tcpdump; Active mode scans with scandump, which Auto mode uses
+# when it is there.
 if tool=$(command -v tcpdump); then
     pass "Capture tool: $tool"
 else
@@ -39,11 +39,12 @@ else
     echo "[--] Active scan tool: scandump not found (needed for Active mode only)"
 fi
 
-# Capturing needs root, directly or through sudo without a password prompt.
+# The capture runs tcpdump as the login user, which needs root or tcpdump holding the capture
+# capabilities.
 if [ "$(id -u)" -eq 0 ]; then
     pass "Rights: running as root"
-elif command -v sudo >/dev/null 2>&1 && sudo -n true 2>/dev/null; then
-    pass "Rights: $(id -un) may use sudo without a password"
+elif tool=$(command -v tcpdump) && command -v getcap >/dev/null 2>&1 && getcap "$tool" | grep -q cap_net_raw; then
+    pass "Rights: $(id -un) may capture through $tool's capabilities"
 else
-    fail "Rights: $(id -un) is not root and may not use sudo without a password"
+    fail "Rights: $(id -un) is not root and tcpdump has no capture capabilities"
 fi
