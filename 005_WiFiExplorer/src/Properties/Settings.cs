@@ -213,5 +213,12 @@ namespace WiFiExplorer.Properties
             get => (int)this[nameof(Theme)];
             set => this[nameof(Theme)] = value;
         }
+
+        [UserScopedSetting, DefaultSettingValue("")]
+        public string AdvancedDetailsState
+        {
+            get => (string)this[nameof(AdvancedDetailsState)];
+            set => this[nameof(AdvancedDetailsState)] = value;
+        }
     }
 }
