@@ -831,7 +831,7 @@ namespace WiFiExplorer
                 switch (SecurityMode)
                 {
                     case SecurityMode.Wep:
-                    case SecurityMode.Wep128:
+                    case SecurityMode.DynamicWep:
                         return true;
 
                     default:
@@ -1406,11 +1406,12 @@ namespace WiFiExplorer
                         // _networkFields, the snapshot taken at the end of SetParameters.
                         bool? comparisonResult = null;
 
-                        // With at least two tokens following, the next token is taken as the
-                        // operator. With fewer, the field's presence is the result. Example:
-                        // "dot11.net.channel == 36" compares, while a trailing "dot11.net.vendor"
-                        // is true whenever a vendor is known.
-                        if (i + 2 < tokens.Count)
+                        // When a comparison operator and a value follow, the field is compared;
+                        // otherwise the field's presence is the result. Example:
+                        // "dot11.net.channel == 36" compares, while "dot11.net.vendor AND 5GHz"
+                        // is true for a 5 GHz network whose vendor is known. A field the
+                        // network lacks fails any comparison.
+                        if (i + 2 < tokens.Count && operatorTokens.Contains(tokens[i + 1]))
                         {
                             string operation = tokens[i + 1];
                             string value = tokens[i + 2].Trim('\"');
@@ -1418,6 +1419,7 @@ namespace WiFiExplorer
                             if (operatorTokens.Contains(operation))
                             {
                                 i += 2;
+                                comparisonResult = false;
 
                                 if (_networkFields is not null && _networkFields.TryGetValue(token, out var networkFieldValue))
                                 {
@@ -1439,7 +1441,7 @@ namespace WiFiExplorer
                     {
                         bool? comparisonResult = null;
 
-                        if (i + 2 < tokens.Count)
+                        if (i + 2 < tokens.Count && operatorTokens.Contains(tokens[i + 1]))
                         {
                             string operation = tokens[i + 1];
                             string value = tokens[i + 2].Trim('\"');
@@ -3590,7 +3592,7 @@ namespace WiFiExplorer
 
                 // Fallback when no operation element set a width and the scan did not report one:
                 // an HT secondary offset implies 40 MHz, and anything else is 20 MHz.
-                if (channelWidth == ChannelWidth.ChannelWidthUnknown)
+                if (channelWidth == ChannelWidth.Unknown)
                 {
                     if (channelOffset != SecondaryChannelOffset.None)
                     {
@@ -4495,18 +4497,16 @@ namespace WiFiExplorer
                 securityMode = SecurityMode.Open;
             }
 
-            // A WEP mode from the scan that was not replaced above ends as Unknown.
-            if (securityMode == SecurityMode.Wep)
-            {
-                securityMode = SecurityMode.Unknown;
-            }
+            // A WEP mode from the scan that was not replaced above stays WEP: privacy without RSN or
+            // WPA elements is WEP, which IsSecurityWEP and the "wep" filter term look for.
 
             SecurityMode = securityMode;
             CipherType = cipherType;
 
-            // Adding 2 moves the value two places along FastTransitionMode. Reordering that enum
-            // changes which mode this yields.
-            FastTransitionMode = wpa3FastTransition
+            // Adding 2 moves the value two places along FastTransitionMode, from a mobility domain
+            // without an FT AKM to its adaptive mode. Reordering that enum changes which mode this
+            // yields. Without a mobility domain the mode stays Unknown.
+            FastTransitionMode = wpa3FastTransition && fastTransition != FastTransitionMode.Unknown
                 ? fastTransition + 2
                 : fastTransition;
 
@@ -4779,7 +4779,7 @@ namespace WiFiExplorer
 
                 fieldIndex[field.Identifier] = new InfoElementFieldValue(fieldValue);
 
-                if (field.Options != FieldOptionsFlags.None)
+                if (field.Options != InfoElementFieldOption.None)
                 {
                     fieldIndex.SetOptions(field.Identifier, field.Options);
                 }
