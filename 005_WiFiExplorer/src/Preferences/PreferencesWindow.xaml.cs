@@ -39,6 +39,9 @@ namespace WiFiExplorer.Preferences
 
             pages["AdvancedPreferences"] = new AdvancedPreferences();
             NavigationList.Items.Add(CreateNavItem("Advanced", "AdvancedPreferences"));
+
+            // The first page is the default one, shown when ShowAt names none.
+            NavigationList.SelectedIndex = 0;
         }
 
         private ListBoxItem CreateNavItem(string title, string key)
