@@ -138,6 +138,17 @@ public class ScanSessionTests : IDisposable
     }
 
     [Fact]
+    public void FrameThatFailsToParseRaisesInvalidPacketExceptionWithItsIndex()
+    {
+        // The second frame's time lies past the last date a DateTime holds.
+        var path = Capture("bad.pcapng", [ThreeNetworks[0], (300_000_000_000d, ThreeNetworks[1].Item2)]);
+
+        var exception = Assert.Throws<InvalidPacketException>(() => new ScanSession().Load(path));
+
+        Assert.Equal(2, exception.Number);
+    }
+
+    [Fact]
     public void CaptureCutInsideARecordKeepsTheSnapshotsBeforeTheCut()
     {
         var path = Capture("cut.pcapng", ThreeNetworks);
