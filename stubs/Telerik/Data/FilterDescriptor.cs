@@ -51,10 +51,10 @@ namespace Telerik.Windows.Data
     }
 
     /// <summary>
-    /// The filters of a RadTreeListView; the view refilters on each change, or once on
-    /// ResumeNotifications after SuspendNotifications.
+    /// The filters or sort order of a RadTreeListView; the view applies them again on each change,
+    /// or once on ResumeNotifications after SuspendNotifications.
     /// </summary>
-    public class FilterDescriptorCollection : Collection<FilterDescriptor>
+    public class DescriptorCollection<T> : Collection<T>
     {
         private int suspendCount;
 
@@ -73,7 +73,7 @@ namespace Telerik.Windows.Data
             }
         }
 
-        protected override void InsertItem(int index, FilterDescriptor item)
+        protected override void InsertItem(int index, T item)
         {
             base.InsertItem(index, item);
             this.OnChanged();
@@ -85,7 +85,7 @@ namespace Telerik.Windows.Data
             this.OnChanged();
         }
 
-        protected override void SetItem(int index, FilterDescriptor item)
+        protected override void SetItem(int index, T item)
         {
             base.SetItem(index, item);
             this.OnChanged();
@@ -106,59 +106,11 @@ namespace Telerik.Windows.Data
         }
     }
 
-    /// <summary>
-    /// The sort order of a RadTreeListView; the view resorts on each change, or once on
-    /// ResumeNotifications after SuspendNotifications.
-    /// </summary>
-    public class SortDescriptorCollection : Collection<ColumnSortDescriptor>
+    public class FilterDescriptorCollection : DescriptorCollection<FilterDescriptor>
     {
-        private int suspendCount;
+    }
 
-        internal event EventHandler? Changed;
-
-        public void SuspendNotifications()
-        {
-            this.suspendCount++;
-        }
-
-        public void ResumeNotifications()
-        {
-            if (this.suspendCount > 0 && --this.suspendCount == 0)
-            {
-                this.Changed?.Invoke(this, EventArgs.Empty);
-            }
-        }
-
-        protected override void InsertItem(int index, ColumnSortDescriptor item)
-        {
-            base.InsertItem(index, item);
-            this.OnChanged();
-        }
-
-        protected override void RemoveItem(int index)
-        {
-            base.RemoveItem(index);
-            this.OnChanged();
-        }
-
-        protected override void SetItem(int index, ColumnSortDescriptor item)
-        {
-            base.SetItem(index, item);
-            this.OnChanged();
-        }
-
-        protected override void ClearItems()
-        {
-            base.ClearItems();
-            this.OnChanged();
-        }
-
-        private void OnChanged()
-        {
-            if (this.suspendCount == 0)
-            {
-                this.Changed?.Invoke(this, EventArgs.Empty);
-            }
-        }
+    public class SortDescriptorCollection : DescriptorCollection<ColumnSortDescriptor>
+    {
     }
 }
