@@ -17,7 +17,7 @@ public class SensorManagerTests
         manager.Clear();
         var sensor = new Sensor(Guid.NewGuid(), "Roof", "sensor.local", 2222, "wlan1", SensorMode.Passive);
         manager.Add(sensor);
-        manager.Add(new Sensor(Guid.Empty, "Lab", "10.0.0.9"));
+        manager.Add(new Sensor(Guid.Empty, "Lab", "lab.local"));
         manager.Save(path);
 
         var keys = JsonDocument.Parse(File.ReadAllText(path)).RootElement[0].EnumerateObject().Select(x => x.Name);
