@@ -130,17 +130,18 @@ namespace WiFiExplorer
 
                 dc.DrawLine(pen, new Point(rect.Left, y), new Point(rect.Right, y));
 
-                var text = new FormattedText(
-                    textString,
-                    System.Globalization.CultureInfo.InvariantCulture,
-                    FlowDirection.LeftToRight,
-                    new Typeface("Helvetica"),
-                    fontSize,
-                    this.Foreground,
-                    pixelsPerDip
-                );
+                var text = CreateText(textString, fontSize, pixelsPerDip);
                 dc.DrawText(text, new Point(rect.Left - text.Width - 5, y - (text.Height / 2)));
             }
+        }
+
+        /// <summary>
+        /// Text as the plots draw it: Helvetica, in the foreground brush unless another is given.
+        /// </summary>
+        protected FormattedText CreateText(string text, double fontSize, double pixelsPerDip, Brush? brush = null)
+        {
+            return new FormattedText(text, System.Globalization.CultureInfo.InvariantCulture, FlowDirection.LeftToRight,
+                new Typeface("Helvetica"), fontSize, brush ?? this.Foreground, pixelsPerDip);
         }
     }
 }

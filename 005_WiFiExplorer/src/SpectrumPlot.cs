@@ -227,15 +227,7 @@ namespace WiFiExplorer
                 }
 
                 // Band title
-                text = new FormattedText(
-                    section.Title,
-                    System.Globalization.CultureInfo.InvariantCulture,
-                    FlowDirection.LeftToRight,
-                    new Typeface("Helvetica"),
-                    fontSize,
-                    this.Foreground,
-                    pixelsPerDip
-                );
+                text = CreateText(section.Title, fontSize, pixelsPerDip);
                 text.SetFontWeight(FontWeights.Medium);
                 dc.DrawText(text, new Point(rect.Left + 5, rect.Top + 3));
 
@@ -256,15 +248,7 @@ namespace WiFiExplorer
 
                     dc.DrawLine(pen, new Point(x, rect.Bottom), new Point(x, rect.Bottom + 4));
 
-                    text = new FormattedText(
-                        channel.ToString(),
-                        System.Globalization.CultureInfo.InvariantCulture,
-                        FlowDirection.LeftToRight,
-                        new Typeface("Helvetica"),
-                        fontSize,
-                        this.Foreground,
-                        pixelsPerDip
-                    );
+                    text = CreateText(channel.ToString(), fontSize, pixelsPerDip);
                     text.SetFontWeight(isHighlighted ? FontWeights.Bold : FontWeights.Medium);
 
                     if (x - (text.Width / 2) > lastLabelRight + 2)
@@ -341,15 +325,7 @@ namespace WiFiExplorer
 
                 if (showLabels)
                 {
-                    var text = new FormattedText(
-                        LabelForNetwork(network),
-                        System.Globalization.CultureInfo.InvariantCulture,
-                        FlowDirection.LeftToRight,
-                        new Typeface("Helvetica"),
-                        fontSize,
-                        strokeBrush,
-                        pixelsPerDip
-                    );
+                    var text = CreateText(LabelForNetwork(network), fontSize, pixelsPerDip, strokeBrush);
                     text.SetFontWeight(FontWeights.Medium);
                     dc.DrawText(text, new Point(((left + right) / 2) - (text.Width / 2), y - text.Height - 2));
                 }
