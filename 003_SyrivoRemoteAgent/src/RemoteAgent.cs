@@ -47,6 +47,7 @@ namespace Syrivo.RemoteAgent
         public uint Port { get; }
 
         private SshClient? _sshClient;
+        private SshCommand? _command;
         private bool _stopped = false;
 
         public RemoteAgent(string hostname, uint port)
@@ -82,6 +83,7 @@ namespace Syrivo.RemoteAgent
 
                     SshCommand command = _sshClient.CreateCommand(script);
                     IAsyncResult syncResult = command.BeginExecute();
+                    _command = command;
 
                     AnonymousPipeServerStream outputStream = new();
                     ScriptStarted?.Invoke(this, outputStream.GetClientHandleAsString());
@@ -96,8 +98,8 @@ namespace Syrivo.RemoteAgent
                     }
                     finally
                     {
-                        command.EndExecute(syncResult);
                         outputStream.Close();
+                        command.EndExecute(syncResult);
                     }
 
                     if (command.ExitStatus >= 0)
@@ -151,6 +153,8 @@ namespace Syrivo.RemoteAgent
             {
                 if (_sshClient?.IsConnected == true)
                 {
+                    // Ending the command ends its output, which a disconnect alone does not.
+                    _command?.CancelAsync();
                     _sshClient?.Disconnect();
                 }
             });

@@ -303,6 +303,9 @@ namespace WiFiExplorer
                 // The first callback runs once the current results are saved or discarded; the
                 // second puts the previous selection back when switching is refused.
                 SaveScanResultsIfNeeded(() => {
+                    // As in StartScan, the running engine is stopped and unhooked first.
+                    StopScan();
+
                     if (scanModeItem is InterfaceScanModeItem selectedNetworkInterfaceScanItem)
                     {
                         WiFiExplorer.Properties.Settings.Default.LastUsedScanItemId = selectedNetworkInterfaceScanItem.Id.ToString();

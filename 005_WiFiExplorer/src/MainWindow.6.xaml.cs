@@ -417,9 +417,8 @@ namespace WiFiExplorer {
             if (item != null) {
                 if (e.OldItems != null) {
                     foreach (Sensor oldItem in e.OldItems) {
-                        // Removes the last sensor item for each removed sensor, not the item that
-                        // belongs to that sensor; only the count of removed items is matched.
-                        var lastSensorItem = ScanModeComboBox.Items.OfType<SensorScanModeItem>().LastOrDefault();
+                        // Removes the item that belongs to the removed sensor, matched by Id.
+                        var lastSensorItem = ScanModeComboBox.Items.OfType<SensorScanModeItem>().LastOrDefault(x => x.Sensor.Id == oldItem.Id);
                         if (lastSensorItem != null) {
                             // Stop scanning if scan mode is sensor MVP and the sensor is unavailable.
                             var scanEngine = ScanEngine as SensorScanEngine;

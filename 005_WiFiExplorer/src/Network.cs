@@ -209,7 +209,7 @@ namespace WiFiExplorer
                 {
                     _annotations = value;
                     NotifyPropertyChanged(nameof(Annotations));
-                    BuildInfoElementFieldIndex();
+                    BuildNetworkFieldValueIndex();
                 }
             }
         }
@@ -4511,12 +4511,13 @@ namespace WiFiExplorer
                 : fastTransition;
 
             // Sorted so that MinBasicRate, MaxBasicRate, MinRate and MaxRate can take the first
-            // and last elements. Duplicate rates are kept.
+            // and last elements. Duplicate rates are kept. Without rate elements (a CSV row), the
+            // rates that SetParameters took from the scan stay.
             basicRateCodeList.Sort();
-            BasicRates = basicRateCodeList.ToArray();
+            BasicRates = basicRateCodeList.Count > 0 ? basicRateCodeList.ToArray() : BasicRates;
 
             rateCodeList.Sort();
-            Rates = rateCodeList.ToArray();
+            Rates = rateCodeList.Count > 0 ? rateCodeList.ToArray() : Rates;
 
             Streams = spatialStreams;
             Stations = stations;
@@ -4787,9 +4788,9 @@ namespace WiFiExplorer
         }
 
         /// <summary>
-        /// Snapshot used by the dot11.net.* filter terms. It is rebuilt only at the end of
-        /// SetParameters, so later changes to Annotations or other properties reach the filter only
-        /// after the next scan update.
+        /// Snapshot used by the dot11.net.* filter terms. It is rebuilt at the end of SetParameters
+        /// and when Annotations change; other later changes reach the filter only after the next
+        /// scan update.
         /// </summary>
         private void BuildNetworkFieldValueIndex()
         {

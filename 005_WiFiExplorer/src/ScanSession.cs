@@ -165,8 +165,8 @@ namespace WiFiExplorer
 						// Seen is measured from the Unix epoch whatever its Kind. A value 1.25 s
 						// past the epoch gives seconds 1 and microseconds 250000.
 						var ts = (network.Seen - DateTime.UnixEpoch);
-						var seconds = (uint)Math.Floor(ts.TotalSeconds);
-						var microseconds = (uint)((ts.TotalSeconds - seconds) * 1000000);
+						var seconds = (uint)(ts.Ticks / TimeSpan.TicksPerSecond);
+						var microseconds = (uint)(ts.Ticks % TimeSpan.TicksPerSecond / 10);
 						var ie_data = ConvertScanNetworkToRadiotapPacket(network);
 						var packet = new PcapPacket(
 							seconds,
@@ -192,8 +192,8 @@ namespace WiFiExplorer
 					if (network.Transmitted)
 					{
 						var ts = (network.Seen - DateTime.UnixEpoch);
-						var seconds = (uint)Math.Floor(ts.TotalSeconds);
-						var microseconds = (uint)((ts.TotalSeconds - seconds) * 1000000);
+						var seconds = (uint)(ts.Ticks / TimeSpan.TicksPerSecond);
+						var microseconds = (uint)(ts.Ticks % TimeSpan.TicksPerSecond / 10);
 						var ie_data = ConvertScanNetworkToRadiotapPacket(network);
 						var packet = new PcapPacket(
 							seconds,
@@ -249,8 +249,7 @@ namespace WiFiExplorer
 
 				if (first)
 				{
-					double seconds = packet.Seconds + (packet.Microseconds / 1000000.0);
-					timestamp = DateTime.UnixEpoch.AddSeconds(seconds).ToUniversalTime();
+					timestamp = DateTime.UnixEpoch.AddSeconds(packet.Seconds).AddTicks((long)packet.Microseconds * 10);
 					results = new ScanResults(timestamp);
 					timestamp += TimeSpan.FromSeconds(interval);
 					first = false;

@@ -40,6 +40,21 @@ public class RemoteAgentTests
         Assert.Equal("broken\n", message);
     }
 
+    [Fact]
+    public async Task StopScriptEndsTheRunningScriptsOutput()
+    {
+        var agent = Agent();
+        var output = new TaskCompletionSource<Task<string>>();
+        agent.ScriptStarted = (a, handle) => output.SetResult(Task.Run(() => new StreamReader(new AnonymousPipeClientStream(PipeDirection.In, handle)).ReadToEnd()));
+
+        agent.RunScript("while true; do echo tick; sleep 0.3; done");
+        var reading = await output.Task.WaitAsync(TimeSpan.FromSeconds(30));
+        await Task.Delay(1500);
+        agent.StopScript();
+
+        Assert.StartsWith("tick\n", await reading.WaitAsync(TimeSpan.FromSeconds(10)));
+    }
+
     [Theory]
     [InlineData("password", RemoteAgentError.InvalidCredentialsError)]
     [InlineData("hostname", RemoteAgentError.HostnameResolutionError)]

@@ -19,13 +19,13 @@ public class ScanSessionTests : IDisposable
     public void Dispose() => Directory.Delete(folder, true);
 
     /// <summary>
-    /// Writes (seconds after Start, frame) packets as a radiotap capture, in the format of the
+    /// Writes (seconds after start, frame) packets as a radiotap capture, in the format of the
     /// file's extension.
     /// </summary>
-    private string Capture(string name, IEnumerable<(double Offset, byte[] Frame)> packets)
+    private string Capture(string name, IEnumerable<(double Offset, byte[] Frame)> packets, ulong start = Start, ulong microseconds = 0)
     {
         var path = Path.Combine(folder, name);
-        var list = packets.Select(p => new PcapPacket(Start + (ulong)p.Offset, (ulong)((p.Offset % 1) * 1000000), p.Frame)).ToList();
+        var list = packets.Select(p => new PcapPacket(start + (ulong)p.Offset, microseconds + (ulong)((p.Offset % 1) * 1000000), p.Frame)).ToList();
         if (name.EndsWith(".pcap"))
         {
             var writer = new PcapWriter(path, false, false, LinkTypes.LINKTYPE_IEEE802_11_RADIOTAP);
@@ -74,10 +74,11 @@ public class ScanSessionTests : IDisposable
     [Theory]
     [InlineData("saved.pcapng")]
     [InlineData("saved.pcap")]
-    public void SaveThenLoadGivesTheSameNetworks(string name)
+    public void SaveThenLoadGivesTheSameSnapshots(string name)
     {
+        // Snapshots start at 1234567890.417035 s, a time that double arithmetic rounds off.
         var session = new ScanSession();
-        session.Load(Capture("scan.pcapng", ThreeNetworks));
+        session.Load(Capture("scan.pcapng", ThreeNetworks, 1234567890, 167035));
         var path = Path.Combine(folder, name);
         session.Save(path);
 
