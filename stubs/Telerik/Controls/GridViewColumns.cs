@@ -297,6 +297,11 @@ namespace Telerik.Windows.Controls
             }
 
             this.owner.Grid.Columns.Insert(index, item.DataGridColumn);
+
+            // The DataGrid numbers its columns (DisplayIndex, and IsFrozen from it) at its first
+            // measure, or once it is asked for a column by position: asking here numbers them in
+            // their order in Columns as soon as they are added.
+            this.owner.Grid.ColumnFromDisplayIndex(0);
         }
 
         protected override void RemoveItem(int index)
