@@ -509,6 +509,10 @@ namespace Telerik.Windows.Controls
             this.CanUserResizeRows = false;
             this.SelectionMode = DataGridSelectionMode.Single;
 
+            // A cell's element is built once for its row's item (a tree cell's indent and
+            // expander too), so rows are not recycled for other items.
+            VirtualizingPanel.SetVirtualizationMode(this, VirtualizationMode.Standard);
+
             // The header cells fill their headers, so a right click anywhere on a header finds
             // its GridViewHeaderCell.
             var headerStyle = new Style(typeof(DataGridColumnHeader));
