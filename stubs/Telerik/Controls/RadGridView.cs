@@ -532,5 +532,13 @@ namespace Telerik.Windows.Controls
         {
             return item is GridViewRow;
         }
+
+        /// <summary>
+        /// The DataGrid's own copy (of cells that have no clipboard content) is never offered:
+        /// ApplicationCommands.Copy goes on to the bindings above the grid, such as the window's.
+        /// </summary>
+        protected override void OnCanExecuteCopy(CanExecuteRoutedEventArgs args)
+        {
+        }
     }
 }
