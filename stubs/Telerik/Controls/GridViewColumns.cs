@@ -293,7 +293,7 @@ namespace Telerik.Windows.Controls
             // A position past the end (such as one stored in a profile) puts the column last.
             if (item.DataGridColumn.DisplayIndex > this.owner.Grid.Columns.Count)
             {
-                item.DataGridColumn.DisplayIndex = -1;
+                item.DataGridColumn.ClearValue(DataGridColumn.DisplayIndexProperty);
             }
 
             this.owner.Grid.Columns.Insert(index, item.DataGridColumn);
