@@ -52,39 +52,55 @@ namespace Syrivo.NotificationCenter
 
         public void AddObserver(string notificationName, System.Action<Notification>? handler)
         {
-            if (!handlers.ContainsKey(notificationName))
+            // Observers are added, removed and copied for a post under one lock, as callbacks run
+            // on pool threads.
+            lock (handlers)
             {
-                handlers[notificationName] = [];
-            }
+                if (!handlers.ContainsKey(notificationName))
+                {
+                    handlers[notificationName] = [];
+                }
 
-            // The same handler may be added more than once and then runs once per registration.
-            handlers[notificationName]!.Add(handler);
+                // The same handler may be added more than once and then runs once per registration.
+                handlers[notificationName]!.Add(handler);
+            }
         }
 
         public void RemoveObserver(string notificationName, System.Action<Notification>? handler)
         {
 #pragma warning disable CS8602 // Dereference of a possibly null reference.
-            if (!handlers.ContainsKey(notificationName))
+            lock (handlers)
             {
-                return;
-            }
+                if (!handlers.ContainsKey(notificationName))
+                {
+                    return;
+                }
 
-            // List.Remove drops only the first matching registration.
-            handlers[notificationName].Remove(handler);
+                // List.Remove drops only the first matching registration.
+                handlers[notificationName].Remove(handler);
+            }
 #pragma warning restore CS8602 // Dereference of a possibly null reference.
         }
 
         public async void PostNotification(string notificationName, object owner, System.Collections.Generic.Dictionary<string, object>? userInfo = null)
         {
-            if (handlers.ContainsKey(notificationName))
+            System.Collections.Generic.List<System.Action<Notification>?>? handlersToNotifyAsync = null;
+            lock (handlers)
+            {
+                if (handlers.ContainsKey(notificationName))
+                {
+#pragma warning disable CS8602 // Dereference of a possibly null reference.
+                    // Handlers run against a copy taken at post time, so a callback that adds or
+                    // removes observers during the loop changes later posts only.
+                    handlersToNotifyAsync = new(handlers[notificationName]);
+#pragma warning restore CS8602 // Dereference of a possibly null reference.
+                }
+            }
+
+            if (handlersToNotifyAsync != null)
             {
                 // All callbacks for this post receive the same Notification instance.
                 Notification notification = new(notificationName, owner, userInfo);
-#pragma warning disable CS8602 // Dereference of a possibly null reference.
-                // Handlers run against a copy taken at post time, so a callback that adds or
-                // removes observers during the loop changes later posts only.
-                System.Collections.Generic.List<System.Action<Notification>?> handlersToNotifyAsync = new(handlers[notificationName]);
-#pragma warning restore CS8602 // Dereference of a possibly null reference.
                 foreach (System.Action<Notification>? handler in handlersToNotifyAsync)
                 {
                     try

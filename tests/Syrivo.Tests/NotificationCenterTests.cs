@@ -24,4 +24,28 @@ public class NotificationCenterTests
 
         Assert.Equal(new[] { "first:42", "last" }, calls);
     }
+
+    [Fact]
+    public async Task ObserversAddedFromSeveralThreadsAtOnceAreAllKept()
+    {
+        var center = NotificationCenter.DefaultCenter;
+        var name = "test.concurrent." + System.Guid.NewGuid();
+        int count = 0;
+        var done = new TaskCompletionSource();
+        var start = new System.Threading.Barrier(4);
+        Parallel.For(0, 4, new ParallelOptions { MaxDegreeOfParallelism = 4 }, t =>
+        {
+            start.SignalAndWait();
+            for (int i = 0; i < 50000; i++)
+            {
+                center.AddObserver(name, n => System.Threading.Interlocked.Increment(ref count));
+            }
+        });
+        center.AddObserver(name, n => done.SetResult());
+
+        center.PostNotification(name, this);
+        await done.Task.WaitAsync(System.TimeSpan.FromSeconds(60));
+
+        Assert.Equal(200000, count);
+    }
 }
