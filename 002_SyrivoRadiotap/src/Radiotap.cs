@@ -235,7 +235,7 @@ public static class Radiotap
     private static int ParseDbmAntsignal((byte[], int, List<(string, object)>) args)
     {
         var (packet, offset, fields) = args;
-        byte dbmAntsignal = packet[offset];
+        sbyte dbmAntsignal = (sbyte)packet[offset];
         fields.Add(("dbm_antsignal", dbmAntsignal));
         offset += 1;
         return offset;
@@ -244,7 +244,7 @@ public static class Radiotap
     private static int ParseDbmAntnoise((byte[], int, List<(string, object)>) args)
     {
         var (packet, offset, fields) = args;
-        byte dbmAntnoise = packet[offset];
+        sbyte dbmAntnoise = (sbyte)packet[offset];
         fields.Add(("dbm_antnoise", dbmAntnoise));
         offset += 1;
         return offset;
@@ -283,7 +283,7 @@ public static class Radiotap
     private static int ParseDbmTxPower((byte[], int, List<(string, object)>) args)
     {
         var (packet, offset, fields) = args;
-        byte dbmTxPower = packet[offset];
+        sbyte dbmTxPower = (sbyte)packet[offset];
         fields.Add(("dbm_tx_power", dbmTxPower));
         offset += 1;
         return offset;

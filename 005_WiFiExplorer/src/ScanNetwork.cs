@@ -167,13 +167,13 @@ namespace WiFiExplorer
                     case "dbm_antsignal":
                         // The byte is a signed dBm value; readings of 0 and above or -100 and
                         // below are dropped, and with several antennas the strongest one wins.
-                        var v = (sbyte)(byte)value;
+                        var v = (sbyte)value;
                         if (v >= 0 || v <= -100)
                             continue;
                         signal = Math.Max(v, signal);
                         continue;
                     case "dbm_antnoise":
-                        var w = (sbyte)(byte)value;
+                        var w = (sbyte)value;
                         if (w >= 0 || w <= -100)
                             continue;
                         noise = Math.Max(w, noise);

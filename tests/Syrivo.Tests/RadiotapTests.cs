@@ -29,7 +29,7 @@ public class RadiotapTests
         Assert.Equal((byte)12, Field(fields, "rate"));
         Assert.Equal((ushort)5180, Field(fields, "chan_freq"));
         Assert.Equal((ushort)0x0140, Field(fields, "chan_flags"));
-        Assert.Equal(-42, (sbyte)(byte)Field(fields, "dbm_antsignal"));
+        Assert.Equal((sbyte)-42, Field(fields, "dbm_antsignal"));
     }
 
     [Fact]
@@ -43,7 +43,7 @@ public class RadiotapTests
 
         Assert.Equal(14, Radiotap.Parse(packet.ToArray(), out var fields));
         Assert.Equal((byte)0x02, Field(fields, "flags"));
-        Assert.Equal((byte)0xC4, Field(fields, "dbm_antsignal"));
+        Assert.Equal((sbyte)-60, Field(fields, "dbm_antsignal"));
     }
 
     [Theory]
