@@ -143,6 +143,12 @@ namespace Syrivo.RemoteAgent
                     ScriptFailedWithError?.Invoke(this, RemoteAgentError.UnknownError);
                 }
             }
+            finally
+            {
+                // The run is over: the connection monitor stops and the connection is closed.
+                _stopped = true;
+                _sshClient.Disconnect();
+            }
         }
 
         public async void StopScript()

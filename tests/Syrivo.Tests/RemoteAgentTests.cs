@@ -55,6 +55,25 @@ public class RemoteAgentTests
         Assert.StartsWith("tick\n", await reading.WaitAsync(TimeSpan.FromSeconds(10)));
     }
 
+    [Fact]
+    public async Task AFinishedScriptsConnectionIsClosedAndNoErrorFollows()
+    {
+        var agent = Agent();
+        var marker = Path.Combine(Path.GetTempPath(), "remote-agent-" + Guid.NewGuid());
+        var terminated = new TaskCompletionSource<int>();
+        var failed = new TaskCompletionSource<RemoteAgentError>();
+        agent.ScriptTerminatedWithCode = (a, code, message) => terminated.SetResult(code);
+        agent.ScriptFailedWithError = (a, error) => failed.TrySetResult(error);
+
+        // A second after the script ends, its session's sshd, if it still runs (not a zombie), is
+        // killed, as a server drops an idle connection.
+        agent.RunScript($"p=$PPID; (sleep 1; ps -o stat= -p $p | grep -qv Z && kill $p && touch {marker}) >/dev/null 2>&1 </dev/null & exit 0");
+        Assert.Equal(0, await terminated.Task.WaitAsync(TimeSpan.FromSeconds(30)));
+        await Task.Delay(5000);
+
+        Assert.Equal((false, false), (File.Exists(marker), failed.Task.IsCompleted));
+    }
+
     [Theory]
     [InlineData("password", RemoteAgentError.InvalidCredentialsError)]
     [InlineData("hostname", RemoteAgentError.HostnameResolutionError)]
