@@ -44,7 +44,7 @@ namespace WiFiExplorer
         public static readonly DependencyProperty AlertStyleProperty = DependencyProperty.Register("AlertStyle", typeof(AlertStyle), typeof(AlertDialog), new PropertyMetadata(AlertStyle.None, AlertStyle_Changed));
 
         /// <summary>
-        /// Defaults to FirstButton, so closing the window without a click reports the first button.
+        /// Starts as None, so closing the window without a click reports no button.
         /// </summary>
         public AlertResult AlertResult { get; set; }
 
@@ -97,7 +97,7 @@ namespace WiFiExplorer
             InformationIconImage.Source = InformationalIcon;
             ErrorIconImage.Source = ErrorIcon;
 
-            this.AlertResult = AlertResult.FirstButton;
+            this.AlertResult = AlertResult.None;
             FirstButton.Content = "OK";
             FirstButton.IsDefault = true;
             // Empty captions mean unused buttons; they are still laid out, so callers that want
@@ -119,8 +119,9 @@ namespace WiFiExplorer
         }
 
         /// <summary>
-        /// Fatal alerts end the app when either button is chosen. Without a supportUrl, the second
-        /// button keeps an empty caption but still shuts down if clicked.
+        /// Fatal alerts end the app however the dialog is closed, the blank third button included.
+        /// Without a supportUrl, the second button keeps an empty caption but still shuts down if
+        /// clicked.
         /// </summary>
         public static void ShowFatalAlert(Window owner, string message, string informativeMessage, string supportUrl)
         {
@@ -137,7 +138,7 @@ namespace WiFiExplorer
             alert.AlertStyle = AlertStyle.Error;
             alert.ShowDialog();
 
-            if (alert.AlertResult == AlertResult.FirstButton)
+            if (alert.AlertResult != AlertResult.SecondButton)
             {
                 Application.Current.Shutdown();
             }

@@ -7,6 +7,10 @@ namespace WiFiExplorer
     {
         FirstButton,
         SecondButton,
-        ThirdButton
+        ThirdButton,
+        /// <summary>
+        /// The dialog was closed without a button, e.g. with Alt+F4.
+        /// </summary>
+        None
     }
 }

@@ -107,7 +107,6 @@ namespace WiFiExplorer
             // Existing items are kept and merged with the file rows, so loading adds to what is in
             // memory.
             var newItems = Items.ToList();
-            Clear();
 
             try
             {
@@ -134,8 +133,9 @@ namespace WiFiExplorer
                         .Select(x => x.Last())
                         .ToList();
 
-                    // If reading throws before this point the collection stays cleared, since
-                    // items are only re-added here.
+                    // The collection is replaced only once the whole file is read, so a file that
+                    // cannot be read leaves it as it was.
+                    Clear();
                     AddRange(newItems);
                 }
             }

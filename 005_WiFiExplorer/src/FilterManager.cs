@@ -46,12 +46,12 @@ namespace WiFiExplorer
         {
             try
             {
-                // Clear runs before reading, so a missing or unreadable file leaves the list empty
-                // rather than keeping old filters; the catch only traces the error.
-                Clear();
+                // Clear runs once the file is read, so a missing or unreadable file keeps the old
+                // filters; the catch only traces the error.
                 var list = JsonSerializer.Deserialize<List<Filter>>(
                         ConvertFromIntermediateFormat(File.ReadAllText(path))
                 );
+                Clear();
 
                 if (list != null)
                 {

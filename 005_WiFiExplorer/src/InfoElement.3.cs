@@ -139,7 +139,7 @@ public partial class InfoElement {
 		supported.AddBoolBitfieldWith16BitMask("Tx MCS Set Defined", 0x0001, _16, "Defined", "Not defined");
 		supported.AddBoolBitfieldWith16BitMask("Tx Rx MCS Set Not Equal", 0x0002, _16, "Not equal", "Equal");
 		supported.AddValueBitfieldWith16BitMask("Tx Maximum Number of Spatial Streams Supported", 0x000c, _16, maximums);
-		supported.AddBoolBitfieldWith16BitMask("Tx Unequal Modulation Supported", 0x0010, _16, "Not supported", "Supported");
+		supported.AddBoolBitfieldWith16BitMask("Tx Unequal Modulation Supported", 0x0010, _16, "Supported", "Not supported");
 		// Keeps the returned offset at the full 16-byte length even though these bytes are not
 		// decoded.
 		offset += 3; // Skip 3 bytes of tx information

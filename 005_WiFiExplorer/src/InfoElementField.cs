@@ -281,14 +281,14 @@ namespace WiFiExplorer
         {
             // Hex-encodes the array from startIndex to its end, without separators, so { 0x0A,
             // 0xFF } becomes "0AFF". A startIndex equal to the array length gives "".
-            return AddSubfield(name, BitConverter.ToString(data, startIndex).Replace("-", string.Empty), string.Empty, identifier);
+            return AddSubfield(name, Convert.ToHexString(data, startIndex, data.Length - startIndex), string.Empty, identifier);
         }
 
         public InfoElementField AddSubfield(string name, byte[] data, int startIndex, int length, string identifier = null)
         {
-            // As with the overload above, but only length bytes are encoded. BitConverter throws
-            // if the range runs past the end of the array.
-            return AddSubfield(name, BitConverter.ToString(data, startIndex, length).Replace("-", string.Empty), string.Empty, identifier);
+            // As with the overload above, but only length bytes are encoded. Convert throws if
+            // the range runs past the end of the array.
+            return AddSubfield(name, Convert.ToHexString(data, startIndex, length), string.Empty, identifier);
         }
 
         public InfoElementField AddSubfield(string name, int value, string notes = "", string identifier = null, string field = null, InfoElementFieldOption options = InfoElementFieldOption.None)

@@ -431,9 +431,8 @@ namespace WiFiExplorer
           // cancelling still suppresses later alerts.
           Settings.Default.SuppressRemoveColumnAlert = alertDialog.SuppressionButton.IsChecked == true;
 
-          // Any result other than the second button, including closing the dialog, goes on to
-          // remove the column.
-          if (alertResult == AlertResult.SecondButton)
+          // Only the first button removes the column; Cancel or closing the dialog keeps it.
+          if (alertResult != AlertResult.FirstButton)
           {
             proceedWithRemoval = false;
           }

@@ -72,8 +72,6 @@ namespace WiFiExplorer {
                 // The scan is stopped before saving so the session does not change while it is
                 // being written on the worker thread.
                 StopScan();
-                // To avoid prompting to save an empty session after opening a file.
-                CurrentScanMode = ScanMode.FileScan;
                 var path = saveFileDialog.FileName;
                 ShowProgressMessage(this, string.Format("Saving \"{0}\"", path), 250);
                 SaveScanResultsAsync(path, onSuccessCallback);
@@ -87,6 +85,9 @@ namespace WiFiExplorer {
             try {
                 IsBusy = true;
                 await Task.Run(() => { ScanSession?.Save(path); });
+                // Set only once saved, so a failed save still prompts; this also avoids prompting
+                // to save an empty session after opening a file.
+                CurrentScanMode = ScanMode.FileScan;
                 HideProgressMessage();
                 ScanStatusBarLabel.Text = string.Format("File: {0}", path);
                 ScanStatusBarDetailsLabel.Text = "";

@@ -1672,7 +1672,7 @@ namespace WiFiExplorer
 
                 // "Wi-Fi6" or "wifi7" becomes "wifi6" or "wifi7" and is compared with Generation.
                 // A network with only legacy modes has Generation -1 and never matches.
-                if (Regex.IsMatch(trimmed, @"wifi[0-9]$"))
+                if (Regex.IsMatch(trimmed, @"^wifi[0-9]$"))
                 {
                     if (Generation == Convert.ToInt32(trimmed.Replace("wifi", "")))
                     {

@@ -649,8 +649,8 @@ namespace WiFiExplorer
 
 							var network = new ScanNetwork(
 								timestamp,
-								ssid,
 								bssid,
+								ssid,
 								0,
 								rssi,
 								0,

@@ -92,8 +92,12 @@ namespace WiFiExplorer
                             foreach (var proxy in proxies.OrderBy(x => x.DisplayOrder))
                             {
                                 // Columns are looked up by unique name; a saved name with no
-                                // matching column yields no column to update.
+                                // matching column is skipped.
                                 var column = restoredTreeList.Columns[proxy.UniqueName];
+                                if (column == null)
+                                {
+                                    continue;
+                                }
                                 column.DisplayIndex = proxy.DisplayOrder;
                                 column.Header = proxy.Header;
                                 column.Width = proxy.Width;
@@ -115,6 +119,10 @@ namespace WiFiExplorer
                             foreach (var sortProxy in sortProxies)
                             {
                                 var column = restoredTreeList.Columns[sortProxy.ColumnUniqueName];
+                                if (column == null)
+                                {
+                                    continue;
+                                }
                                 restoredTreeList.SortDescriptors.Add(new ColumnSortDescriptor()
                                 {
                                     Column = column,

@@ -40,6 +40,10 @@ public class AnnotationManagerTests : IDisposable
 
         Assert.Equal(["00:11:22:33:44:01=new", "00:11:22:33:44:02=kept", "00:11:22:33:44:03=added"],
             manager.Select(a => $"{a.Bssid}={a.Value}").Order());
+
+        // A file that cannot be read adds nothing and keeps what is there.
+        manager.Load(Path.Combine(folder, "missing.csv"));
+        Assert.Equal(3, manager.Count);
     }
 
     [Theory]

@@ -45,8 +45,8 @@ public class FilterManagerTests : IDisposable
 
         Assert.Equal(["6f1c2a1e-0c1d-4e0a-9a57-3d2f0b9c1a11 WPA3 wpa3 OR owe True"], manager.Select(Describe));
 
-        // An unreadable file leaves no filter behind.
+        // An unreadable file replaces nothing.
         manager.Load(Path.Combine(folder, "missing.filterlist"));
-        Assert.Empty(manager);
+        Assert.Equal(["6f1c2a1e-0c1d-4e0a-9a57-3d2f0b9c1a11 WPA3 wpa3 OR owe True"], manager.Select(Describe));
     }
 }

@@ -66,6 +66,7 @@ public class InfoElementTests
         Assert.Equal("Disabled", Value(capabilities, "dot11.ht_capabilities.cap_info.sm_power_save"));
         Assert.Equal("65535 bytes", Value(capabilities, "dot11.ht_capabilities.ampdu_params.max_ampdu_length_exponent"));
         Assert.Contains("2 Spatial Streams", capabilities.Field.Notes);
+        Assert.Contains("Tx Unequal Modulation Supported: Not supported", capabilities.Field.AsText());
 
         Assert.Equal("36", Value(operation, "dot11.ht_operation.primary_channel"));
         Assert.Equal("Secondary channel above", Value(operation, "dot11.ht_operation.info.secondary_channel_offset"));
@@ -151,6 +152,16 @@ public class InfoElementTests
         Assert.Equal("Set", Value(erp, "dot11.erp.use_protection"));
         Assert.Equal("Not set", Value(erp, "dot11.erp.barker_preamble_mode"));
         Assert.Equal("Non-ERP Stations Present, Use Protection Set", erp.Field.Notes);
+    }
+
+    [Fact]
+    public void ElementEndingWhereAHexFieldStarts_GivesItEmpty()
+    {
+        // A Management MIC element with its key ID and IPN and no MIC bytes.
+        var element = Element(76, Band.Band5GHz, 0x04, 0x00, 1, 2, 3, 4, 5, 6);
+
+        Assert.False(element.Field.HasError);
+        Assert.Equal("", Value(element, "dot11.management_mic.mic"));
     }
 
     [Fact]

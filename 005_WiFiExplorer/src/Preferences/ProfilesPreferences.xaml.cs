@@ -608,9 +608,16 @@ namespace WiFiExplorer.Preferences
             Pro3ProfileExport payload = Pro3ProfileExporter.Export(profile);
             var options = new JsonSerializerOptions { WriteIndented = true };
             string json = JsonSerializer.Serialize(payload, options);
-            // No catch here: a write failure, such as a read-only path, propagates out of the
-            // click handler.
-            File.WriteAllText(dialog.FileName, json);
+            try
+            {
+                File.WriteAllText(dialog.FileName, json);
+            }
+            catch (Exception ex)
+            {
+                // A write failure, such as a read-only path, is reported instead of escaping the
+                // click handler.
+                AlertDialog.ShowErrorAlert(Window.GetWindow(this), "The profile could not be exported.", ex.Message);
+            }
         }
 
         #endregion
