@@ -60,7 +60,7 @@ namespace WiFiExplorer
         /// ESS Report
         /// </summary>
         [Description("ESS Report")]
-        EssReport = 44,
+        EssReport = 45,
 
         /// <summary>
         /// HE BSS Load

@@ -107,9 +107,8 @@ public partial class InfoElement {
 				max = Math.Max(2, max);
 		}
 
-		// Only the low 16 bits are kept here. The 0x1fff80 row therefore sees bits 7-15 at most,
-		// not the full 0x1fff80 range.
-		bitmask = BitConverter.ToUInt16(Data, offset);
+		// Read as 32 bits so the 0x1fff80 row sees bits 39-52; the offset moves by 2 only.
+		bitmask = BitConverter.ToUInt32(Data, offset);
 		offset += 2;
 
 		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bit 32", 0x1, bitmask);

@@ -88,7 +88,7 @@ namespace WiFiExplorer
 
 			foreach (GridViewColumn gridViewColumn in NetworksGridView.Columns) {
 				if (profileColumns.TryGetValue (gridViewColumn.UniqueName, out var profileColumn)) {
-					gridViewColumn.Header = profileColumn.DisplayName;
+					gridViewColumn.Header = string.IsNullOrWhiteSpace (profileColumn.DisplayName) ? profileColumn.Identifier : profileColumn.DisplayName;
 					gridViewColumn.IsVisible = profileColumn.IsVisible;
 					if (profileColumn.Width > 0) {
 						gridViewColumn.Width = profileColumn.Width;
@@ -127,10 +127,9 @@ namespace WiFiExplorer
 				}
 			}
 
-			// The frozen count covers Network plus every pinned visible column found in the
-			// profile. A pinned identifier with no grid column still adds one to the count even
-			// though nothing was moved for it.
-			NetworksGridView.LeftFrozenColumnCount = 1 + pinnedColumns.Count;
+			// The frozen count covers Network plus every pinned visible column that has a grid
+			// column, the ones moved to the left above.
+			NetworksGridView.LeftFrozenColumnCount = 1 + pinnedColumns.Count (c => NetworksGridView.Columns[c.Identifier] is not null);
 		} finally {
 			applyingProfile = false;
 		}

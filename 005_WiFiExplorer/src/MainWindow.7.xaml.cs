@@ -50,7 +50,7 @@ namespace WiFiExplorer
                     continue;
                 var value = columns[i].GetValueForItem(dataContext)?.ToString() ?? string.Empty;
                 var name = columns[i].Header.ToString() ?? string.Empty;
-                names.Add(name);
+                names.Add(name.EscapeCsv());
                 // Values are CSV-escaped so embedded commas or quotes keep the two lines aligned;
                 // the check mark is spelled out so it reads as text when pasted.
                 values.Add(value.EscapeCsv().Replace("✓", "Present"));

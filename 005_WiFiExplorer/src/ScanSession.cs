@@ -291,6 +291,7 @@ namespace WiFiExplorer
 				catch (Exception exception)
 				{
 					System.Diagnostics.Trace.WriteLine(exception);
+					reader.Close();
 					throw new InvalidPacketException("Failed to parse packet", exception, packetIndex);
 				}
 			}

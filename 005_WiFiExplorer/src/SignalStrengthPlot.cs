@@ -36,12 +36,12 @@ namespace WiFiExplorer
         {
             Loaded += SignalStrengthPlot_Loaded;
             Unloaded += SignalStrengthPlot_Unloaded;
+            this.IsVisibleChanged += SignalStrengthPlot_IsVisibleChanged;
         }
 
         private void SignalStrengthPlot_Loaded(object sender, RoutedEventArgs e)
         {
             Properties.Settings.Default.PropertyChanged += Default_PropertyChanged;
-            this.IsVisibleChanged += SignalStrengthPlot_IsVisibleChanged;
         }
 
         private void SignalStrengthPlot_Unloaded(object sender, RoutedEventArgs e)

@@ -88,11 +88,10 @@ namespace WiFiExplorer.Preferences
                             Annotation target = value as Annotation;
                             if (target != null)
                             {
-                                // Single throws unless exactly one other annotation has this
-                                // BSSID. With no duplicate, the empty catch below lets the edit
-                                // stand without a prompt.
-                                Annotation item = AnnotationManager.SharedManager.Single(a => a != target && a.Bssid == bssid);
-                                if (target != item)
+                                // With no other annotation for this BSSID, the edit stands without
+                                // a prompt.
+                                Annotation item = AnnotationManager.SharedManager.FirstOrDefault(a => a != target && a.Bssid == bssid);
+                                if (item != null)
                                 {
                                     AlertResult result = AlertDialog.ShowConfirmationAlert(Window.GetWindow(this), $"Another annotation already exists for the BSSID \"{bssid}.\" Do you want to replace it?", "This operation cannot be undone.", "Replace", "Cancel");
                                     // Replace removes the other annotation and keeps this edit;

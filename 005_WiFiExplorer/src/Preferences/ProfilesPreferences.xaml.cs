@@ -36,17 +36,15 @@ namespace WiFiExplorer.Preferences
 
             ProfilesGridView.ItemsSource = ProfileManager.SharedManager;
             DataContext = ProfileManager.SharedManager;
-
-            // Subscribed here and removed in Unloaded; if the control is loaded again after an
-            // unload, this handler stays detached because the constructor does not run a second
-            // time.
-            ProfileManager.SharedManager.PropertyChanged += ProfileManager_PropertyChanged;
         }
 
         #region Lifecycle
 
         private void ProfilesPreferences_Loaded(object sender, RoutedEventArgs e)
         {
+            // Subscribed at every load and removed in Unloaded.
+            ProfileManager.SharedManager.PropertyChanged += ProfileManager_PropertyChanged;
+
             // Matches by name, not by reference, because the manager persists the selection as
             // SelectedProfileName.
             ColumnProfile selectedProfile = ProfileManager.SharedManager.FirstOrDefault(p => p.Name == ProfileManager.SharedManager.SelectedProfileName);

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
@@ -17,10 +18,10 @@ namespace WiFiExplorer.Preferences;
 public sealed class RowReorderBehavior
 {
     /// <summary>
-    /// One behavior per grid is created on the first IsEnabled change and kept, so disabling
-    /// detaches the same handlers that enabling attached.
+    /// One behavior per grid is created on the first IsEnabled change and kept as long as the
+    /// grid lives, so disabling detaches the same handlers that enabling attached.
     /// </summary>
-    private static readonly Dictionary<RadGridView, RowReorderBehavior> Instances = new();
+    private static readonly ConditionalWeakTable<RadGridView, RowReorderBehavior> Instances = new();
 
     public static readonly DependencyProperty IsEnabledProperty = DependencyProperty.RegisterAttached(
         "IsEnabled",
@@ -55,7 +56,7 @@ public sealed class RowReorderBehavior
             {
                 associatedObject = gridView
             };
-            Instances[gridView] = behavior;
+            Instances.Add(gridView, behavior);
         }
 
         if ((bool)e.NewValue)
