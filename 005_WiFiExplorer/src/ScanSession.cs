@@ -619,8 +619,8 @@ namespace WiFiExplorer
 				// Read and parse data line by line
 				while (csv.Read())
 				{
-					csv.TryGetField<string>(0, out string bssid);
-					csv.TryGetField<string>(1, out string ssid);
+					csv.TryGetField<string>(0, out string ssid);
+					csv.TryGetField<string>(1, out string bssid);
 					// A failed parse leaves rssi or channel at 0.
 					csv.TryGetField<int>(2, out int rssi);
 					csv.TryGetField<int>(3, out int channel);

@@ -98,7 +98,7 @@ public class ScanSessionTests : IDisposable
         session.LoadFromContents("Connected,Band,SSID,Signal,Channel,Width,BSSID,Device\nyes,2.4,Home,-60,11,20,00:11:22:33:44:66,Acme\n");
         session.LoadFromContents("SSID,BSSID,Manufacturer,Device,Channel width maximum (MHz),Channel width (MHz),Phy speed maximum (Mbps),Security,Frequency primary (MHz),rssi (dBm),Seen\n" +
             "Cafe,00:11:22:33:44:77,Acme,ap7,80,40,573.5,WPA2-Personal,5500,-70,1714564800000\n");
-        session.LoadFromContents("00:11:22:33:44:88, Garden, -80, 1, 10:15:00\n");
+        session.LoadFromContents("Garden, 00:11:22:33:44:88, -80, 1, 10:15:00\n");
 
         var networks = session.Results.SelectMany(r => r.Networks).ToList();
         Assert.Equal(4, session.Results.Count);
