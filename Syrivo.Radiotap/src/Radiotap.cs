@@ -85,7 +85,7 @@ public static class Radiotap
     {
         radiotap = new List<(string, object)>();
 
-        int checksumOffset, thisOffset;
+        int presentOffset, thisOffset;
 
         RadiotapHeader header    = new();
         int            _headerSz = Marshal.SizeOf(header);
@@ -120,7 +120,7 @@ public static class Radiotap
         // Any extended present words start right after the fixed 8 bytes.
         thisOffset = _headerSz;
         // Offset of the first present bitmap
-        checksumOffset = thisOffset - 4;
+        presentOffset = thisOffset - 4;
 
         // Follow the chain of extended present bitmaps to find where the fields start.
         while ((header.present & 0xFFFFFFFF80000000) != 0)
@@ -135,10 +135,10 @@ public static class Radiotap
 
         // Iterate over the linked chain and extract/check for supported fields
 
-        byte[] ba = packet.Skip(checksumOffset).Take(thisOffset - checksumOffset).ToArray();
+        byte[] presentWords = packet.Skip(presentOffset).Take(thisOffset - presentOffset).ToArray();
         // Only the present words are passed, from the first one at offset 4 up to where the fields
         // begin.
-        foreach (var (ns, fieldId) in PresentBits(ba))
+        foreach (var (ns, fieldId) in PresentBits(presentWords))
         {
             // A namespace switch carries no data of its own. Only a vendor switch consumes bytes
             // here, by reading the vendor header at the current offset.
