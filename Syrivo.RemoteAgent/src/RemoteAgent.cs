@@ -34,13 +34,13 @@ namespace Syrivo.RemoteAgent
         public delegate RemoteAgentCredential CredentialForAgentDelegate(RemoteAgent agent);
         public CredentialForAgentDelegate? CredentialForAgent;
 
-        public delegate void ScriptStartedDelegate(RemoteAgent sensor, string pipeHandleAsString);
+        public delegate void ScriptStartedDelegate(RemoteAgent agent, string pipeHandleAsString);
         public ScriptStartedDelegate? ScriptStarted;
 
-        public delegate void ScriptTerminatedWithCodeDelegate(RemoteAgent sensor, int exitCode, string message);
+        public delegate void ScriptTerminatedWithCodeDelegate(RemoteAgent agent, int exitCode, string message);
         public ScriptTerminatedWithCodeDelegate? ScriptTerminatedWithCode;
 
-        public delegate void ScriptFailedWithErrorDelegate(RemoteAgent sensor, RemoteAgentError error);
+        public delegate void ScriptFailedWithErrorDelegate(RemoteAgent agent, RemoteAgentError error);
         public ScriptFailedWithErrorDelegate? ScriptFailedWithError;
 
         public string Hostname { get; }
@@ -82,7 +82,7 @@ namespace Syrivo.RemoteAgent
                     StartConnectionMonitor();
 
                     SshCommand command = _sshClient.CreateCommand(script);
-                    IAsyncResult syncResult = command.BeginExecute();
+                    IAsyncResult asyncResult = command.BeginExecute();
                     _command = command;
 
                     AnonymousPipeServerStream outputStream = new();
@@ -99,7 +99,7 @@ namespace Syrivo.RemoteAgent
                     finally
                     {
                         outputStream.Close();
-                        command.EndExecute(syncResult);
+                        command.EndExecute(asyncResult);
                     }
 
                     if (command.ExitStatus >= 0)
@@ -173,7 +173,7 @@ namespace Syrivo.RemoteAgent
                 while (!_stopped && _sshClient?.IsConnected == true)
                 {
                     await Task.Delay(3000);
-                };
+                }
 
                 if (!_stopped)
                 {
