@@ -56,10 +56,10 @@ namespace Syrivo.Sensor
                 // empty rather than unchanged.
                 Clear();
                 var contents = File.ReadAllText(path);
-                var hubs = JsonSerializer.Deserialize<List<Sensor>>(ConvertFromIntermediateFormat(contents));
-                if (hubs != null)
+                var sensors = JsonSerializer.Deserialize<List<Sensor>>(ConvertFromIntermediateFormat(contents));
+                if (sensors != null)
                 {
-                    foreach (var item in hubs)
+                    foreach (var item in sensors)
                     {
                         Add(item);
                     }
