@@ -53,10 +53,7 @@ namespace WiFiExplorer
         /// </summary>
         private static Version GetRunningVersion()
         {
-            var executingAssembly = Assembly.GetExecutingAssembly();
-            var assemblyName = executingAssembly.GetName();
-            var version = assemblyName.Version;
-            return version;
+            return Assembly.GetExecutingAssembly().GetName().Version;
         }
     }
 }

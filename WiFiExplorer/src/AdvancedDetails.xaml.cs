@@ -37,7 +37,7 @@ namespace WiFiExplorer
 
 			this.Items = new ObservableResettableCollection<InfoElementField>();
 
-			this.AdvancedDetailsTreeGrid.GridLinesVisibility = (GridLinesVisibility)GridLinesVisibilityToTelerikGridLinesVisibilityConverter.Convert(Settings.Default.GridLinesVisibility);
+			this.AdvancedDetailsTreeGrid.GridLinesVisibility = GridLinesVisibilityToTelerikGridLinesVisibilityConverter.Convert(Settings.Default.GridLinesVisibility);
 
 			this.AdvancedDetailsTreeGrid.FontSize = Settings.Default.FontSize;
 			// The row height is the font size plus 12. For example, a size of 12 gives rows 24
@@ -141,8 +141,7 @@ namespace WiFiExplorer
 			{
 				int topLevelCount = (from object x in this.AdvancedDetailsTreeGrid.Items where ((InfoElementField)x).Parent == null select x).Count();
 
-				double percent = 0;
-				percent = (double)topLevelCount / (double)this.Items.Count * 100;
+				double percent = (double)topLevelCount / this.Items.Count * 100;
 				this.FooterLabel.Text = string.Format("Information Elements: {0}, Displayed: {1} ({2:0}%)",
 													this.Items.Count,
 													topLevelCount,
@@ -227,7 +226,7 @@ namespace WiFiExplorer
 		{
 			if (e.PropertyName == "GridLinesVisibility")
 			{
-				this.AdvancedDetailsTreeGrid.GridLinesVisibility = (GridLinesVisibility)GridLinesVisibilityToTelerikGridLinesVisibilityConverter.Convert(Settings.Default.GridLinesVisibility);
+				this.AdvancedDetailsTreeGrid.GridLinesVisibility = GridLinesVisibilityToTelerikGridLinesVisibilityConverter.Convert(Settings.Default.GridLinesVisibility);
 			}
 			else if (e.PropertyName == "FontSize")
 			{
@@ -420,14 +419,14 @@ namespace WiFiExplorer
 						RadMenuItem item1 = new RadMenuItem();
 						// WPF menu headers treat a single underscore as an access-key marker.
 						// Doubling it shows the identifier as it is written.
-						item1.Header = (object)identifier.Replace("_", "__");
+						item1.Header = identifier.Replace("_", "__");
 						item1.IsEnabled = false;
 						menu.Items.Add(item1);
 						menu.Items.Add(new RadMenuSeparatorItem());
 
 						// Set this field as new column
 						RadMenuItem item2 = new RadMenuItem();
-						item2.Header = (object)"Apply as Column";
+						item2.Header = "Apply as Column";
 						item2.Name = "ApplyAsColumn";
 						item2.Tag = field;
 						menu.Items.Add(item2);
@@ -435,13 +434,13 @@ namespace WiFiExplorer
 
 						// Apply this field as filter
 						RadMenuItem item3 = new RadMenuItem();
-						item3.Header = (object)"Apply as Filter";
+						item3.Header = "Apply as Filter";
 						item3.Name = "ApplyFilter";
 						item3.Tag = field;
 						menu.Items.Add(item3);
 
 						RadMenuItem item3Not = new RadMenuItem();
-						item3Not.Header = (object)"Apply as Filter and Negate";
+						item3Not.Header = "Apply as Filter and Negate";
 						item3Not.Name = "ApplyAsFilterAndNegate";
 						item3Not.Tag = field;
 						menu.Items.Add(item3Not);
@@ -451,7 +450,7 @@ namespace WiFiExplorer
 
 					// Copy an element to the clipboard
 					RadMenuItem item4 = new RadMenuItem();
-					item4.Header = (object)"Copy Element";
+					item4.Header = "Copy Element";
 					item4.Name = "CopyElement";
 					item4.Tag = field;
 					// Only a root element can be copied on its own.
@@ -460,7 +459,7 @@ namespace WiFiExplorer
 
 					// Copy all elements at this level to clipboard
 					RadMenuItem item5 = new RadMenuItem();
-					item5.Header = (object)"Copy All Elements";
+					item5.Header = "Copy All Elements";
 					item5.Name = "CopyAllElements";
 					item5.Tag = field;
 					menu.Items.Add(item5);
@@ -469,7 +468,7 @@ namespace WiFiExplorer
 
 					// Expand item
 					RadMenuItem item6 = new RadMenuItem();
-					item6.Header = (object)"Expand Item";
+					item6.Header = "Expand Item";
 					item6.Name = "ExpandItem";
 					item6.Tag = field;
 					item6.IsEnabled = field.IsExpandable && !field.IsExpanded;
@@ -477,14 +476,14 @@ namespace WiFiExplorer
 
 					// Expand all items
 					RadMenuItem item7 = new RadMenuItem();
-					item7.Header = (object)"Expand All Items";
+					item7.Header = "Expand All Items";
 					item7.Name = "ExpandAllItems";
 					item7.Tag = field;
 					menu.Items.Add(item7);
 
 					// Collapse item
 					RadMenuItem item8 = new RadMenuItem();
-					item8.Header = (object)"Collapse Item";
+					item8.Header = "Collapse Item";
 					item8.Name = "CollapseItem";
 					item8.Tag = field;
 					item8.IsEnabled = field.IsExpandable && field.IsExpanded;
@@ -492,7 +491,7 @@ namespace WiFiExplorer
 
 					// Collapse all items
 					RadMenuItem item9 = new RadMenuItem();
-					item9.Header = (object)"Collapse All Items";
+					item9.Header = "Collapse All Items";
 					item9.Name = "CollapseAllItems";
 					item9.Tag = field;
 					menu.Items.Add(item9);
@@ -563,8 +562,7 @@ namespace WiFiExplorer
 			RadMenuItem menuItem = e.OriginalSource as RadMenuItem;
 			if (menuItem != null)
 			{
-				string menuItemName = menuItem.Name;
-				switch (menuItemName)
+				switch (menuItem.Name)
 				{
 					// Select a type of command
 					case "AutoSizeColumn":

@@ -116,8 +116,7 @@ public partial class FiltersPreferences
 	{
 		// Confirmation is asked before the selection is checked, so confirming with nothing
 		// selected does nothing.
-		bool? confirmed = AlertDialog.ShowConfirmationAlert(Window.GetWindow(this), "Are you sure you want to remove the selected filter?", "This operation cannot be undone.", "Yes", "Cancel") == AlertResult.FirstButton;
-		if (confirmed == true)
+		if (AlertDialog.ShowConfirmationAlert(Window.GetWindow(this), "Are you sure you want to remove the selected filter?", "This operation cannot be undone.", "Yes", "Cancel") == AlertResult.FirstButton)
 		{
 			if (FiltersGridView.SelectedItem is Filter filter)
 			{
@@ -183,8 +182,7 @@ public partial class FiltersPreferences
 	
 	private void RemoveAllMenuItem_Click(object sender, RoutedEventArgs e)
 	{
-		bool? confirmed = AlertDialog.ShowConfirmationAlert(Window.GetWindow(this), "Are you sure you want to remove all filters?", "This operation cannot be undone.", "Yes", "Cancel") == AlertResult.FirstButton;
-		if (confirmed == true)
+		if (AlertDialog.ShowConfirmationAlert(Window.GetWindow(this), "Are you sure you want to remove all filters?", "This operation cannot be undone.", "Yes", "Cancel") == AlertResult.FirstButton)
 		{
 			FilterManager.SharedManager.Clear();
 		}

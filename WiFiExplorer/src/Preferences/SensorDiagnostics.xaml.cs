@@ -64,7 +64,7 @@ public partial class SensorDiagnostics
 		_sensor = sensor;
 		// One agent per window. Run Again reuses it and its handlers rather than creating a new
 		// one.
-		_agent = new RemoteAgent(_sensor.Hostname!, (uint) _sensor.Port);
+		_agent = new RemoteAgent(_sensor.Hostname!, _sensor.Port);
 		_agent.ScriptStarted += RemoteAgent_ScriptStarted;
 		_agent.ScriptTerminatedWithCode += RemoteAgent_ScriptTerminatedWithCode;
 		_agent.ScriptFailedWithError += RemoteAgent_ScriptFailedWithError;
