@@ -603,7 +603,7 @@ namespace WiFiExplorer
 								["identifier"] = identifier,
 								["title"] = title
 							};
-							Syrivo.NotificationCenter.NotificationCenter.DefaultCenter.PostNotification("CreateColumnNotification", this, msg);
+							Syrivo.NotificationCenter.NotificationCenter.DefaultCenter.PostNotification(Constants.CreateColumnNotificationName, this, msg);
 						}
 						break;
 					case "ApplyFilter":
@@ -611,7 +611,7 @@ namespace WiFiExplorer
 						string filter;
 						if (this.TryComposeFilterForField(quickFilterField, false, out filter))
 						{
-							Syrivo.NotificationCenter.NotificationCenter.DefaultCenter.PostNotification("ApplyFilterNotification", this, new Dictionary<string, object> { { "filter", filter } });
+							Syrivo.NotificationCenter.NotificationCenter.DefaultCenter.PostNotification(Constants.ApplyFilterNotificationName, this, new Dictionary<string, object> { { "filter", filter } });
 						}
 						break;
 					case "ApplyAsFilterAndNegate":
@@ -619,7 +619,7 @@ namespace WiFiExplorer
 						string notFilter;
 						if (this.TryComposeFilterForField(quickFilterNotField, true, out notFilter))
 						{
-							Syrivo.NotificationCenter.NotificationCenter.DefaultCenter.PostNotification("ApplyFilterNotification", this, new Dictionary<string, object> { { "filter", notFilter } });
+							Syrivo.NotificationCenter.NotificationCenter.DefaultCenter.PostNotification(Constants.ApplyFilterNotificationName, this, new Dictionary<string, object> { { "filter", notFilter } });
 						}
 						break;
 					case "CopyElement":

@@ -97,7 +97,7 @@ namespace WiFiExplorer
 					}
 
 					var scanNetwork = results.Networks.FirstOrDefault(x => string.Equals(x.Bssid, this.Network.Bssid, StringComparison.OrdinalIgnoreCase) && x.Frequency == this.Network.Frequency);
-					dataPoints.Add(new SignalDataPoint(scanNetwork != null ? scanNetwork.Rssi : -120, results.Timestamp));
+					dataPoints.Add(new SignalDataPoint(scanNetwork != null ? scanNetwork.Rssi : Constants.NoRssiData, results.Timestamp));
 				}
 			}
 
@@ -124,7 +124,7 @@ namespace WiFiExplorer
 				properties.Add(new KeyValuePair<string, string>("Security", ConvertToString(new SecurityModeToShortStringConverter(), network.SecurityMode)));
 				properties.Add(new KeyValuePair<string, string>("Mode", ConvertToString(new PhyModeToStringConverter(), network.PhyMode)));
 				properties.Add(new KeyValuePair<string, string>("Max Rate", ConvertToString(new RateToStringConverter(), network.MaxRate)));
-				properties.Add(new KeyValuePair<string, string>("Signal", Settings.Default.Units == 1 ? $"{network.RssiAsPercentage}%" : $"{network.Rssi} dBm"));
+				properties.Add(new KeyValuePair<string, string>("Signal", Settings.Default.Units == Constants.UnitsPercentage ? $"{network.RssiAsPercentage}%" : $"{network.Rssi} dBm"));
 			}
 
 			return properties;
