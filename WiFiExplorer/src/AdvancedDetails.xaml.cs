@@ -352,13 +352,13 @@ namespace WiFiExplorer
 					// refilters only once it is complete.
 					this.AdvancedDetailsTreeGrid.FilterDescriptors.SuspendNotifications();
 
-					FilterDescriptor fd1 = new FilterDescriptor();
-					fd1.Member = "FilterName";
-					fd1.Operator = FilterOperator.Contains;
-					fd1.Value = searchText;
-					fd1.IsCaseSensitive = false;
+					FilterDescriptor filterDescriptor = new FilterDescriptor();
+					filterDescriptor.Member = "FilterName";
+					filterDescriptor.Operator = FilterOperator.Contains;
+					filterDescriptor.Value = searchText;
+					filterDescriptor.IsCaseSensitive = false;
 
-					this.AdvancedDetailsTreeGrid.FilterDescriptors.Add(fd1);
+					this.AdvancedDetailsTreeGrid.FilterDescriptors.Add(filterDescriptor);
 
 					this.AdvancedDetailsTreeGrid.FilterDescriptors.ResumeNotifications();
 				}

@@ -60,12 +60,12 @@ namespace WiFiExplorer.Preferences
         /// <summary>
         /// An unknown key leaves the selection unchanged; the window is still shown.
         /// </summary>
-        public void ShowAt(string settings)
+        public void ShowAt(string key)
         {
             // Select the nav item whose tag matches the requested key (if any)
             foreach (ListBoxItem item in NavigationList.Items)
             {
-                if ((string)item.Tag == settings)
+                if ((string)item.Tag == key)
                 {
                     NavigationList.SelectedItem = item;
                     break;

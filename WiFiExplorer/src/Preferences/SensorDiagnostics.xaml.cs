@@ -70,7 +70,7 @@ public partial class SensorDiagnostics
 		_agent.ScriptFailedWithError += RemoteAgent_ScriptFailedWithError;
 		_agent.CredentialForAgent += RemoteAgent_CredentialForAgent;
 
-		Block.SetLineHeight(TextBox, 1);
+		Block.SetLineHeight(OutputTextBox, 1);
 		Title = "WiFi Explorer Pro";
 		TitleLabel.Content = $"Run diagnostics on {_sensor.Name}:";
 	}
@@ -87,7 +87,7 @@ public partial class SensorDiagnostics
 		// starts from a fresh document holding exactly one.
 		var documentForScript = new FlowDocument();
 		documentForScript.Blocks.Add(new Paragraph());
-		TextBox.Document = documentForScript;
+		OutputTextBox.Document = documentForScript;
 		// No newline here: the "OK" or error text from the callbacks finishes this line.
 		AppendOutput($"Connecting over SSH to {_sensor.Hostname} on port {_sensor.Port}: ");
 		var script = Encoding.ASCII.GetString(Properties.Resources.RemoteDiagnosticsScript);
@@ -207,7 +207,7 @@ public partial class SensorDiagnostics
 		// The pattern is greedy, so it spans from the first asterisk to the last. "*failed*\r\n"
 		// becomes "", a red "failed", and then "\r\n". Script output lines that contain asterisks
 		// are coloured the same way.
-		if (TextBox.Document.Blocks.FirstBlock is Paragraph firstParagraph)
+		if (OutputTextBox.Document.Blocks.FirstBlock is Paragraph firstParagraph)
 		{
 			const string pattern = @"\*.*\*";
 			var patternRegex = new Regex(pattern);
@@ -226,7 +226,7 @@ public partial class SensorDiagnostics
 			{
 				firstParagraph.Inlines.Add(new Run(line));
 			}
-			TextBox.ScrollToEnd();
+			OutputTextBox.ScrollToEnd();
 		}
 	}
 
@@ -244,7 +244,7 @@ public partial class SensorDiagnostics
 	private void CopyToClipboardButton_Click(object sender, RoutedEventArgs e)
 	{
 		// Copies plain text, so the red colouring is lost.
-		Clipboard.SetText(new TextRange(TextBox.Document.ContentStart, TextBox.Document.ContentEnd).Text);
+		Clipboard.SetText(new TextRange(OutputTextBox.Document.ContentStart, OutputTextBox.Document.ContentEnd).Text);
 	}
 
 	private void RunAgainButton_Click(object sender, RoutedEventArgs e)
