@@ -44,7 +44,7 @@ namespace WiFiExplorer
                     }
                     else {
                         messageText = "An unknown error has occurred.";
-                        actionButtonUrl = "https://www.vendor.example/contact/";
+                        actionButtonUrl = Constants.SupportUrl;
                     }
 
                     if (messageText != null) {
@@ -542,7 +542,7 @@ namespace WiFiExplorer
         }
 
         private void MenuItemReportIssue_Click(object sender, RoutedEventArgs e) {
-            Process.Start(new ProcessStartInfo("https://www.vendor.example/contact/") {
+            Process.Start(new ProcessStartInfo(Constants.SupportUrl) {
                 UseShellExecute = true
             });
         }

@@ -65,7 +65,7 @@ namespace WiFiExplorer
                     message = $"An unexpected error occurred while initializing the Wi-Fi subsystem.\n\nError: {ex.Message}";
                 }
 
-                AlertDialog.ShowFatalAlert(this, title, message, "https://www.vendor.example/contact/");
+                AlertDialog.ShowFatalAlert(this, title, message, Constants.SupportUrl);
                 return false;
             }
         }
@@ -150,7 +150,7 @@ namespace WiFiExplorer
                             // A network is stale after 45 seconds unseen, e.g. last seen at
                             // 10:00:00 and now 10:00:45 gives stale. Stale marking runs even when
                             // deletion is off.
-                            network.IsStale = (now - network.LastSeen).TotalSeconds >= 45;
+                            network.IsStale = (now - network.LastSeen).TotalSeconds >= Constants.StaleThresholdSeconds;
                             // Raised on every scan so views showing elapsed time since LastSeen
                             // refresh.
                             network.NotifyPropertyChanged(nameof(network.LastSeen));

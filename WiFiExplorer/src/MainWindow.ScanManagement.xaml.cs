@@ -724,7 +724,7 @@ namespace WiFiExplorer
 
             // Sensors on ports 19000 to 19100 inclusive get UnsecureSensorScanEngine; all other
             // ports get SensorScanEngine.
-            if (19000 <= sensor.Port && sensor.Port <= 19100)
+            if (Constants.DefaultUnsecureSensorPortLow <= sensor.Port && sensor.Port <= Constants.DefaultUnsecureSensorPortHigh)
             {
                 this.ScanEngine = new UnsecureSensorScanEngine(sensor);
             }

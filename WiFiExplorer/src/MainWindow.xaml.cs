@@ -364,8 +364,8 @@ namespace WiFiExplorer
             //
             // Observe relevant notifications
             //
-            NotificationCenter.DefaultCenter.AddObserver("CreateColumnNotification", HandleCreateColumnNotification);
-            NotificationCenter.DefaultCenter.AddObserver("ApplyFilterNotification", HandleApplyFilterNotification);
+            NotificationCenter.DefaultCenter.AddObserver(Constants.CreateColumnNotificationName, HandleCreateColumnNotification);
+            NotificationCenter.DefaultCenter.AddObserver(Constants.ApplyFilterNotificationName, HandleApplyFilterNotification);
             
             // The helper is readonly, so this constructor is the only place it can be set.
             this.Dot11NetFieldHelper = new Dot11NetFieldHelper();
