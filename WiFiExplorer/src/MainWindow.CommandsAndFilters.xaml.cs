@@ -442,7 +442,7 @@ namespace WiFiExplorer
                 // With an empty list the percentage stays 0 instead of dividing by zero. For
                 // example, 12 displayed out of 40 found shows "(30%)".
                 if (this.Networks.Any()) {
-                    percentage = ((double)this.NetworksGridView.Items.Count / (double)this.Networks.Count) * 100.0;
+                    percentage = ((double)this.NetworksGridView.Items.Count / this.Networks.Count) * 100.0;
                 }
                 this.FooterLabel.Text = String.Format("Networks Found: {0}, Displayed: {1} ({2:0}%)", this.Networks.Count, this.NetworksGridView.Items.Count, percentage);
             }
@@ -609,7 +609,7 @@ namespace WiFiExplorer
         private void EditCopyCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             IInputElement? focusedElement = FocusManager.GetFocusedElement(this);
             if (focusedElement is RadWatermarkTextBox || focusedElement is System.Windows.Controls.Primitives.TextBoxBase || focusedElement is System.Windows.Controls.PasswordBox) {
-                e.CanExecute = ApplicationCommands.Copy.CanExecute(null, (UIElement)focusedElement);
+                e.CanExecute = ApplicationCommands.Copy.CanExecute(null, focusedElement);
             }
             else {
                 e.CanExecute = this.NetworksGridView.SelectedItem != null;
@@ -629,7 +629,7 @@ namespace WiFiExplorer
         private void EditPasteCommand_CanExecute(object sender, CanExecuteRoutedEventArgs e) {
             IInputElement? focusedElement = FocusManager.GetFocusedElement(this);
             if (focusedElement is RadWatermarkTextBox || focusedElement is System.Windows.Controls.Primitives.TextBoxBase || focusedElement is System.Windows.Controls.PasswordBox) {
-                e.CanExecute = ApplicationCommands.Paste.CanExecute(null, (UIElement)focusedElement);
+                e.CanExecute = ApplicationCommands.Paste.CanExecute(null, focusedElement);
             }
             else {
                 e.CanExecute = Clipboard.ContainsText();

@@ -470,8 +470,7 @@ namespace WiFiExplorer
             hasInterfaces = true;
           }
 
-          ScanModeItem item = new InterfaceScanModeItem(interfaceInfo);
-          items.Add(item);
+          items.Add(new InterfaceScanModeItem(interfaceInfo));
         }
       }
       catch (Exception ex)
@@ -495,8 +494,7 @@ namespace WiFiExplorer
           hasSensors = true;
         }
 
-        ScanModeItem item = new SensorScanModeItem(sensor);
-        items.Add(item);
+        items.Add(new SensorScanModeItem(sensor));
       }
 
       if (!hasSensors)

@@ -243,10 +243,6 @@ namespace WiFiExplorer
 
         public async void Show(string fileName = null)
         {
-            // The last-used id is read before anything else; in the code shown it is read into a
-            // local that nothing else uses.
-            var lastUsedItemId = WiFiExplorer.Properties.Settings.Default.LastUsedScanItemId;
-
             base.Show();
 
             // When the Wi-Fi subsystem fails to start, the window is shown but no scan mode list
@@ -379,7 +375,7 @@ namespace WiFiExplorer
 
                         // The scan is stopped only when the removed interface is the one being
                         // scanned.
-                        if ((ScanEngine as ScanEngine) is ScanEngine interfaceScanEngine && interfaceScanEngine.IsRunning() && interfaceScanEngine.InterfaceId == e.InterfaceId)
+                        if (ScanEngine is ScanEngine interfaceScanEngine && interfaceScanEngine.IsRunning() && interfaceScanEngine.InterfaceId == e.InterfaceId)
                         {
                             StopScan();
                         }
@@ -496,7 +492,7 @@ namespace WiFiExplorer
                 // Connected flags are updated only during an interface scan; sensor engines have
                 // no local interface id.
                 if (IsScanning == true &&
-                    ScanEngine as ScanEngine is ScanEngine engine)
+                    ScanEngine is ScanEngine engine)
                 {
                     MarkConnectedNetworks(engine.InterfaceId);
                 }
@@ -543,7 +539,7 @@ namespace WiFiExplorer
             }
             else if (e.PropertyName == "GridLinesVisibility")
             {
-                NetworksGridView.GridLinesVisibility = (Telerik.Windows.Controls.GridView.GridLinesVisibility)GridLinesVisibilityToTelerikGridLinesVisibilityConverter.Convert(Properties.Settings.Default.GridLinesVisibility);
+                NetworksGridView.GridLinesVisibility = GridLinesVisibilityToTelerikGridLinesVisibilityConverter.Convert(Properties.Settings.Default.GridLinesVisibility);
             }
             else if (e.PropertyName == "FontSize")
             {

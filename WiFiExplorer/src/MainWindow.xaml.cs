@@ -223,7 +223,7 @@ namespace WiFiExplorer
             // Set the grid lines and font size of the networks grid view based on the values
             // stored in the preferences
             //
-            this.NetworksGridView.GridLinesVisibility = (GridLinesVisibility) GridLinesVisibilityToTelerikGridLinesVisibilityConverter.Convert(Properties.Settings.Default.GridLinesVisibility);
+            this.NetworksGridView.GridLinesVisibility = GridLinesVisibilityToTelerikGridLinesVisibilityConverter.Convert(Properties.Settings.Default.GridLinesVisibility);
             // FontSize must be assigned before RowHeight, which is derived from it.
             this.NetworksGridView.FontSize = Properties.Settings.Default.FontSize;
             
