@@ -34,7 +34,7 @@ namespace WiFiExplorer {
             ShowErrorMessage(message, information);
         }
 
-        private void SaveScanResultsIfNeeded(Action onSuccessCalback, Action onCancelCallback = null) {
+        private void SaveScanResultsIfNeeded(Action onSuccessCallback, Action onCancelCallback = null) {
             // The prompt appears only for live sessions with results; file sessions are already on
             // disk. If it is suppressed, or there is nothing to save, the success callback runs at
             // once.
@@ -51,9 +51,9 @@ namespace WiFiExplorer {
                 // The suppression choice is stored whichever button was pressed, including Cancel.
                 Properties.Settings.Default.SuppressSaveAlert = alert.SuppressionButton.IsChecked ?? false;
                 if (result == AlertResult.FirstButton) {
-                    SaveScanResults(onSuccessCalback);
+                    SaveScanResults(onSuccessCallback);
                 } else if (result == AlertResult.SecondButton) {
-                    onSuccessCalback?.Invoke();
+                    onSuccessCallback?.Invoke();
                 } else if (result == AlertResult.ThirdButton) {
                     onCancelCallback?.Invoke();
                 }
@@ -61,7 +61,7 @@ namespace WiFiExplorer {
                 // callback.
                 return;
             }
-            onSuccessCalback?.Invoke();
+            onSuccessCallback?.Invoke();
         }
 
         private void SaveScanResults(Action onSuccessCallback = null) {
@@ -455,10 +455,10 @@ namespace WiFiExplorer {
         private void OnSensorPropertyChanged(object sender, ItemPropertyChangedEventArgs args) {
             var item = args.Item as Sensor;
             if (item != null) {
-                var lastSensorItem = ScanModeComboBox.Items.OfType<SensorScanModeItem>().FirstOrDefault(x => x?.Sensor.Id == item.Id);
-                if (lastSensorItem != null) {
-                    lastSensorItem.Header = item.Name;
-                    if (lastSensorItem == ScanModeComboBox.SelectedItem) {
+                var sensorItem = ScanModeComboBox.Items.OfType<SensorScanModeItem>().FirstOrDefault(x => x?.Sensor.Id == item.Id);
+                if (sensorItem != null) {
+                    sensorItem.Header = item.Name;
+                    if (sensorItem == ScanModeComboBox.SelectedItem) {
                         // A change to any property other than Name on the selected sensor restarts
                         // the running scan so it takes effect; a rename only updates the header.
                         if (args.PropertyName != null && !args.PropertyName.Equals("Name") && IsInScanMode) {

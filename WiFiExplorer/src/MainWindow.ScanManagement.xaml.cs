@@ -220,7 +220,7 @@ namespace WiFiExplorer
 
                 if (IsInScanMode)
                 {
-                    ScanStatusBarLabel.Text = $"Scanning: Wi-Fi";
+                    ScanStatusBarLabel.Text = "Scanning: Wi-Fi";
                 }
             }
             else if (ScanModeComboBox.SelectedItem is SensorScanModeItem selectedSensorItem)
@@ -652,7 +652,7 @@ namespace WiFiExplorer
 
         private void ResetState()
         {
-            Title = $"WiFi Explorer Pro";
+            Title = "WiFi Explorer Pro";
             FooterLabel.Text = string.Empty;
 
             // Networks is locked while clearing because it is also used from scan engine

@@ -262,19 +262,19 @@ namespace WiFiExplorer
             // Set the menu header to include a leading underscore to indicate
             // the alternate shortcut key will launch the help
             //
-            this.HelpMenuItem.Header = $"WiFi Explorer Pro {"_Help"}";
+            this.HelpMenuItem.Header = $"{Constants.AppName} _Help";
 
             //
             // Set the menu header to include a leading underscore to indicate
             // the alternate shortcut key will launch the release notes website
             //
-            this.ReleaseNotesMenuItem.Header = $"WiFi Explorer Pro {"_Release Notes"}";
+            this.ReleaseNotesMenuItem.Header = $"{Constants.AppName} _Release Notes";
 
             //
             // Set the menu header to include a leading underscore to indicate
             // the alternate shortcut key will launch the about box
             //
-            this.AboutMenuItem.Header = $"_About WiFi Explorer Pro";
+            this.AboutMenuItem.Header = "_About WiFi Explorer Pro";
 
             //
             // Set the spectrum object's ItemsSource to our Networks collection
