@@ -41,7 +41,7 @@ namespace WiFiExplorer
         /// -120 dBm stands for no reading yet. The -1 defaults below mean not reported:
         /// HasChannelUtilization and the field index test for them.
         /// </summary>
-        private int _rssi = -120;
+        private int _rssi = Constants.NoRssiData;
         private double _beaconAirtime = -1;
         private SecurityMode _securityMode = SecurityMode.Unknown;
         private FastTransitionMode _fastTransitionMode = FastTransitionMode.Unknown;
@@ -722,11 +722,11 @@ namespace WiFiExplorer
             // set gives Infrastructure.
             if (network.CapabilityInformation != 65535)
             {
-                if ((network.CapabilityInformation & 0x1) == 0 && (network.CapabilityInformation & 0x2) != 0)
+                if ((network.CapabilityInformation & IeFields.CapabilityEssMask) == 0 && (network.CapabilityInformation & IeFields.CapabilityIbssMask) != 0)
                 {
                     Type = NetworkType.AdHoc;
                 }
-                else if ((network.CapabilityInformation & 0x1) == 0 && (network.CapabilityInformation & 0x2) == 0)
+                else if ((network.CapabilityInformation & IeFields.CapabilityEssMask) == 0 && (network.CapabilityInformation & IeFields.CapabilityIbssMask) == 0)
                 {
                     Type = NetworkType.Mesh;
                 }
@@ -1395,7 +1395,7 @@ namespace WiFiExplorer
                         // CheckTokens has already ensured a matching "(" is on the stack.
                         operatorStack.Pop(); // Pop the '('
                     }
-                    else if (token == "OR" || token == "AND" || token == "NOT")
+                    else if (token == Constants.FilterOperatorOr || token == Constants.FilterOperatorAnd || token == Constants.FilterOperatorNot)
                     {
                         operatorStack.Push(token);
                     }
@@ -2098,7 +2098,7 @@ namespace WiFiExplorer
         /// </summary>
         private static void EvaluateStack(Stack<bool> stack, string op)
         {
-            if (op == "NOT")
+            if (op == Constants.FilterOperatorNot)
             {
                 if (stack.TryPop(out bool right))
                 {
@@ -2107,11 +2107,11 @@ namespace WiFiExplorer
             }
             else if (stack.TryPop(out bool right) && stack.TryPop(out bool left))
             {
-                if (op == "OR")
+                if (op == Constants.FilterOperatorOr)
                 {
                     stack.Push(right || left);
                 }
-                else if (op == "AND")
+                else if (op == Constants.FilterOperatorAnd)
                 {
                     stack.Push(right && left);
                 }
@@ -2299,7 +2299,7 @@ namespace WiFiExplorer
                                 // capability byte at i + 4. The size check above guarantees that
                                 // byte exists. Bit 0 set means over the DS, and bit 0 clear means
                                 // over the air.
-                                if ((ieData[i + 4] & 0x01) == 0)
+                                if ((ieData[i + 4] & IeFields.MdFtOverDsMask) == 0)
                                 {
                                     fastTransition = FastTransitionMode.OverTheAir;
                                 }
@@ -2371,9 +2371,9 @@ namespace WiFiExplorer
                                 // matching the field encoding. Bit 2 is the width flag, and 40 MHz
                                 // is set only when both the flag and an offset are present. An
                                 // operation element read in pass two can still widen this.
-                                channelOffset = (SecondaryChannelOffset)((int)ieData[i + 3] & 0x3);
+                                channelOffset = (SecondaryChannelOffset)((int)ieData[i + 3] & IeFields.HtOperSecondaryChannelOffsetMask);
 
-                                int channelWidthFlag = (int)ieData[i + 3] & 0x04;
+                                int channelWidthFlag = (int)ieData[i + 3] & IeFields.HtOperChannelWidthMask;
 
                                 if (channelWidthFlag != 0
                                     && channelOffset != SecondaryChannelOffset.None)
@@ -2470,8 +2470,8 @@ namespace WiFiExplorer
                                 // In the first HT capability info byte, bit 5 is short GI at 20
                                 // MHz and bit 6 is short GI at 40 MHz. They are read here because
                                 // pass three chooses its HT rate tables from them.
-                                sgi40 = (ieData[i + 2] & (1 << 6)) != 0;
-                                sgi20 = (ieData[i + 2] & (1 << 5)) != 0;
+                                sgi40 = (ieData[i + 2] & IeFields.HtCapShort40Mask) != 0;
+                                sgi20 = (ieData[i + 2] & IeFields.HtCapShort20Mask) != 0;
                                 break;
                             }
 
@@ -2479,8 +2479,8 @@ namespace WiFiExplorer
                             {
                                 // In the first VHT capability info byte, bit 5 is short GI at 80
                                 // MHz and bit 6 is short GI at 160 MHz.
-                                sgi160 = (ieData[i + 2] & (1 << 6)) != 0;
-                                sgi80 = (ieData[i + 2] & (1 << 5)) != 0;
+                                sgi160 = (ieData[i + 2] & IeFields.VhtCapShortGiFor160Mask) != 0;
+                                sgi80 = (ieData[i + 2] & IeFields.VhtCapShortGiFor80Mask) != 0;
                                 break;
                             }
 
@@ -2554,8 +2554,8 @@ namespace WiFiExplorer
                                 // Only the low byte of the little-endian pairwise count is read.
                                 // Suites start at i + 10 and are 4 bytes each. Example: a count of
                                 // 2 puts suites at i + 10 and i + 14, and the AKM count at i + 18.
-                                int pairwiseCiphers = (int)ieData[i + 8] & 0xff;
-                                int iel = i + 8 + 2;
+                                int pairwiseCiphers = (int)ieData[i + Constants.RsnCipherCountOffset] & 0xff;
+                                int iel = i + Constants.RsnCipherCountOffset + 2;
 
                                 for (int num2 = 0; num2 < pairwiseCiphers; num2++)
                                 {
@@ -2595,7 +2595,7 @@ namespace WiFiExplorer
                                         wpa = true;
                                     }
 
-                                    iel += 4; // 4 == oui.Length
+                                    iel += Constants.RsnCipherTypeSize; // 4 == oui.Length
                                 }
 
                                 AuthKeyManagementFlags akmFlags = 0;
@@ -2689,7 +2689,7 @@ namespace WiFiExplorer
                                         foundFtAkm = true;
                                     }
 
-                                    numAuthKeysOffset += 4; // 4 == oui.Length
+                                    numAuthKeysOffset += Constants.RsnAkmTypeSize; // 4 == oui.Length
                                 }
 
                                 if (!foundFtAkm)
@@ -2702,8 +2702,8 @@ namespace WiFiExplorer
                                 // protection capable, and bit 6 (0x40) is management frame
                                 // protection required.
                                 int rsnCapabilityFlags = ((ieData[numAuthKeysOffset + 1] & 0xFF) << 8) | (ieData[numAuthKeysOffset] & 0xFF);
-                                bool hasMgmtFrameProtCapable = (rsnCapabilityFlags & 0x0080) == 0x0080;
-                                bool hasMgmtFrameProtRequired = (rsnCapabilityFlags & 0x0040) == 0x0040;
+                                bool hasMgmtFrameProtCapable = (rsnCapabilityFlags & IeFields.RsneMfpcMask) == IeFields.RsneMfpcMask;
+                                bool hasMgmtFrameProtRequired = (rsnCapabilityFlags & IeFields.RsneMfprMask) == IeFields.RsneMfprMask;
 
                                 // PSK-family AKMs give wpa2. SAE-family AKMs give sae, plus wpa3
                                 // or wpa2 depending on the protection bits and the band. Example:
@@ -2839,7 +2839,7 @@ namespace WiFiExplorer
                                 // for every vendor branch below. Each branch ends in break, so
                                 // only the first OUI that matches is examined. The size < 5 guard
                                 // covers the OUI and the type byte read by most branches.
-                                int ciscoOffset = i + 2;
+                                int ciscoOffset = i + Constants.VendorIdOffset;
 
                                 if (size < 5)
                                 {
@@ -2921,7 +2921,7 @@ namespace WiFiExplorer
                                                 }
 
                                                 int saeCapFlags = ((ieData[akmOffset + 1] & 0xFF) << 8) | (ieData[akmOffset] & 0xFF);
-                                                bool hasMgmtFrameProtRequired = (saeCapFlags & 0x0040) == 0x0040;
+                                                bool hasMgmtFrameProtRequired = (saeCapFlags & IeFields.RsneMfprMask) == IeFields.RsneMfprMask;
 
                                                 // Only an SAE AKM together with the required
                                                 // protection bit sets wpa3Compatibility. At the end
@@ -2956,8 +2956,8 @@ namespace WiFiExplorer
                                                 // + 12 is the count's low byte and the suites start
                                                 // at i + 14.
                                                 wpa = true;
-                                                int cipherCount = ieData[i + 2 + 10] & 0xFF;
-                                                int cipherIndex = i + 2 + 10 + 2; // skip past count
+                                                int cipherCount = ieData[i + Constants.WpaCipherCountOffset] & 0xFF;
+                                                int cipherIndex = i + Constants.WpaCipherCountOffset + 2; // skip past count
 
                                                 for (int j = 0; j < cipherCount; j++)
                                                 {
@@ -2978,7 +2978,7 @@ namespace WiFiExplorer
                                                         cipherType |= CipherType.Wep104;
                                                     }
 
-                                                    cipherIndex += 4; // skip past current cipher
+                                                    cipherIndex += Constants.WpaCipherTypeSize; // skip past current cipher
                                                 }
 
                                                 // Any 802.1X suite sets enterprise. That flag is
@@ -3011,7 +3011,7 @@ namespace WiFiExplorer
                                                         foundFtAkm = true;
                                                     }
 
-                                                    akmOffset += 4; // skip to next element
+                                                    akmOffset += Constants.WpaAkmTypeSize; // skip to next element
                                                 }
 
                                                 if (foundFtAkm)
@@ -3459,9 +3459,9 @@ namespace WiFiExplorer
                                                              (((int)ieData[i + 4] & 0xff) << 8) |
                                                              ((int)ieData[i + 3] & 0xff);
 
-                                            bool vhtPresent = ((heOpParams & 0x004000) != 0);   // Bit 14
-                                            bool coHostingBssPresent = ((heOpParams & 0x008000) != 0);   // Bit 15
-                                            bool vhtInfoPresent = ((heOpParams & 0x020000) != 0);   // Bit 17
+                                            bool vhtPresent = ((heOpParams & IeFields.HeOperVhtOperationInfoPresentMask) != 0);   // Bit 14
+                                            bool coHostingBssPresent = ((heOpParams & IeFields.HeOperCoHostedBssMask) != 0);   // Bit 15
+                                            bool vhtInfoPresent = ((heOpParams & IeFields.HeOper6GhzOperationInfoPresentMask) != 0);   // Bit 17
 
                                             // offset counts from i. The optional fields move the
                                             // block that follows: +3 when bit 14 is set and +1
@@ -3488,7 +3488,7 @@ namespace WiFiExplorer
                                             // bytes are the centre segments. Value 3 means 160 MHz
                                             // unless both centres are set and more than 16 apart,
                                             // which means 80+80.
-                                            int channelWidthField = ieData[i + offset + 0 + 1] & 0x3;
+                                            int channelWidthField = ieData[i + offset + 0 + 1] & IeFields.HeOper6GhzChannelWidthMask;
 
                                             int ch0 = ieData[i + offset + 1 + 1] & 0xff;
 
@@ -3538,7 +3538,7 @@ namespace WiFiExplorer
                                             // MHz. As with the other operation elements, a later
                                             // one in the buffer overrides earlier HE or VHT
                                             // values.
-                                            bool infoPresent = (ieData[i + 3] & 1) != 0;
+                                            bool infoPresent = (ieData[i + 3] & IeFields.EhtOperInfoPresentMask) != 0;
                                             int offset = 8;
 
                                             if (infoPresent)
@@ -3641,7 +3641,7 @@ namespace WiFiExplorer
                                 // short-GI rate and the normal rate are added.
                                 for (int j = 0; j < 10 && streams < 32; j++)
                                 {
-                                    temp = (int)ieData[i + 5 + j] & 0xff;
+                                    temp = (int)ieData[i + Constants.HtMcsOffset + j] & 0xff;
 
                                     for (int k = 0; k < 8 && streams < 32; streams++, k++)
                                     {
@@ -3720,7 +3720,7 @@ namespace WiFiExplorer
                                 // Each 2-bit field means: 0 for MCS 0-7, 1 for 0-8, 2 for 0-9, 3
                                 // for unsupported. Example: 0xFA gives MCS 0-9 on streams 1 and 2
                                 // and nothing on 3 and 4, so 2 streams.
-                                temp = (int)ieData[i + 10] & 0xff;
+                                temp = (int)ieData[i + Constants.VhtMcsOffset] & 0xff;
 
                                 for (int j = 0; j < 4; j++)
                                 {
@@ -3854,8 +3854,7 @@ namespace WiFiExplorer
                                 // MCS maps start at offset 17.
                                 int offset = i + 3;
 
-                                int mcsIndex = 17;
-                                int converted = 11;
+                                int mcsIndex = Constants.HeMcsOffset;
                                 int highest = 0;
                                 int streams = 0;
                                 double rate;
@@ -3873,10 +3872,10 @@ namespace WiFiExplorer
                                             // 80+80 maps. Each map pair is Rx then Tx, 2 bytes
                                             // each. Only the Rx map is read, which is why the
                                             // index steps over 2 bytes between reads.
-                                            int hambe = ieData[offset + 6] & 0xff;
+                                            int hambe = ieData[offset + Constants.HeCwsOffset] & 0xff;
 
-                                            bool heCapBand2 = (hambe & (1 << 3)) == (1 << 3);
-                                            bool eightCeightMcs = (hambe & (1 << 4)) == (1 << 4);
+                                            bool heCapBand2 = (hambe & IeFields.HeCapPhyCws160In5GhzMask) == IeFields.HeCapPhyCws160In5GhzMask;
+                                            bool eightCeightMcs = (hambe & IeFields.HeCapPhyCws160And80Plus80In5GhzMask) == IeFields.HeCapPhyCws160And80Plus80In5GhzMask;
 
                                             mcsBwMask = ieData[offset + mcsIndex + 1] << 8 | ieData[offset + mcsIndex];
                                             mcsIndex += 2;
@@ -4070,7 +4069,7 @@ namespace WiFiExplorer
 
                                     case IeExtTypes.EhtCapabilities:
                                         {
-                                            // converted (11) skips the 2-byte EHT MAC capabilities
+                                            // EhtMcsOffset (11) skips the 2-byte EHT MAC capabilities
                                             // and the 9-byte PHY capabilities. Each 3-byte MCS/NSS
                                             // set gives stream counts in low nibbles: byte 0 for
                                             // MCS 0-9, byte 1 for 10-11, byte 2 for 12-13. The 160
@@ -4087,9 +4086,9 @@ namespace WiFiExplorer
                                                channelWidth == ChannelWidth.ChannelWidth40MHz ||
                                                channelWidth == ChannelWidth.ChannelWidth80MHz)
                                             {
-                                                mcsSets = ((uint)ieData[offset + converted + 2] << 16 |
-                                                           (uint)ieData[offset + converted + 1] << 8 |
-                                                                 ieData[offset + converted]) & 0x00ffffff;
+                                                mcsSets = ((uint)ieData[offset + Constants.EhtMcsOffset + 2] << 16 |
+                                                           (uint)ieData[offset + Constants.EhtMcsOffset + 1] << 8 |
+                                                                 ieData[offset + Constants.EhtMcsOffset]) & 0x00ffffff;
 
                                                 if (channelWidth == ChannelWidth.ChannelWidth80MHz)
                                                 {
@@ -4139,9 +4138,9 @@ namespace WiFiExplorer
                                             }
                                             else if (channelWidth == ChannelWidth.ChannelWidth160MHz)
                                             {
-                                                mcsSets = ((uint)ieData[offset + converted + mcsLen + 2] << 16 |
-                                                           (uint)ieData[offset + converted + mcsLen + 1] << 8 |
-                                                                 ieData[offset + converted + mcsLen]) & 0x00ffffff;
+                                                mcsSets = ((uint)ieData[offset + Constants.EhtMcsOffset + mcsLen + 2] << 16 |
+                                                           (uint)ieData[offset + Constants.EhtMcsOffset + mcsLen + 1] << 8 |
+                                                                 ieData[offset + Constants.EhtMcsOffset + mcsLen]) & 0x00ffffff;
 
                                                 r = Constants.HeRates160Mhz;
 
@@ -4180,9 +4179,9 @@ namespace WiFiExplorer
                                             }
                                             else if (channelWidth == ChannelWidth.ChannelWidth320MHz)
                                             {
-                                                mcsSets = ((uint)ieData[offset + converted + 6 + 2] << 16 |
-                                                           (uint)ieData[offset + converted + 6 + 1] << 8 |
-                                                                 ieData[offset + converted + 6]) & 0x00ffffff;
+                                                mcsSets = ((uint)ieData[offset + Constants.EhtMcsOffset + 6 + 2] << 16 |
+                                                           (uint)ieData[offset + Constants.EhtMcsOffset + 6 + 1] << 8 |
+                                                                 ieData[offset + Constants.EhtMcsOffset + 6]) & 0x00ffffff;
 
                                                 r = Constants.HeRates320Mhz;
 
@@ -4277,7 +4276,7 @@ namespace WiFiExplorer
 
                         case IeTypes.VendorSpecific:
                             {
-                                int ciscoOffset = i + 2;
+                                int ciscoOffset = i + Constants.VendorIdOffset;
 
                                 if (size >= 5)
                                 {
@@ -4298,7 +4297,7 @@ namespace WiFiExplorer
                                             subsOffset += 4;
                                             subsLen -= 4;
 
-                                            if (subType == 0x1011 && deviceName == null)
+                                            if (subType == IeFields.WpsTypeDeviceName && deviceName == null)
                                             {
                                                 deviceName = System.Text.Encoding.UTF8.GetString(ieData, subsOffset, Math.Min(subLength, 32)).Trim();
                                             }
@@ -4557,7 +4556,7 @@ namespace WiFiExplorer
 
                 // 0xDD (221) is the vendor-specific element ID, the same as IeTypes.VendorSpecific
                 // in the parse.
-                if (id == 0xDD && l >= 3)
+                if (id == (int)IeTypes.VendorSpecific && l >= 3)
                 {
                     string oui = $"{ies[i + 2]:X2}:{ies[i + 3]:X2}:{ies[i + 4]:X2}";
                     ouis.Add(oui);
