@@ -48,7 +48,7 @@ namespace WiFiExplorer
         private double[] _basicRates = Array.Empty<double>();
         private double[] _rates = Array.Empty<double>();
         private int _stations = -1;
-        private int _channelUtiliation = -1;
+        private int _channelUtilization = -1;
         private int _streams = 1;
         private int _ieCount = -1;
         private int _ieTotalLength = -1;
@@ -532,12 +532,12 @@ namespace WiFiExplorer
 
         public int ChannelUtilization
         {
-            get => _channelUtiliation;
+            get => _channelUtilization;
             set
             {
-                if (_channelUtiliation != value)
+                if (_channelUtilization != value)
                 {
-                    _channelUtiliation = value;
+                    _channelUtilization = value;
                     NotifyPropertyChanged(nameof(ChannelUtilization));
                 }
             }
@@ -2488,7 +2488,7 @@ namespace WiFiExplorer
                             {
                                 // The payload is the channel width byte, then centre segment 0,
                                 // then centre segment 1.
-                                int channelWidthProperty = (int)ieData[i + 2] & 0xFF;
+                                int channelWidthField = (int)ieData[i + 2] & 0xFF;
                                 int ch0 = (int)ieData[i + 3] & 0xFF;
                                 int ch1 = (int)ieData[i + 4] & 0xFF;
 
@@ -2497,7 +2497,7 @@ namespace WiFiExplorer
                                 // giving 80+80. Width 1 with ch1 0 gives 80 MHz. Width 1 with a
                                 // difference from 9 to 16 leaves the width unchanged, and width 0
                                 // keeps the HT result.
-                                switch (channelWidthProperty)
+                                switch (channelWidthField)
                                 {
                                     case 1:
                                         if (ch1 > 0)
@@ -2555,141 +2555,141 @@ namespace WiFiExplorer
                                 // Suites start at i + 10 and are 4 bytes each. Example: a count of
                                 // 2 puts suites at i + 10 and i + 14, and the AKM count at i + 18.
                                 int pairwiseCiphers = (int)ieData[i + Constants.RsnCipherCountOffset] & 0xff;
-                                int iel = i + Constants.RsnCipherCountOffset + 2;
+                                int pairwiseSuiteOffset = i + Constants.RsnCipherCountOffset + 2;
 
-                                for (int num2 = 0; num2 < pairwiseCiphers; num2++)
+                                for (int pairwiseIndex = 0; pairwiseIndex < pairwiseCiphers; pairwiseIndex++)
                                 {
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnWep40, iel))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnWep40, pairwiseSuiteOffset))
                                     {
                                         cipherType |= CipherType.Wep40;
                                     }
-                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnTkip, iel))
+                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnTkip, pairwiseSuiteOffset))
                                     {
                                         cipherType |= CipherType.Tkip;
                                     }
-                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnCcmp, iel))
+                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnCcmp, pairwiseSuiteOffset))
                                     {
                                         cipherType |= CipherType.Ccmp;
                                     }
-                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnWep104, iel))
+                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnWep104, pairwiseSuiteOffset))
                                     {
                                         cipherType |= CipherType.Wep104;
                                     }
-                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnGcmp, iel))
+                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnGcmp, pairwiseSuiteOffset))
                                     {
                                         cipherType |= CipherType.Gcmp;
                                     }
-                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnGcmp256, iel))
+                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnGcmp256, pairwiseSuiteOffset))
                                     {
                                         cipherType |= CipherType.Gcmp256;
                                     }
-                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnCcmp256, iel))
+                                    else if (ByteArrayUtils.Compare(ieData, Constants.RsnCcmp256, pairwiseSuiteOffset))
                                     {
                                         cipherType |= CipherType.Ccmp256;
                                     }
 
                                     // A TKIP pairwise suite also sets wpa. Together with wpa2 that
                                     // selects a WPA2 transition mode at the end.
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnTkip, iel))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnTkip, pairwiseSuiteOffset))
                                     {
                                         wpa = true;
                                     }
 
-                                    iel += Constants.RsnCipherTypeSize; // 4 == oui.Length
+                                    pairwiseSuiteOffset += Constants.RsnCipherTypeSize; // 4 == oui.Length
                                 }
 
                                 AuthKeyManagementFlags akmFlags = 0;
                                 // The AKM count is again low byte only, and its suites start two
                                 // bytes after it. Each suite can match at most one of the
                                 // constants below. An FT suite also sets foundFtAkm.
-                                int numAuthKeys = ieData[iel];
-                                int numAuthKeysOffset = iel + 2;
+                                int akmCount = ieData[pairwiseSuiteOffset];
+                                int akmOffset = pairwiseSuiteOffset + 2;
                                 bool foundFtAkm = false;
 
-                                for (int j = 0; j < numAuthKeys; j++)
+                                for (int j = 0; j < akmCount; j++)
                                 {
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmPsk, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmPsk, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.Psk;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmPskSha256, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmPskSha256, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.PskSha256;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtPsk, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtPsk, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.FtOverPsk;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtPskSha384, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtPskSha384, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.FtOverPskSha384;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmPskSha384, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmPskSha384, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.PskSha384;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmSae, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmSae, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.Sae;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtSae, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtSae, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.FtOverSae;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmSaeGroupDepHash, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmSaeGroupDepHash, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.SaeGroupHash;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtSaeGroupDepHash, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtSaeGroupDepHash, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.FtOverSaeGroupHash;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmWpa, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmWpa, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.Ieee8021x;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFt8021X, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFt8021X, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.FtOver8021x;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmWpaSha256, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmWpaSha256, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.Ieee8021xSha256;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmWpaSha384SuiteB, numAuthKeysOffset)
-                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtIeee8021XSha384, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmWpaSha384SuiteB, akmOffset)
+                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtIeee8021XSha384, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.Ieee8021xSha384;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmOwe, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmOwe, akmOffset))
                                     {
                                         akmFlags |= AuthKeyManagementFlags.Owe;
                                     }
 
-                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFt8021X, numAuthKeysOffset)
-                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtPsk, numAuthKeysOffset)
-                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtSae, numAuthKeysOffset)
-                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtIeee8021XSha384, numAuthKeysOffset)
-                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtPskSha384, numAuthKeysOffset)
-                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtSaeGroupDepHash, numAuthKeysOffset))
+                                    if (ByteArrayUtils.Compare(ieData, Constants.RsnAkmFt8021X, akmOffset)
+                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtPsk, akmOffset)
+                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtSae, akmOffset)
+                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtIeee8021XSha384, akmOffset)
+                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtPskSha384, akmOffset)
+                                        || ByteArrayUtils.Compare(ieData, Constants.RsnAkmFtSaeGroupDepHash, akmOffset))
                                     {
                                         foundFtAkm = true;
                                     }
 
-                                    numAuthKeysOffset += Constants.RsnAkmTypeSize; // 4 == oui.Length
+                                    akmOffset += Constants.RsnAkmTypeSize; // 4 == oui.Length
                                 }
 
                                 if (!foundFtAkm)
@@ -2701,7 +2701,7 @@ namespace WiFiExplorer
                                 // and is little-endian. Bit 7 (0x80) is management frame
                                 // protection capable, and bit 6 (0x40) is management frame
                                 // protection required.
-                                int rsnCapabilityFlags = ((ieData[numAuthKeysOffset + 1] & 0xFF) << 8) | (ieData[numAuthKeysOffset] & 0xFF);
+                                int rsnCapabilityFlags = ((ieData[akmOffset + 1] & 0xFF) << 8) | (ieData[akmOffset] & 0xFF);
                                 bool hasMgmtFrameProtCapable = (rsnCapabilityFlags & IeFields.RsneMfpcMask) == IeFields.RsneMfpcMask;
                                 bool hasMgmtFrameProtRequired = (rsnCapabilityFlags & IeFields.RsneMfprMask) == IeFields.RsneMfprMask;
 
@@ -2835,18 +2835,18 @@ namespace WiFiExplorer
 
                         case IeTypes.VendorSpecific:
                             {
-                                // ciscoOffset is the position of the OUI, the first payload byte,
+                                // ouiOffset is the position of the OUI, the first payload byte,
                                 // for every vendor branch below. Each branch ends in break, so
                                 // only the first OUI that matches is examined. The size < 5 guard
                                 // covers the OUI and the type byte read by most branches.
-                                int ciscoOffset = i + Constants.VendorIdOffset;
+                                int ouiOffset = i + Constants.VendorIdOffset;
 
                                 if (size < 5)
                                 {
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.WiFiAllianceVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.WiFiAllianceVendorId, ouiOffset))
                                 {
                                     // The vendor type byte follows the OUI. Types not listed below
                                     // are ignored.
@@ -2870,7 +2870,7 @@ namespace WiFiExplorer
                                                 // the end of this element, so a short element or a
                                                 // wrong count ends the branch instead of throwing.
                                                 // Example: a pairwise count of 1 puts the AKM count
-                                                // at transOffset + 2 + 4.
+                                                // at pairwiseCountOffset + 2 + 4.
                                                 int offset = i;
                                                 int nextIeOffset = i + size + 2;
                                                 int scanOffset = offset + 2 + 3 + 1; // skip past element ID, length, OUI, and vendor type
@@ -2880,15 +2880,15 @@ namespace WiFiExplorer
                                                     break;
                                                 }
 
-                                                int transOffset = scanOffset + 6; // skip past version and group cipher
-                                                if (transOffset + 2 > nextIeOffset)
+                                                int pairwiseCountOffset = scanOffset + 6; // skip past version and group cipher
+                                                if (pairwiseCountOffset + 2 > nextIeOffset)
                                                 {
                                                     break;
                                                 }
 
-                                                int transCount = ieData[transOffset] & 0xFF;
-                                                int akmScanOffset = transOffset + 2; // skip past count
-                                                akmScanOffset += transCount * 4;
+                                                int pairwiseCount = ieData[pairwiseCountOffset] & 0xFF;
+                                                int akmScanOffset = pairwiseCountOffset + 2; // skip past count
+                                                akmScanOffset += pairwiseCount * 4;
 
                                                 if (akmScanOffset + 2 > nextIeOffset)
                                                 {
@@ -2941,7 +2941,7 @@ namespace WiFiExplorer
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.MicrosoftVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.MicrosoftVendorId, ouiOffset))
                                 {
                                     byte vendorType = ieData[i + 2 + 3];
 
@@ -3032,7 +3032,7 @@ namespace WiFiExplorer
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.AlcatelVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.AlcatelVendorId, ouiOffset))
                                 {
                                     int subType = ieData[i + 2 + 3];
 
@@ -3047,19 +3047,19 @@ namespace WiFiExplorer
                                     // header. An element holding only the header is skipped.
                                     // Example: size 14 with a one-byte header gives a 10-byte name
                                     // at i + 6. A later matching element replaces an earlier name.
-                                    int ssidSize = size - 3 - 1;
+                                    int nameSize = size - 3 - 1;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.AltaVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.AltaVendorId, ouiOffset))
                                 {
                                     byte vendorType = ieData[i + 2 + 3];
 
@@ -3068,35 +3068,35 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int eox = i + size + 2;
+                                    int elementEnd = i + size + 2;
 
                                     int scanOffset = i + 2 + 3 + 1;
 
                                     // Skips a length-prefixed field, then 1 + 6 more bytes, and
                                     // then reads a length-prefixed name. Both the skip and the
-                                    // name are checked against eox, the end of the element.
+                                    // name are checked against elementEnd, the end of the element.
                                     int nameLength = ieData[scanOffset];
                                     scanOffset += 1 + nameLength + 1 + 6;
 
-                                    if (scanOffset + 1 > eox)
+                                    if (scanOffset + 1 > elementEnd)
                                     {
                                         break;
                                     }
 
-                                    int ssidSize = ieData[scanOffset];
+                                    int nameSize = ieData[scanOffset];
                                     scanOffset++;
 
-                                    if (scanOffset + ssidSize > eox)
+                                    if (scanOffset + nameSize > elementEnd)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, scanOffset, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, scanOffset, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.AristaVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.AristaVendorId, ouiOffset))
                                 {
                                     // The branch continues only when header byte 0 is zero and the
                                     // little-endian 16-bit value in header bytes 1-2 equals 6. The
@@ -3107,19 +3107,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 3;
+                                    int nameSize = size - 3 - 3;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 3, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 3, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.ArubaVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.ArubaVendorId, ouiOffset))
                                 {
                                     byte otherSubType = ieData[i + 2 + 3];
                                     byte subType = ieData[i + 2 + 3 + 1];
@@ -3131,19 +3131,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 3;
+                                    int nameSize = size - 3 - 3;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 3, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 3, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.BeldenVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.BeldenVendorId, ouiOffset))
                                 {
                                     int subType = ieData[i + 2 + 3];
 
@@ -3152,19 +3152,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 1;
+                                    int nameSize = size - 3 - 1;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.CiscoVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.CiscoVendorId, ouiOffset))
                                 {
                                     byte subType = ieData[i + 2 + 3];
 
@@ -3173,19 +3173,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 1;
+                                    int nameSize = size - 3 - 1;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.ExtremeVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.ExtremeVendorId, ouiOffset))
                                 {
                                     byte subType = ieData[i + 2 + 3];
 
@@ -3194,19 +3194,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 4;
+                                    int nameSize = size - 3 - 4;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 4, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 4, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.FortinetVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.FortinetVendorId, ouiOffset))
                                 {
                                     byte subType = ieData[i + 2 + 3];
 
@@ -3239,7 +3239,7 @@ namespace WiFiExplorer
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.HuaweiVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.HuaweiVendorId, ouiOffset))
                                 {
                                     if (ieData[i + 2 + 3 + 0] != 1 ||
                                           ((ieData[i + 2 + 3 + 2] << 8 | ieData[i + 2 + 3 + 1]) != 1))
@@ -3247,19 +3247,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 3;
+                                    int nameSize = size - 3 - 3;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 3, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 3, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.MeterVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.MeterVendorId, ouiOffset))
                                 {
                                     int subType = ieData[i + 2 + 3];
 
@@ -3268,19 +3268,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 1;
+                                    int nameSize = size - 3 - 1;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.MikrotikVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.MikrotikVendorId, ouiOffset))
                                 {
                                     int offset = 1;
 
@@ -3296,12 +3296,12 @@ namespace WiFiExplorer
                                             // Within record 1 the name starts 10 bytes in. A
                                             // record of 18 bytes gives an 8-byte name, and one of
                                             // 10 bytes or fewer gives none.
-                                            int ssidOffset = 10;
-                                            int ssidSize = propSize - ssidOffset;
+                                            int nameOffset = 10;
+                                            int nameSize = propSize - nameOffset;
 
-                                            if (ssidSize > 0)
+                                            if (nameSize > 0)
                                             {
-                                                deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + offset + ssidOffset, ssidSize);
+                                                deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + offset + nameOffset, nameSize);
                                             }
                                         }
 
@@ -3311,7 +3311,7 @@ namespace WiFiExplorer
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.MistVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.MistVendorId, ouiOffset))
                                 {
                                     int subType = ieData[i + 2 + 3];
 
@@ -3320,19 +3320,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 1;
+                                    int nameSize = size - 3 - 1;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.NokiaVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.NokiaVendorId, ouiOffset))
                                 {
                                     byte subType = ieData[i + 2 + 3];
 
@@ -3341,19 +3341,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 2;
+                                    int nameSize = size - 3 - 2;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 2, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 2, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.RuckusVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.RuckusVendorId, ouiOffset))
                                 {
                                     byte subType = ieData[i + 2 + 3];
 
@@ -3362,19 +3362,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 1;
+                                    int nameSize = size - 3 - 1;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.TelecomVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.TelecomVendorId, ouiOffset))
                                 {
                                     byte subType = ieData[i + 2 + 3];
 
@@ -3383,19 +3383,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 1;
+                                    int nameSize = size - 3 - 1;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.UbiquitiVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.UbiquitiVendorId, ouiOffset))
                                 {
                                     byte subType = ieData[i + 2 + 3];
 
@@ -3404,19 +3404,19 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 1;
+                                    int nameSize = size - 3 - 1;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 1, nameSize);
 
                                     break;
                                 }
 
-                                if (ByteArrayUtils.Compare(ieData, Constants.ZebraVendorId, ciscoOffset))
+                                if (ByteArrayUtils.Compare(ieData, Constants.ZebraVendorId, ouiOffset))
                                 {
                                     if (ieData[i + 2 + 3] != 1)
                                     {
@@ -3428,14 +3428,14 @@ namespace WiFiExplorer
                                         break;
                                     }
 
-                                    int ssidSize = size - 3 - 9;
+                                    int nameSize = size - 3 - 9;
 
-                                    if (ssidSize <= 0)
+                                    if (nameSize <= 0)
                                     {
                                         break;
                                     }
 
-                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 9, ssidSize);
+                                    deviceName = System.Text.Encoding.UTF8.GetString(ieData, i + 2 + 3 + 9, nameSize);
 
                                     break;
                                 }
@@ -3461,7 +3461,7 @@ namespace WiFiExplorer
 
                                             bool vhtPresent = ((heOpParams & IeFields.HeOperVhtOperationInfoPresentMask) != 0);   // Bit 14
                                             bool coHostingBssPresent = ((heOpParams & IeFields.HeOperCoHostedBssMask) != 0);   // Bit 15
-                                            bool vhtInfoPresent = ((heOpParams & IeFields.HeOper6GhzOperationInfoPresentMask) != 0);   // Bit 17
+                                            bool sixGhzInfoPresent = ((heOpParams & IeFields.HeOper6GhzOperationInfoPresentMask) != 0);   // Bit 17
 
                                             // offset counts from i. The optional fields move the
                                             // block that follows: +3 when bit 14 is set and +1
@@ -3479,7 +3479,7 @@ namespace WiFiExplorer
                                                 offset++;   // MaxCoHostedBSSIDIndicator;
                                             }
 
-                                            if (!vhtInfoPresent)
+                                            if (!sixGhzInfoPresent)
                                             {
                                                 break;
                                             }
@@ -3544,7 +3544,7 @@ namespace WiFiExplorer
                                             if (infoPresent)
                                             {
                                                 // Byte 8
-                                                byte baseChan = (byte)(ieData[i + offset] & 0x7);
+                                                byte channelWidthField = (byte)(ieData[i + offset] & 0x7);
 
                                                 // Byte 9
                                                 int ch0 = ieData[i + offset + 1] & 0xff;
@@ -3552,7 +3552,7 @@ namespace WiFiExplorer
                                                 // Byte 10
                                                 int ch1 = ieData[i + offset + 2] & 0xff;
 
-                                                switch (baseChan)
+                                                switch (channelWidthField)
                                                 {
                                                     case 0:
                                                         channelWidth = ChannelWidth.ChannelWidth20MHz;
@@ -3628,24 +3628,24 @@ namespace WiFiExplorer
                     {
                         case IeTypes.HtCapabilities:
                             {
-                                int temp = 0;
-                                int streams = 0;
+                                int mcsBitmapByte = 0;
+                                int mcs = 0;
                                 int highestMcs = 0;
                                 double rate = 0;
                                 double sgiRate = 0;
 
                                 // The HT MCS bitmap starts at payload byte 3, i + 5, after the
                                 // 2-byte capability info and the A-MPDU byte. Only 32 bits of its
-                                // 10 bytes are read. Here streams is the MCS index 0..31, which
+                                // 10 bytes are read. Here mcs is the MCS index 0..31, which
                                 // indexes the HT tables, so each table needs 32 entries. Both the
                                 // short-GI rate and the normal rate are added.
-                                for (int j = 0; j < 10 && streams < 32; j++)
+                                for (int j = 0; j < 10 && mcs < 32; j++)
                                 {
-                                    temp = (int)ieData[i + Constants.HtMcsOffset + j] & 0xff;
+                                    mcsBitmapByte = (int)ieData[i + Constants.HtMcsOffset + j] & 0xff;
 
-                                    for (int k = 0; k < 8 && streams < 32; streams++, k++)
+                                    for (int k = 0; k < 8 && mcs < 32; mcs++, k++)
                                     {
-                                        if (((temp >> k) & 0x01) != 1)
+                                        if (((mcsBitmapByte >> k) & 0x01) != 1)
                                         {
                                             continue;
                                         }
@@ -3654,22 +3654,22 @@ namespace WiFiExplorer
                                         {
                                             if (sgi40)
                                             {
-                                                sgiRate = Constants.HtRates40MhzShortGi[streams];
+                                                sgiRate = Constants.HtRates40MhzShortGi[mcs];
                                             }
 
-                                            rate = Constants.HtRates40Mhz[streams];
+                                            rate = Constants.HtRates40Mhz[mcs];
                                         }
                                         else
                                         {
                                             if (sgi20)
                                             {
-                                                sgiRate = Constants.HtRates20MhzShortGi[streams];
+                                                sgiRate = Constants.HtRates20MhzShortGi[mcs];
                                             }
 
-                                            rate = Constants.HtRates20Mhz[streams];
+                                            rate = Constants.HtRates20Mhz[mcs];
                                         }
 
-                                        highestMcs = streams;
+                                        highestMcs = mcs;
 
                                         if (sgiRate > 0)
                                         {
@@ -3708,8 +3708,8 @@ namespace WiFiExplorer
 
                         case IeTypes.VhtCapabilities:
                             {
-                                int channelWidthFlag = 0;
-                                int temp = 0;
+                                int mcsMapField = 0;
+                                int mcsMap = 0;
                                 double rate = 0;
                                 double sgiRate = 0;
                                 int streams = 0;
@@ -3720,14 +3720,14 @@ namespace WiFiExplorer
                                 // Each 2-bit field means: 0 for MCS 0-7, 1 for 0-8, 2 for 0-9, 3
                                 // for unsupported. Example: 0xFA gives MCS 0-9 on streams 1 and 2
                                 // and nothing on 3 and 4, so 2 streams.
-                                temp = (int)ieData[i + Constants.VhtMcsOffset] & 0xff;
+                                mcsMap = (int)ieData[i + Constants.VhtMcsOffset] & 0xff;
 
                                 for (int j = 0; j < 4; j++)
                                 {
                                     highest = 0;
-                                    channelWidthFlag = (temp >> (j * 2)) & 0x03;
+                                    mcsMapField = (mcsMap >> (j * 2)) & 0x03;
 
-                                    switch (channelWidthFlag)
+                                    switch (mcsMapField)
                                     {
                                         default:
                                             break;
@@ -3855,7 +3855,7 @@ namespace WiFiExplorer
                                 int offset = i + 3;
 
                                 int mcsIndex = Constants.HeMcsOffset;
-                                int highest = 0;
+                                int nss = 0;
                                 int streams = 0;
                                 double rate;
 
@@ -3864,18 +3864,18 @@ namespace WiFiExplorer
                                     case IeExtTypes.HeCapabilities:
                                         {
                                             int mcsBwMask = 0;
-                                            int nss = 0;
-                                            int index = 0;
+                                            int maxMcs = 0;
+                                            int mcsMapField = 0;
 
                                             // In the first PHY capability byte, bit 3 marks that
                                             // the 160 MHz maps are present and bit 4 marks the
                                             // 80+80 maps. Each map pair is Rx then Tx, 2 bytes
                                             // each. Only the Rx map is read, which is why the
                                             // index steps over 2 bytes between reads.
-                                            int hambe = ieData[offset + Constants.HeCwsOffset] & 0xff;
+                                            int channelWidthSet = ieData[offset + Constants.HeCwsOffset] & 0xff;
 
-                                            bool heCapBand2 = (hambe & IeFields.HeCapPhyCws160In5GhzMask) == IeFields.HeCapPhyCws160In5GhzMask;
-                                            bool eightCeightMcs = (hambe & IeFields.HeCapPhyCws160And80Plus80In5GhzMask) == IeFields.HeCapPhyCws160And80Plus80In5GhzMask;
+                                            bool has160MhzMcsMap = (channelWidthSet & IeFields.HeCapPhyCws160In5GhzMask) == IeFields.HeCapPhyCws160In5GhzMask;
+                                            bool has80Plus80MhzMcsMap = (channelWidthSet & IeFields.HeCapPhyCws160And80Plus80In5GhzMask) == IeFields.HeCapPhyCws160And80Plus80In5GhzMask;
 
                                             mcsBwMask = ieData[offset + mcsIndex + 1] << 8 | ieData[offset + mcsIndex];
                                             mcsIndex += 2;
@@ -3886,26 +3886,26 @@ namespace WiFiExplorer
                                             {
                                                 for (int j = 0; j < 8; j++)
                                                 {
-                                                    nss = 0;
+                                                    maxMcs = 0;
 
                                                     // Eight 2-bit fields, one per stream: 0 means MCS
                                                     // 0-7, 1 means 0-9, 2 means 0-11, 3 means
                                                     // unsupported. The HE tables therefore need at least
                                                     // 12 entries. Example: map 0xFFFA gives MCS 0-11 on
                                                     // 2 streams.
-                                                    index = (mcsBwMask >> (2 * j)) & 3;
-                                                    switch (index)
+                                                    mcsMapField = (mcsBwMask >> (2 * j)) & 3;
+                                                    switch (mcsMapField)
                                                     {
                                                         case 0x00:
-                                                            nss = 7;
+                                                            maxMcs = 7;
                                                             break;
 
                                                         case 0x01:
-                                                            nss = 9;
+                                                            maxMcs = 9;
                                                             break;
 
                                                         case 0x02:
-                                                            nss = 11;
+                                                            maxMcs = 11;
                                                             break;
 
                                                         case 0x03:
@@ -3913,11 +3913,11 @@ namespace WiFiExplorer
                                                             break;
                                                     }
 
-                                                    if (nss > 0)
+                                                    if (maxMcs > 0)
                                                     {
                                                         streams++;
 
-                                                        for (int k = 0; k <= nss; k++)
+                                                        for (int k = 0; k <= maxMcs; k++)
                                                         {
                                                             rate = 0;
                                                             
@@ -3948,7 +3948,7 @@ namespace WiFiExplorer
                                                 spatialStreams = streams;
                                             }
 
-                                            if (heCapBand2)
+                                            if (has160MhzMcsMap)
                                             {
                                                 streams = 0;
 
@@ -3962,21 +3962,21 @@ namespace WiFiExplorer
 
                                                 for (int j = 0; j < 8; j++)
                                                 {
-                                                    nss = 0;
+                                                    maxMcs = 0;
 
-                                                    index = (mcsBwMask >> (2 * j)) & 3;
-                                                    switch (index)
+                                                    mcsMapField = (mcsBwMask >> (2 * j)) & 3;
+                                                    switch (mcsMapField)
                                                     {
                                                         case 0x00:
-                                                            nss = 7;
+                                                            maxMcs = 7;
                                                             break;
 
                                                         case 0x01:
-                                                            nss = 9;
+                                                            maxMcs = 9;
                                                             break;
 
                                                         case 0x02:
-                                                            nss = 11;
+                                                            maxMcs = 11;
                                                             break;
 
                                                         case 0x03:
@@ -3984,11 +3984,11 @@ namespace WiFiExplorer
                                                             break;
                                                     }
 
-                                                    if (nss > 0)
+                                                    if (maxMcs > 0)
                                                     {
                                                         streams++;
 
-                                                        for (int k = 0; k <= nss; k++)
+                                                        for (int k = 0; k <= maxMcs; k++)
                                                         {
                                                             if (channelWidth == ChannelWidth.ChannelWidth160MHz)
                                                             {
@@ -4005,7 +4005,7 @@ namespace WiFiExplorer
                                                 }
                                             }
 
-                                            if (!eightCeightMcs)
+                                            if (!has80Plus80MhzMcsMap)
                                             {
                                                 break;
                                             }
@@ -4022,21 +4022,21 @@ namespace WiFiExplorer
 
                                             for (int j = 0; j < 8; j++)
                                             {
-                                                nss = 0;
+                                                maxMcs = 0;
 
-                                                index = (mcsBwMask >> (2 * j)) & 3;
-                                                switch (index)
+                                                mcsMapField = (mcsBwMask >> (2 * j)) & 3;
+                                                switch (mcsMapField)
                                                 {
                                                     case 0x00:
-                                                        nss = 7;
+                                                        maxMcs = 7;
                                                         break;
 
                                                     case 0x01:
-                                                        nss = 9;
+                                                        maxMcs = 9;
                                                         break;
 
                                                     case 0x02:
-                                                        nss = 11;
+                                                        maxMcs = 11;
                                                         break;
 
                                                     case 0x03:
@@ -4044,11 +4044,11 @@ namespace WiFiExplorer
                                                         break;
                                                 }
 
-                                                if (nss > 0)
+                                                if (maxMcs > 0)
                                                 {
                                                     streams++;
 
-                                                    for (int k = 0; k <= nss; k++)
+                                                    for (int k = 0; k <= maxMcs; k++)
                                                     {
                                                         if (channelWidth == ChannelWidth.ChannelWidth80Plus80MHz)
                                                         {
@@ -4080,7 +4080,7 @@ namespace WiFiExplorer
                                             int mcsLen = 3;
                                             double[] r;
                                             uint mcsSets;
-                                            uint sets;
+                                            uint maxNss;
 
                                             if (channelWidth == ChannelWidth.ChannelWidth20MHz ||
                                                channelWidth == ChannelWidth.ChannelWidth40MHz ||
@@ -4103,35 +4103,35 @@ namespace WiFiExplorer
                                                     r = Constants.HeRates20Mhz;
                                                 }
 
-                                                sets = mcsSets & 0xf;
+                                                maxNss = mcsSets & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 0; j <= 9; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
 
-                                                sets = mcsSets >> 8 & 0xf;
+                                                maxNss = mcsSets >> 8 & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 10; j <= 11; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
 
-                                                sets = mcsSets >> 16 & 0xf;
+                                                maxNss = mcsSets >> 16 & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 12; j <= 13; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4144,35 +4144,35 @@ namespace WiFiExplorer
 
                                                 r = Constants.HeRates160Mhz;
 
-                                                sets = mcsSets & 0xf;
+                                                maxNss = mcsSets & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 0; j <= 9; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
 
-                                                sets = mcsSets >> 8 & 0xf;
+                                                maxNss = mcsSets >> 8 & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 10; j <= 11; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
 
-                                                sets = mcsSets >> 16 & 0xf;
+                                                maxNss = mcsSets >> 16 & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 12; j <= 13; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4185,35 +4185,35 @@ namespace WiFiExplorer
 
                                                 r = Constants.HeRates320Mhz;
 
-                                                sets = mcsSets & 0xf;
+                                                maxNss = mcsSets & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 0; j <= 9; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
 
-                                                sets = mcsSets >> 8 & 0xf;
+                                                maxNss = mcsSets >> 8 & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 10; j <= 11; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
 
-                                                sets = mcsSets >> 16 & 0xf;
+                                                maxNss = mcsSets >> 16 & 0xf;
 
-                                                for (highest = 1; highest <= sets; highest++)
+                                                for (nss = 1; nss <= maxNss; nss++)
                                                 {
                                                     for (int j = 12; j <= 13; j++)
                                                     {
-                                                        rate = r[(int)j] * highest;
+                                                        rate = r[(int)j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4276,11 +4276,11 @@ namespace WiFiExplorer
 
                         case IeTypes.VendorSpecific:
                             {
-                                int ciscoOffset = i + Constants.VendorIdOffset;
+                                int ouiOffset = i + Constants.VendorIdOffset;
 
                                 if (size >= 5)
                                 {
-                                    if (ByteArrayUtils.Compare(ieData, Constants.MicrosoftVendorId, ciscoOffset) &&
+                                    if (ByteArrayUtils.Compare(ieData, Constants.MicrosoftVendorId, ouiOffset) &&
                                         ((int)ieData[i + 2 + 3] & 0xff) == 4)
                                     {
                                         int subsOffset = i + 2 + 3 + 1;
