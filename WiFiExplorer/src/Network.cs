@@ -709,9 +709,7 @@ namespace WiFiExplorer
                 ? CarrierBssid
                 : Bssid;
 
-            var vendorSpecificOUIs = VendorSpecificOUIs();
-
-            Vendor = VendorDatabase.SharedDatabase.VendorForBSSID(bssid, vendorSpecificOUIs);
+            Vendor = VendorDatabase.SharedDatabase.VendorForBSSID(bssid, VendorSpecificOUIs());
             // A scan without a device name keeps the previous one.
             DeviceName = !string.IsNullOrEmpty(network.DeviceName)
                 ? network.DeviceName
@@ -1388,8 +1386,7 @@ namespace WiFiExplorer
                         // parentheses to force another grouping.
                         while (operatorStack.Count > 0 && operatorStack.Peek() != "(")
                         {
-                            string op = operatorStack.Pop();
-                            EvaluateStack(resultStack, op);
+                            EvaluateStack(resultStack, operatorStack.Pop());
                         }
 
                         // CheckTokens has already ensured a matching "(" is on the stack.
@@ -1470,16 +1467,14 @@ namespace WiFiExplorer
                     {
                         // Any other token is a single filter term, matched as described at
                         // MatchesFilter.
-                        var result = MatchesFilter(token);
-                        resultStack.Push(result);
+                        resultStack.Push(MatchesFilter(token));
                     }
                 }
 
                 // Evaluate remaining operators on the stack
                 while (operatorStack.Count > 0)
                 {
-                    string op = operatorStack.Pop();
-                    EvaluateStack(resultStack, op);
+                    EvaluateStack(resultStack, operatorStack.Pop());
                 }
 
                 // Operands left without an operator, as in "open secure", leave more than one
@@ -2233,9 +2228,8 @@ namespace WiFiExplorer
                     IeTypes type;
                     IeExtTypes extendedType;
 
-                    int ieNum = (int)ieData[i] & 0xff;
-                    size = (int)ieData[i + 1] & 0xff;
-                    type = (IeTypes)ieNum;
+                    size = ieData[i + 1] & 0xff;
+                    type = (IeTypes)(ieData[i] & 0xff);
 
                     switch (type)
                     {
@@ -2330,7 +2324,7 @@ namespace WiFiExplorer
                                 // i + 4 is the third payload byte, and the size < 3 guard keeps
                                 // the read inside the element. Only bit 3 of that byte adds
                                 // 802.11v. Larger capability fields are not examined.
-                                int flagByte = (int)ieData[i + 4] & 0xFF;
+                                int flagByte = ieData[i + 4] & 0xFF;
                                 const int bssTransitionFlag = (1 << 3);
 
                                 if ((flagByte & bssTransitionFlag) == 0)
@@ -2371,9 +2365,9 @@ namespace WiFiExplorer
                                 // matching the field encoding. Bit 2 is the width flag, and 40 MHz
                                 // is set only when both the flag and an offset are present. An
                                 // operation element read in pass two can still widen this.
-                                channelOffset = (SecondaryChannelOffset)((int)ieData[i + 3] & IeFields.HtOperSecondaryChannelOffsetMask);
+                                channelOffset = (SecondaryChannelOffset)(ieData[i + 3] & IeFields.HtOperSecondaryChannelOffsetMask);
 
-                                int channelWidthFlag = (int)ieData[i + 3] & IeFields.HtOperChannelWidthMask;
+                                int channelWidthFlag = ieData[i + 3] & IeFields.HtOperChannelWidthMask;
 
                                 if (channelWidthFlag != 0
                                     && channelOffset != SecondaryChannelOffset.None)
@@ -2403,7 +2397,7 @@ namespace WiFiExplorer
                             {
                                 // The first payload byte of an extension element is the extension
                                 // ID that selects the HE or EHT element.
-                                extendedType = (IeExtTypes)(int)ieData[i + 2];
+                                extendedType = (IeExtTypes)ieData[i + 2];
 
                                 switch (extendedType)
                                 {
@@ -2459,9 +2453,8 @@ namespace WiFiExplorer
                     IeTypes type;
                     IeExtTypes extendedType;
 
-                    int ieNum = (int)ieData[i] & 0xff;
-                    size = (int)ieData[i + 1] & 0xff;
-                    type = (IeTypes)ieNum;
+                    size = ieData[i + 1] & 0xff;
+                    type = (IeTypes)(ieData[i] & 0xff);
 
                     switch (type)
                     {
@@ -2488,9 +2481,9 @@ namespace WiFiExplorer
                             {
                                 // The payload is the channel width byte, then centre segment 0,
                                 // then centre segment 1.
-                                int channelWidthField = (int)ieData[i + 2] & 0xFF;
-                                int ch0 = (int)ieData[i + 3] & 0xFF;
-                                int ch1 = (int)ieData[i + 4] & 0xFF;
+                                int channelWidthField = ieData[i + 2] & 0xFF;
+                                int ch0 = ieData[i + 3] & 0xFF;
+                                int ch1 = ieData[i + 4] & 0xFF;
 
                                 // Examples: width 1 with ch0 42 and ch1 50 differs by 8, giving
                                 // 160 MHz. Width 1 with ch1 155 differs by 113, which is over 16,
@@ -2554,7 +2547,7 @@ namespace WiFiExplorer
                                 // Only the low byte of the little-endian pairwise count is read.
                                 // Suites start at i + 10 and are 4 bytes each. Example: a count of
                                 // 2 puts suites at i + 10 and i + 14, and the AKM count at i + 18.
-                                int pairwiseCiphers = (int)ieData[i + Constants.RsnCipherCountOffset] & 0xff;
+                                int pairwiseCiphers = ieData[i + Constants.RsnCipherCountOffset] & 0xff;
                                 int pairwiseSuiteOffset = i + Constants.RsnCipherCountOffset + 2;
 
                                 for (int pairwiseIndex = 0; pairwiseIndex < pairwiseCiphers; pairwiseIndex++)
@@ -3445,7 +3438,7 @@ namespace WiFiExplorer
 
                         case IeTypes.ElementIdExtension:
                             {
-                                extendedType = (IeExtTypes)((int)ieData[i + 2] & 0xff);
+                                extendedType = (IeExtTypes)(ieData[i + 2] & 0xff);
 
                                 switch (extendedType)
                                 {
@@ -3455,9 +3448,9 @@ namespace WiFiExplorer
                                             // bytes, payload bytes 1-3, right after the extension
                                             // ID. Example: bytes 00 40 02 give 0x024000, which
                                             // sets bits 14 and 17.
-                                            int heOpParams = ((int)ieData[i + 5] & 0xff) << 16 |
-                                                             (((int)ieData[i + 4] & 0xff) << 8) |
-                                                             ((int)ieData[i + 3] & 0xff);
+                                            int heOpParams = (ieData[i + 5] & 0xff) << 16 |
+                                                             ((ieData[i + 4] & 0xff) << 8) |
+                                                             (ieData[i + 3] & 0xff);
 
                                             bool vhtPresent = ((heOpParams & IeFields.HeOperVhtOperationInfoPresentMask) != 0);   // Bit 14
                                             bool coHostingBssPresent = ((heOpParams & IeFields.HeOperCoHostedBssMask) != 0);   // Bit 15
@@ -3620,9 +3613,8 @@ namespace WiFiExplorer
                     IeTypes type;
                     IeExtTypes extendedType;
 
-                    int ieNum = (int)ieData[i] & 0xff;
-                    size = (int)ieData[i + 1] & 0xff;
-                    type = (IeTypes)ieNum;
+                    size = ieData[i + 1] & 0xff;
+                    type = (IeTypes)(ieData[i] & 0xff);
 
                     switch (type)
                     {
@@ -3641,7 +3633,7 @@ namespace WiFiExplorer
                                 // short-GI rate and the normal rate are added.
                                 for (int j = 0; j < 10 && mcs < 32; j++)
                                 {
-                                    mcsBitmapByte = (int)ieData[i + Constants.HtMcsOffset + j] & 0xff;
+                                    mcsBitmapByte = ieData[i + Constants.HtMcsOffset + j] & 0xff;
 
                                     for (int k = 0; k < 8 && mcs < 32; mcs++, k++)
                                     {
@@ -3720,7 +3712,7 @@ namespace WiFiExplorer
                                 // Each 2-bit field means: 0 for MCS 0-7, 1 for 0-8, 2 for 0-9, 3
                                 // for unsupported. Example: 0xFA gives MCS 0-9 on streams 1 and 2
                                 // and nothing on 3 and 4, so 2 streams.
-                                mcsMap = (int)ieData[i + Constants.VhtMcsOffset] & 0xff;
+                                mcsMap = ieData[i + Constants.VhtMcsOffset] & 0xff;
 
                                 for (int j = 0; j < 4; j++)
                                 {
@@ -4109,7 +4101,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 0; j <= 9; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4120,7 +4112,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 10; j <= 11; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4131,7 +4123,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 12; j <= 13; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4150,7 +4142,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 0; j <= 9; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4161,7 +4153,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 10; j <= 11; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4172,7 +4164,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 12; j <= 13; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4191,7 +4183,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 0; j <= 9; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4202,7 +4194,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 10; j <= 11; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4213,7 +4205,7 @@ namespace WiFiExplorer
                                                 {
                                                     for (int j = 12; j <= 13; j++)
                                                     {
-                                                        rate = r[(int)j] * nss;
+                                                        rate = r[j] * nss;
                                                         rateCodeList.Add(rate);
                                                     }
                                                 }
@@ -4238,10 +4230,8 @@ namespace WiFiExplorer
                     int size;
                     IeTypes type;
 
-                    int ieNum = (int)ieData[i] & 0xff;
-
-                    size = (int)ieData[i + 1] & 0xff;
-                    type = (IeTypes)ieNum;
+                    size = ieData[i + 1] & 0xff;
+                    type = (IeTypes)(ieData[i] & 0xff);
 
                     switch (type)
                     {
@@ -4254,7 +4244,7 @@ namespace WiFiExplorer
                                     // marks a basic rate. Example: 0x8C is basic 6 Mbps, and 0x12
                                     // is a non-basic 9 Mbps. Every rate also goes into
                                     // rateCodeList, so Rates mixes legacy and HT/VHT/HE values.
-                                    int rateVal = (int)ieData[i + j + 2] & 0x7f;
+                                    int rateVal = ieData[i + j + 2] & 0x7f;
                                     bool isBasic = (ieData[i + j + 2] & 0x80) != 0;
 
                                     // Skip BSS membership selectors
@@ -4281,7 +4271,7 @@ namespace WiFiExplorer
                                 if (size >= 5)
                                 {
                                     if (ByteArrayUtils.Compare(ieData, Constants.MicrosoftVendorId, ouiOffset) &&
-                                        ((int)ieData[i + 2 + 3] & 0xff) == 4)
+                                        (ieData[i + 2 + 3] & 0xff) == 4)
                                     {
                                         int subsOffset = i + 2 + 3 + 1;
                                         int subsLen = size - 5 - 1 - 2;
@@ -4656,9 +4646,7 @@ namespace WiFiExplorer
             // Example: IeTotalLength 200 at 6 Mbps gives 240 bytes. (16 + 1920 + 6) / 24 = 80.9,
             // rounded up to 81 symbols × 4 = 324 µs, plus 20 gives 344 µs, which is 0.344 ms. At 1
             // Mbps the same frame takes 1920 + 192 = 2112 µs, which is 2.112 ms.
-            double beaconAirtime = (fullTime + shortTime + (Math.Ceiling((shortPre + (frameLength * 8.0) + plcpTail) / bpsPerSymbol) * microSecPerSymbol)) / 1000; // ms
-
-            return beaconAirtime;
+            return (fullTime + shortTime + (Math.Ceiling((shortPre + (frameLength * 8.0) + plcpTail) / bpsPerSymbol) * microSecPerSymbol)) / 1000; // ms
         }
 
         /// <summary>
