@@ -268,7 +268,7 @@ namespace WiFiExplorer
         /// therefore not the same bit as mask 0x01 above.
         /// </summary>
         public const UInt16 HtOperOperatingModeMask = 0x0003;
-        public const UInt16 HtOperNonGreenfieldStaPresetMask = 0x0004;
+        public const UInt16 HtOperNonGreenfieldStaPresentMask = 0x0004;
         public const UInt16 HtOperReservedB11Mask = 0x0008;
         public const UInt16 HtOperObssNonHtStasPresentMask = 0x0010;
         /// <summary>
@@ -389,7 +389,7 @@ namespace WiFiExplorer
         public const UInt16 CapabilityBssidCriticalUpdateFlagMask = 0x0080;
         public const UInt16 CapabilitySpectrumManagementMask = 0x0100;
         public const UInt16 CapabilityQosMask = 0x0200;
-        public const UInt16 CapabilityShortTimeSlotMask = 0x0400;
+        public const UInt16 CapabilityShortSlotTimeMask = 0x0400;
         public const UInt16 CapabilityApsdMask = 0x0800;
         public const UInt16 CapabilityRadioMeasurementMask = 0x1000;
         public const UInt16 CapabilityEpdMask = 0x2000;

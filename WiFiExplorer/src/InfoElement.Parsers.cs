@@ -585,7 +585,7 @@ namespace WiFiExplorer
             {
                 { 0, "No protection" }, { 1, "Nonmember protection" }, { 2, "20 MHz protection" }, { 3, "Non-HT mixed" }
             }, "dot11.ht_operation.info.ht_protection");
-            info2Field.AddBoolBitfieldWith16BitMask(IeFields.HtOperNonGreenfieldStaPresentDesc, IeFields.HtOperNonGreenfieldStaPresetMask, info2, "Yes", "No", "dot11.ht_operation.info.nongreenfield_sta_present");
+            info2Field.AddBoolBitfieldWith16BitMask(IeFields.HtOperNonGreenfieldStaPresentDesc, IeFields.HtOperNonGreenfieldStaPresentMask, info2, "Yes", "No", "dot11.ht_operation.info.nongreenfield_sta_present");
             info2Field.AddBitfieldWith16BitMask(IeFields.HtOperReservedB11Desc, IeFields.HtOperReservedB11Mask, info2);
             info2Field.AddBoolBitfieldWith16BitMask(IeFields.HtOperObssNonHtStasPresentDesc, IeFields.HtOperObssNonHtStasPresentMask, info2, "Yes", "No", "dot11.ht_operation.info.obss_non_ht_sta_present");
             info2Field.AddDecimalBitfieldWith16BitMask(IeFields.HtOperChannelCenterFreqSeg2Desc, IeFields.HtOperChannelCenterFreqSeg2Mask, info2, "dot11.ht_operation.info.ch_center_freq_segment_2");
@@ -1032,7 +1032,7 @@ namespace WiFiExplorer
             capField.AddBoolBitfieldWith16BitMask(IeFields.CapabilityBssidCriticalUpdateFlagDesc, IeFields.CapabilityBssidCriticalUpdateFlagMask, capability, "Yes", "No", "dot11.nontransmitted_bssid_capability.nontransmitted_bssids_critical_update");
             capField.AddBoolBitfieldWith16BitMask(IeFields.CapabilitySpectrumManagementDesc, IeFields.CapabilitySpectrumManagementMask, capability, "Yes", "No", "dot11.nontransmitted_bssid_capability.spectrum_management");
             capField.AddBoolBitfieldWith16BitMask(IeFields.CapabilityQosDesc, IeFields.CapabilityQosMask, capability, "Yes", "No", "dot11.nontransmitted_bssid_capability.qos");
-            capField.AddBoolBitfieldWith16BitMask(IeFields.CapabilityShortSlotTimeDesc, IeFields.CapabilityShortTimeSlotMask, capability, "Yes", "No", "dot11.nontransmitted_bssid_capability.short_slot_time");
+            capField.AddBoolBitfieldWith16BitMask(IeFields.CapabilityShortSlotTimeDesc, IeFields.CapabilityShortSlotTimeMask, capability, "Yes", "No", "dot11.nontransmitted_bssid_capability.short_slot_time");
             capField.AddBoolBitfieldWith16BitMask(IeFields.CapabilityApsdDesc, IeFields.CapabilityApsdMask, capability, "Yes", "No", "dot11.nontransmitted_bssid_capability.apsd");
             capField.AddBoolBitfieldWith16BitMask(IeFields.CapabilityRadioMeasurementDesc, IeFields.CapabilityRadioMeasurementMask, capability, "Yes", "No", "dot11.nontransmitted_bssid_capability.radio_measurement");
             capField.AddBoolBitfieldWith16BitMask(IeFields.CapabilityEpdDesc, IeFields.CapabilityEpdMask, capability, "Yes", "No", "dot11.nontransmitted_bssid_capability.epd");
