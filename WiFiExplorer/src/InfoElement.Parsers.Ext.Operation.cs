@@ -19,35 +19,35 @@ namespace WiFiExplorer
             uint heOperParams = ((uint)Data[i + 2] << 16 | (uint)Data[i + 1] << 8 | Data[i]) & 0xFFFFFF;
             i += 3;
             InfoElementField heOperField = field.AddSubfield("HE Operation Parameters", $"0x{heOperParams:x6}");
-            heOperField.AddDecimalBitfieldWith24BitMask("Default PE Duration", 0x000007, heOperParams, "dot11.ext.he_oper.he_oper_params.default_pe_duration");
-            heOperField.AddBoolBitfieldWith24BitMask("TWT Required", 0x000008, heOperParams, "Required", "Not required", "dot11.ext.he_oper.he_oper_params.twt_required");
+            heOperField.AddDecimalBitfieldWith24BitMask("Default PE Duration", IeFields.HeOperDefaultPeDurationMask, heOperParams, "dot11.ext.he_oper.he_oper_params.default_pe_duration");
+            heOperField.AddBoolBitfieldWith24BitMask("TWT Required", IeFields.HeOperTwtRequiredMask, heOperParams, "Required", "Not required", "dot11.ext.he_oper.he_oper_params.twt_required");
             // The mask 0x3FF0 covers bits 4 to 13, a 10-bit field lying just below the VHT flag at
             // bit 14.
-            heOperField.AddDecimalBitfieldWith24BitMask("TXOP Duration RTS Threshold", 0x3FF0, heOperParams, "dot11.ext.he_oper.he_oper_params.txop_duration_rts_threshold");
+            heOperField.AddDecimalBitfieldWith24BitMask("TXOP Duration RTS Threshold", IeFields.HeOperTxOpDurationRtsThresholdMask, heOperParams, "dot11.ext.he_oper.he_oper_params.txop_duration_rts_threshold");
 
             // The presence flags are captured before the optional fields are read, because the
             // VHT, co-hosted and 6 GHz blocks follow in that fixed order and each one shifts the
             // offset of the next.
-            vhtInfoPresent = (0x0004000 & heOperParams) != 0;
-            heOperField.AddBoolBitfieldWith24BitMask("VHT Operation Information Present", 0x0004000, heOperParams, "Yes", "No", "dot11.ext.he_oper.he_oper_params.vht_oper_info_present");
-            coHostedBssid = (0x008000 & heOperParams) != 0;
-            heOperField.AddBoolBitfieldWith24BitMask("Co-Hosted BSS", 0x008000, heOperParams, "Yes", "No", "dot11.ext.he_oper.he_oper_params.co_hosted_bss");
-            heOperField.AddBoolBitfieldWith24BitMask("ER SU Disable", 0x010000, heOperParams, "Yes", "No", "dot11.ext.he_oper.he_oper_params.er_su_disable");
-            is6GHzOperation = (0x020000 & heOperParams) != 0;
-            heOperField.AddBoolBitfieldWith24BitMask("6 GHz Operation Information Present", 0x020000, heOperParams, "Yes", "No", "dot11.ext.he_oper.he_oper_params.6ghz_oper_info_present");
-            heOperField.AddBitfieldWith24BitMask("Reserved", 0xFC0000, heOperParams);
+            vhtInfoPresent = (IeFields.HeOperVhtOperationInfoPresentMask & heOperParams) != 0;
+            heOperField.AddBoolBitfieldWith24BitMask("VHT Operation Information Present", IeFields.HeOperVhtOperationInfoPresentMask, heOperParams, "Yes", "No", "dot11.ext.he_oper.he_oper_params.vht_oper_info_present");
+            coHostedBssid = (IeFields.HeOperCoHostedBssMask & heOperParams) != 0;
+            heOperField.AddBoolBitfieldWith24BitMask("Co-Hosted BSS", IeFields.HeOperCoHostedBssMask, heOperParams, "Yes", "No", "dot11.ext.he_oper.he_oper_params.co_hosted_bss");
+            heOperField.AddBoolBitfieldWith24BitMask("ER SU Disable", IeFields.HeOperErSuDisableMask, heOperParams, "Yes", "No", "dot11.ext.he_oper.he_oper_params.er_su_disable");
+            is6GHzOperation = (IeFields.HeOper6GhzOperationInfoPresentMask & heOperParams) != 0;
+            heOperField.AddBoolBitfieldWith24BitMask("6 GHz Operation Information Present", IeFields.HeOper6GhzOperationInfoPresentMask, heOperParams, "Yes", "No", "dot11.ext.he_oper.he_oper_params.6ghz_oper_info_present");
+            heOperField.AddBitfieldWith24BitMask("Reserved", IeFields.HeOperReservedBits18To23Mask, heOperParams);
 
             //BSS Color Information
             byte bssColorInfo = Data[i];
             i += 1;
 
             InfoElementField bssColorField = field.AddSubfield("BSS Color Information", $"0x{bssColorInfo:x2}");
-            bssColorField.AddDecimalBitfieldWith8BitMask("BSS Color", 0x3F, bssColorInfo, "dot11.ext.he_oper.bss_color_info.bss_color");
+            bssColorField.AddDecimalBitfieldWith8BitMask("BSS Color", IeFields.HeOperBssColorMask, bssColorInfo, "dot11.ext.he_oper.bss_color_info.bss_color");
             // Subfields.Last() is the BSS Color entry just added, so this note must stay directly
             // after that call and before the next bitfield is added.
             notes.Add("BSS Color: " + bssColorField.Subfields.Last().Notes);
-            bssColorField.AddBoolBitfieldWith8BitMask("Partial BSS Color", 0x40, bssColorInfo, "Yes", "No", "dot11.ext.he_oper.bss_color_info.partial_bss_color");
-            bssColorField.AddBoolBitfieldWith8BitMask("BSS Color Disabled", 0x80, bssColorInfo, "Yes", "No", "dot11.ext.he_oper.bss_color_info.bss_color_disabled");
+            bssColorField.AddBoolBitfieldWith8BitMask("Partial BSS Color", IeFields.HeOperPartialBssColorMask, bssColorInfo, "Yes", "No", "dot11.ext.he_oper.bss_color_info.partial_bss_color");
+            bssColorField.AddBoolBitfieldWith8BitMask("BSS Color Disabled", IeFields.HeOperBssColorDisabledMask, bssColorInfo, "Yes", "No", "dot11.ext.he_oper.bss_color_info.bss_color_disabled");
 
             //Basic HE-MCS and NSS Set
             ushort heMcsNss = BitConverter.ToUInt16(Data, i);
@@ -65,14 +65,14 @@ namespace WiFiExplorer
             };
 
             InfoElementField heMcsNssField = field.AddSubfield("Basic HE-MCS and NSS Set", $"0x{heMcsNss:x4}");
-            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 1 SS", 0x0003, heMcsNss, maxHeMcses);
-            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 2 SS", 0x000C, heMcsNss, maxHeMcses);
-            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 3 SS", 0x0030, heMcsNss, maxHeMcses);
-            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 4 SS", 0x00C0, heMcsNss, maxHeMcses);
-            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 5 SS", 0x0300, heMcsNss, maxHeMcses);
-            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 6 SS", 0x0C00, heMcsNss, maxHeMcses);
-            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 7 SS", 0x3000, heMcsNss, maxHeMcses);
-            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 8 SS", 0xC000, heMcsNss, maxHeMcses);
+            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 1 SS", IeFields.HeMcsMap1SsMask, heMcsNss, maxHeMcses);
+            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 2 SS", IeFields.HeMcsMap2SsMask, heMcsNss, maxHeMcses);
+            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 3 SS", IeFields.HeMcsMap3SsMask, heMcsNss, maxHeMcses);
+            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 4 SS", IeFields.HeMcsMap4SsMask, heMcsNss, maxHeMcses);
+            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 5 SS", IeFields.HeMcsMap5SsMask, heMcsNss, maxHeMcses);
+            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 6 SS", IeFields.HeMcsMap6SsMask, heMcsNss, maxHeMcses);
+            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 7 SS", IeFields.HeMcsMap7SsMask, heMcsNss, maxHeMcses);
+            heMcsNssField.AddValueBitfieldWith16BitMask("Max HE-MCS for 8 SS", IeFields.HeMcsMap8SsMask, heMcsNss, maxHeMcses);
 
             if (vhtInfoPresent)
             {
@@ -126,10 +126,10 @@ namespace WiFiExplorer
 
                 // The out value is null when no label was produced, so only decoded widths are
                 // added as notes, marked "(6 GHz)" to tell them apart from the EHT width note.
-                controlField.AddValueBitfieldWith8BitMask("Channel Width", 0x03, control, opChanWidth, out string val, "dot11.ext.he_oper.6ghz_oper_info.control.ch_width");
+                controlField.AddValueBitfieldWith8BitMask("Channel Width", IeFields.HeOper6GhzChannelWidthMask, control, opChanWidth, out string val, "dot11.ext.he_oper.6ghz_oper_info.control.ch_width");
                 if (val != null)
                     notes.Add(val + " (6 GHz)");
-                controlField.AddBoolBitfieldWith8BitMask("Duplicate Beacon", 0x04, control, "Yes", "No", "dot11.ext.he_oper.6ghz_oper_info.control.6hgz_duplicate_beacon");
+                controlField.AddBoolBitfieldWith8BitMask("Duplicate Beacon", IeFields.HeOper6GhzDuplicateBeaconMask, control, "Yes", "No", "dot11.ext.he_oper.6ghz_oper_info.control.6hgz_duplicate_beacon");
                 
                 // Bits 3 to 6 of the control byte are decoded as Regulatory Info only when the
                 // element was seen on the 6 GHz band; on other bands the same bits are shown as
@@ -149,7 +149,7 @@ namespace WiFiExplorer
                     };
                     // The mask 0x78 takes bits 3 to 6; a control byte of 0x0A gives width code 2
                     // (80 MHz) and regulatory code 1 (Standard Power AP).
-                    controlField.AddValueBitfieldWith8BitMask("Regulatory Info", 0x78, control, regInfo, out string val2, "dot11.ext.he_oper.6ghz_oper_info.control.regulatory_info");
+                    controlField.AddValueBitfieldWith8BitMask("Regulatory Info", IeFields.HeOper6GhzRegulatoryInfoMask, control, regInfo, out string val2, "dot11.ext.he_oper.6ghz_oper_info.control.regulatory_info");
                     if (val2 != null)
                         notes.Add(val2);
                 }
@@ -180,13 +180,13 @@ namespace WiFiExplorer
             byte qosInfo = Data[i++];
 
             InfoElementField edcaField = field.AddSubfield("QoS Information", $"0x{qosInfo:x2}");
-            edcaField.AddDecimalBitfieldWith8BitMask("EDCA Parameter Set Update Count", 0x0F, qosInfo, "dot11.ext.mu_edca_parameter_set.qos_info.edca_update_count");
-            edcaField.AddBoolBitfieldWith8BitMask("Q-Ack", 0x10, qosInfo, "Yes", "No", "dot11.ext.mu_edca_parameter_set.qos_info.qack");
-            edcaField.AddBoolBitfieldWith8BitMask("Queue Request", 0x20, qosInfo, "Yes", "No", "dot11.ext.mu_edca_parameter_set.qos_info.queue_request");
-            edcaField.AddBoolBitfieldWith8BitMask("TXOP Request", 0x40, qosInfo, "Yes", "No", "dot11.ext.mu_edca_parameter_set.qos_info.txop_request");
+            edcaField.AddDecimalBitfieldWith8BitMask("EDCA Parameter Set Update Count", IeFields.MuEdcaParamSetUpdateCountMask, qosInfo, "dot11.ext.mu_edca_parameter_set.qos_info.edca_update_count");
+            edcaField.AddBoolBitfieldWith8BitMask("Q-Ack", IeFields.MuEdcaParamSetQAckMask, qosInfo, "Yes", "No", "dot11.ext.mu_edca_parameter_set.qos_info.qack");
+            edcaField.AddBoolBitfieldWith8BitMask("Queue Request", IeFields.MuEdcaParamSetQueueReqMask, qosInfo, "Yes", "No", "dot11.ext.mu_edca_parameter_set.qos_info.queue_request");
+            edcaField.AddBoolBitfieldWith8BitMask("TXOP Request", IeFields.MuEdcaParamSetTxOpReqMask, qosInfo, "Yes", "No", "dot11.ext.mu_edca_parameter_set.qos_info.txop_request");
             // This bit is labelled Reserved but is given a field key, unlike the other reserved
             // bits in this file.
-            edcaField.AddBoolBitfieldWith8BitMask("Reserved", 0x80, qosInfo, "Yes", "No", "dot11.ext.mu_edca_parameter_set.qos_info.more_data_ack");
+            edcaField.AddBoolBitfieldWith8BitMask("Reserved", IeFields.MuEdcaParamSetMoreDataAckMask, qosInfo, "Yes", "No", "dot11.ext.mu_edca_parameter_set.qos_info.more_data_ack");
 
             //MU AC Param Records
             InfoElementField muacBeField = field.AddSubfield("MUAC_BE Parameter Record", string.Empty);
@@ -215,12 +215,12 @@ namespace WiFiExplorer
             byte srControl = Data[i++];
 
             InfoElementField srCtrlField = field.AddSubfield("SR Control", $"0x{srControl:x2}");
-            srCtrlField.AddBoolBitfieldWith8BitMask("PSR Disallowed", 0x01, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.psr_disallowed");
-            srCtrlField.AddBoolBitfieldWith8BitMask("Non-SRG OBSS PD SR Disallowed", 0x02, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.non_srg_obss_pd_sr_disallowed");
-            srCtrlField.AddBoolBitfieldWith8BitMask("Non-SRG Offset Present", 0x04, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.non_srg_offset_present");
-            srCtrlField.AddBoolBitfieldWith8BitMask("SRG Information Present", 0x08, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.srg_info_present");
-            srCtrlField.AddBoolBitfieldWith8BitMask("HESIGA Spatial Reuse Value 15 Allowed", 0x10, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.hesiga_sr_val_15_allowed");
-            srCtrlField.AddBitfieldWith8BitMask("Reserved", 0xE0, srControl);
+            srCtrlField.AddBoolBitfieldWith8BitMask("PSR Disallowed", IeFields.SpatialReuseParamSetControlPsrDisallowedMask, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.psr_disallowed");
+            srCtrlField.AddBoolBitfieldWith8BitMask("Non-SRG OBSS PD SR Disallowed", IeFields.SpatialReuseParamSetControlNonSrgObssPdSrDisallowedMask, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.non_srg_obss_pd_sr_disallowed");
+            srCtrlField.AddBoolBitfieldWith8BitMask("Non-SRG Offset Present", IeFields.SpatialReuseParamSetControlNonSrgOffsetPresentMask, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.non_srg_offset_present");
+            srCtrlField.AddBoolBitfieldWith8BitMask("SRG Information Present", IeFields.SpatialReuseParamSetControlSrgInfoPresentMask, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.srg_info_present");
+            srCtrlField.AddBoolBitfieldWith8BitMask("HESIGA Spatial Reuse Value 15 Allowed", IeFields.SpatialReuseParamSetControlHesigaSrVal15AllowedMask, srControl, "Yes", "No", "dot11.ext.spatial_reuse_parameter_set.sr_control.hesiga_sr_val_15_allowed");
+            srCtrlField.AddBitfieldWith8BitMask("Reserved", IeFields.SpatialReuseParamSetControlReservedMask, srControl);
 
             // This relies on the flags above having "Yes" as their Notes. The Reserved bits are
             // added with AddBitfieldWith8BitMask, which takes no Yes/No labels, so they are
@@ -237,12 +237,12 @@ namespace WiFiExplorer
 
             // The optional fields are read in bit order: the non-SRG offset (bit 2) comes first,
             // then the SRG block (bit 3), which is 1 + 1 + 8 + 8 = 18 bytes.
-            if ((0x04 & srControl) != 0)
+            if ((IeFields.SpatialReuseParamSetControlNonSrgOffsetPresentMask & srControl) != 0)
             {
                 byte nonSrgObssPdMaxOffset = Data[i++];
                 field.AddSubfield("Non-SRG OBSS PD Max Offset", nonSrgObssPdMaxOffset, "", "dot11.ext.spatial_reuse_parameter_set.non_srg_obss_pd_max_offset");
             }
-            if ((0x08 & srControl) != 0)
+            if ((IeFields.SpatialReuseParamSetControlSrgInfoPresentMask & srControl) != 0)
             {
                 byte srgObssPdMinOffset = Data[i];
                 i += 1;
@@ -341,29 +341,29 @@ namespace WiFiExplorer
             i += 2;
 
             InfoElementField capInfoField = field.AddSubfield("Capabilities Information", $"0x{capInfo:x4}");
-            capInfoField.AddValueBitfieldWith16BitMask("Minimum MPDU Start Spacing", 0x0007, capInfo, new Dictionary<int, string>
+            capInfoField.AddValueBitfieldWith16BitMask("Minimum MPDU Start Spacing", IeFields.He6GhzBandCapMinMpduStartSpacingMask, capInfo, new Dictionary<int, string>
             {
                 { 0, "No restriction" }, { 1, "1/4 µs" }, { 2, "1/2 µs" }, { 3, "1 µs" }, { 4, "2 µs" }, { 5, "4 µs" }, { 6, "8 µs" }, { 7, "16 µs" },
             }, "dot11.ext.he_6ghz_band_cap.cap_info.min_mpdu_start_spacing");
             // Each step in the exponent doubles the size, starting from 8K at 0; for example,
             // exponent 3 gives 8K × 2³ = 64K.
-            capInfoField.AddValueBitfieldWith16BitMask("Maximum A-MPDU Length Exponent", 0x0038, capInfo, new Dictionary<int, string>
+            capInfoField.AddValueBitfieldWith16BitMask("Maximum A-MPDU Length Exponent", IeFields.He6GhzBandCapMaxAmpduLengthExpMask, capInfo, new Dictionary<int, string>
             {
                 { 0, "Maximum A-MPDU size is 8K" }, { 1, "Maximum A-MPDU size is 16K" }, { 2, "Maximum A-MPDU size is 32K" }, { 3, "Maximum A-MPDU size is 64K" }, { 4, "Maximum A-MPDU size is 128K" }, { 5, "Maximum A-MPDU size is 256K" }, { 6, "Maximum A-MPDU size is 512K" }, { 7, "Maximum A-MPDU size is 1024K" }
             }, "dot11.ext.he_6ghz_band_cap.cap_info.max_ampdu_length_exponent");
-            capInfoField.AddValueBitfieldWith16BitMask("Maximum MPDU Length", 0x00C0, capInfo, new Dictionary<int, string>
+            capInfoField.AddValueBitfieldWith16BitMask("Maximum MPDU Length", IeFields.He6GhzBandCapMaxMpduLengthMask, capInfo, new Dictionary<int, string>
             {
                 { 0, "3895 bytes" }, { 1, "7991 bytes" }, { 2, "11454 bytes" }, { 3, "Reserved" }
             }, "dot11.ext.he_6ghz_band_cap.cap_info.max_mpdu_length");
-            capInfoField.AddBitfieldWith16BitMask("Reserved", 0x0100, capInfo);
-            capInfoField.AddValueBitfieldWith16BitMask("SM Power Save", 0x0600, capInfo, new Dictionary<int, string>
+            capInfoField.AddBitfieldWith16BitMask("Reserved", IeFields.He6GhzBandCapB8ReservedMask, capInfo);
+            capInfoField.AddValueBitfieldWith16BitMask("SM Power Save", IeFields.He6GhzBandCapSmPowerSaveMask, capInfo, new Dictionary<int, string>
             {
                 { 0, "Static" }, { 1, "Dynamic" }, { 2, "Reserved" }, { 3, "Disabled or Not Supported" }
             }, "dot11.ext.he_6ghz_band_cap.cap_info.sm_power_save");
-            capInfoField.AddBoolBitfieldWith16BitMask("RD Responder", 0x0800, capInfo, "dot11.ext.he_6ghz_band_cap.cap_info.rd_responder");
-            capInfoField.AddBoolBitfieldWith16BitMask("Rx Antenna Pattern Consistency", 0x1000, capInfo, "dot11.ext.he_6ghz_band_cap.cap_info.rx_antenna_pattern_consistency");
-            capInfoField.AddBoolBitfieldWith16BitMask("Tx Antenna Pattern Consistency", 0x2000, capInfo, "dot11.ext.he_6ghz_band_cap.cap_info.tx_antenna_pattern_consistency");
-            capInfoField.AddBitfieldWith16BitMask("Reserved", 0xC000, capInfo);
+            capInfoField.AddBoolBitfieldWith16BitMask("RD Responder", IeFields.He6GhzBandCapRdResponderMask, capInfo, "dot11.ext.he_6ghz_band_cap.cap_info.rd_responder");
+            capInfoField.AddBoolBitfieldWith16BitMask("Rx Antenna Pattern Consistency", IeFields.He6GhzBandCapRxAntPatternConsistencyMask, capInfo, "dot11.ext.he_6ghz_band_cap.cap_info.rx_antenna_pattern_consistency");
+            capInfoField.AddBoolBitfieldWith16BitMask("Tx Antenna Pattern Consistency", IeFields.He6GhzBandCapTxAntPatternConsistencyMask, capInfo, "dot11.ext.he_6ghz_band_cap.cap_info.tx_antenna_pattern_consistency");
+            capInfoField.AddBitfieldWith16BitMask("Reserved", IeFields.He6GhzBandCapB14ToB15ReservedMask, capInfo);
 
             return "dot11.ext.he_6ghz_band_cap";
         }
@@ -379,17 +379,17 @@ namespace WiFiExplorer
             bool ehtOperInfoPresent = false, disabledSubchBitmapPresent = false;
 
             InfoElementField ehtOperParamField = field.AddSubfield("EHT Operation Parameters", $"0x{ehtOperParams:x2}");
-            ehtOperInfoPresent = (ehtOperParams & 0x01) != 0;
-            ehtOperParamField.AddBoolBitfieldWith8BitMask("EHT Operation Information Present", 0x01, ehtOperParams, "Yes", "No", "dot11.ext.eht_oper.eht_oper_params.eht_oper_info_present");
-            disabledSubchBitmapPresent = (ehtOperParams & 0x02) != 0;
-            ehtOperParamField.AddBoolBitfieldWith8BitMask("Disabled Subchannel Bitmap Present", 0x02, ehtOperParams, "Yes", "No", "dot11.ext.eht_oper.eht_oper_params.disabled_subchannel_bitmap_present");
+            ehtOperInfoPresent = (ehtOperParams & IeFields.EhtOperInfoPresentMask) != 0;
+            ehtOperParamField.AddBoolBitfieldWith8BitMask("EHT Operation Information Present", IeFields.EhtOperInfoPresentMask, ehtOperParams, "Yes", "No", "dot11.ext.eht_oper.eht_oper_params.eht_oper_info_present");
+            disabledSubchBitmapPresent = (ehtOperParams & IeFields.EhtOperDisabledSubchannelBitmapPresentMask) != 0;
+            ehtOperParamField.AddBoolBitfieldWith8BitMask("Disabled Subchannel Bitmap Present", IeFields.EhtOperDisabledSubchannelBitmapPresentMask, ehtOperParams, "Yes", "No", "dot11.ext.eht_oper.eht_oper_params.disabled_subchannel_bitmap_present");
             // When this bit is clear, the PE duration is taken from the HE Operation element
             // instead of being set here.
-            ehtOperParamField.AddBoolBitfieldWith8BitMask("EHT Default PE Duration", 0x04, ehtOperParams, "20 µs", "Same as HE Operation default PE duration", "dot11.ext.eht_oper.eht_oper_params.default_pe_duration");
-            ehtOperParamField.AddBoolBitfieldWith8BitMask("Group Addressed BU Indication Limit", 0x08, ehtOperParams, "Yes", "No", "dot11.ext.eht_oper.eht_oper_params.group_addressed_bu_indication_limit");
-            ehtOperParamField.AddDecimalBitfieldWith8BitMask("Group Addressed BU Indication Exponent", 0x30, ehtOperParams, "dot11.ext.eht_oper.eht_oper_params.group_addressed_bu_indication_exp");
-            ehtOperParamField.AddBoolBitfieldWith8BitMask("MCS 15 Disable", 0x40, ehtOperParams, "Yes", "No", "dot11.ext.eht_oper.eht_oper_params.mcs15_disable");
-            ehtOperParamField.AddBitfieldWith8BitMask("Reserved", 0x80, ehtOperParams);
+            ehtOperParamField.AddBoolBitfieldWith8BitMask("EHT Default PE Duration", IeFields.EhtOperDefaultPeDurationMask, ehtOperParams, "20 µs", "Same as HE Operation default PE duration", "dot11.ext.eht_oper.eht_oper_params.default_pe_duration");
+            ehtOperParamField.AddBoolBitfieldWith8BitMask("Group Addressed BU Indication Limit", IeFields.EhtOperGroupAddressedBuIndicationLimitMask, ehtOperParams, "Yes", "No", "dot11.ext.eht_oper.eht_oper_params.group_addressed_bu_indication_limit");
+            ehtOperParamField.AddDecimalBitfieldWith8BitMask("Group Addressed BU Indication Exponent", IeFields.EhtOperGroupAddressedBuIndicationExpMask, ehtOperParams, "dot11.ext.eht_oper.eht_oper_params.group_addressed_bu_indication_exp");
+            ehtOperParamField.AddBoolBitfieldWith8BitMask("MCS 15 Disable", IeFields.EhtOperMcs15DisableMask, ehtOperParams, "Yes", "No", "dot11.ext.eht_oper.eht_oper_params.mcs15_disable");
+            ehtOperParamField.AddBitfieldWith8BitMask("Reserved", IeFields.EhtOperReservedMask, ehtOperParams);
 
             uint ehtMcsNss = BitConverter.ToUInt32(Data, i);
             i += 4;
@@ -404,14 +404,14 @@ namespace WiFiExplorer
                 { 5, "5 spatial streams" }, { 6, "6 spatial streams" }, { 7, "7 spatial streams" }, { 8, "8 spatial streams" },
                 { 9, "Reserved" }, { 10, "Reserved" }, { 11, "Reserved" }, { 12, "Reserved" }, { 13, "Reserved" }, { 14, "Reserved" }, { 15, "Reserved" },
             };
-            ehtMcsNssField.AddValueBitfieldWith32BitMask("Rx Max Nss That Supports EHT-MCS 0-7", 0x0000000F, ehtMcsNss, ehtMcsNssDictionary);
-            ehtMcsNssField.AddValueBitfieldWith32BitMask("Tx Max Nss That Supports EHT-MCS 0-7", 0x000000F0, ehtMcsNss, ehtMcsNssDictionary);
-            ehtMcsNssField.AddValueBitfieldWith32BitMask("Rx Max Nss That Supports EHT-MCS 8-9", 0x00000F00, ehtMcsNss, ehtMcsNssDictionary);
-            ehtMcsNssField.AddValueBitfieldWith32BitMask("Tx Max Nss That Supports EHT-MCS 8-9", 0x0000F000, ehtMcsNss, ehtMcsNssDictionary);
-            ehtMcsNssField.AddValueBitfieldWith32BitMask("Rx Max Nss That Supports EHT-MCS 10-11", 0x000F0000, ehtMcsNss, ehtMcsNssDictionary);
-            ehtMcsNssField.AddValueBitfieldWith32BitMask("Tx Max Nss That Supports EHT-MCS 10-11", 0x00F00000, ehtMcsNss, ehtMcsNssDictionary);
-            ehtMcsNssField.AddValueBitfieldWith32BitMask("Rx Max Nss That Supports EHT-MCS 12-13", 0x0F000000, ehtMcsNss, ehtMcsNssDictionary);
-            ehtMcsNssField.AddValueBitfieldWith32BitMask("Tx Max Nss That Supports EHT-MCS 12-13", 0xF0000000, ehtMcsNss, ehtMcsNssDictionary);
+            ehtMcsNssField.AddValueBitfieldWith32BitMask("Rx Max Nss That Supports EHT-MCS 0-7", IeFields.EhtRxMaxNssMcs0_7Mask, ehtMcsNss, ehtMcsNssDictionary);
+            ehtMcsNssField.AddValueBitfieldWith32BitMask("Tx Max Nss That Supports EHT-MCS 0-7", IeFields.EhtTxMaxNssMcs0_7Mask, ehtMcsNss, ehtMcsNssDictionary);
+            ehtMcsNssField.AddValueBitfieldWith32BitMask("Rx Max Nss That Supports EHT-MCS 8-9", IeFields.EhtRxMaxNssMcs8_9Mask, ehtMcsNss, ehtMcsNssDictionary);
+            ehtMcsNssField.AddValueBitfieldWith32BitMask("Tx Max Nss That Supports EHT-MCS 8-9", IeFields.EhtTxMaxNssMcs8_9Mask, ehtMcsNss, ehtMcsNssDictionary);
+            ehtMcsNssField.AddValueBitfieldWith32BitMask("Rx Max Nss That Supports EHT-MCS 10-11", IeFields.EhtRxMaxNssMcs10_11Mask, ehtMcsNss, ehtMcsNssDictionary);
+            ehtMcsNssField.AddValueBitfieldWith32BitMask("Tx Max Nss That Supports EHT-MCS 10-11", IeFields.EhtTxMaxNssMcs10_11Mask, ehtMcsNss, ehtMcsNssDictionary);
+            ehtMcsNssField.AddValueBitfieldWith32BitMask("Rx Max Nss That Supports EHT-MCS 12-13", IeFields.EhtRxMaxNssMcs12_13Mask, ehtMcsNss, ehtMcsNssDictionary);
+            ehtMcsNssField.AddValueBitfieldWith32BitMask("Tx Max Nss That Supports EHT-MCS 12-13", IeFields.EhtTxMaxNssMcs12_13Mask, ehtMcsNss, ehtMcsNssDictionary);
 
             if (ehtOperInfoPresent)
             {
@@ -426,10 +426,10 @@ namespace WiFiExplorer
 
                 // Only the 3-bit width code (0 to 4) has labels; width codes 5 to 7 add no note.
                 InfoElementField ehtOperControlField = ehtOperInfoField.AddSubfield("Control", string.Empty);
-                ehtOperControlField.AddValueBitfieldWith8BitMask("Channel Width", 0x07, ehtOperInfo, ehtOperInfoDictionary, out string val, "dot11.ext.eht_oper.eht_oper_info.control.ch_width");
+                ehtOperControlField.AddValueBitfieldWith8BitMask("Channel Width", IeFields.EhtOperInfoChannelWidthMask, ehtOperInfo, ehtOperInfoDictionary, out string val, "dot11.ext.eht_oper.eht_oper_info.control.ch_width");
                 if (val != null)
                     notes.Add(val);
-                ehtOperControlField.AddBitfieldWith8BitMask("Reserved", 0xF8, ehtOperInfo);
+                ehtOperControlField.AddBitfieldWith8BitMask("Reserved", IeFields.EhtOperInfoReservedMask, ehtOperInfo);
 
                 byte ccf0 = Data[i];
                 ehtOperInfoField.AddSubfield("Channel Center Frequency Segment 0", ccf0, "", "dot11.ext.eht_oper.eht_oper_info.ch_center_freq_segment_0");

@@ -63,19 +63,19 @@ public partial class InfoElement {
 				InfoElementField stream_field;
 				switch (stream) {
 					case 0:
-						stream_field = rx.AddSubfield("One Spatial Stream", $"0x{bitmask & 0xff:x8}");
+						stream_field = rx.AddSubfield("One Spatial Stream", $"0x{bitmask & IeFields.McsSetRxBitmask00To07Mask:x8}");
 						break;
 
 					case 1:
-						stream_field = rx.AddSubfield("Two Spatial Streams", $"0x{bitmask & 0xff00:x8}");
+						stream_field = rx.AddSubfield("Two Spatial Streams", $"0x{bitmask & IeFields.McsSetRxBitmask08To15Mask:x8}");
 						break;
 
 					case 2:
-						stream_field = rx.AddSubfield("Three Spatial Streams", $"0x{bitmask & 0xff0000:x8}");
+						stream_field = rx.AddSubfield("Three Spatial Streams", $"0x{bitmask & IeFields.McsSetRxBitmask16To23Mask:x8}");
 						break;
 
 					default:
-						stream_field = rx.AddSubfield("Four Spatial Streams", $"0x{bitmask & 0xff000000:x8}");
+						stream_field = rx.AddSubfield("Four Spatial Streams", $"0x{bitmask & IeFields.McsSetRxBitmask24To31Mask:x8}");
 						break;
 				}
 
@@ -87,13 +87,13 @@ public partial class InfoElement {
 					stream_field.AddSubfield($"MCS Index {mcs + (stream * 8)}", (mask & value) != 0 ? "Supported" : "Not supported", $"({streamInfo[mcs % 8]})");
 				}
 			} else if (stream == 0) {
-				rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 0-7", 0xff, bitmask);
+				rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 0-7", IeFields.McsSetRxBitmask00To07Mask, bitmask);
 			} else if (stream == 1) {
-				rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 8-15", 0xff00, bitmask);
+				rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 8-15", IeFields.McsSetRxBitmask08To15Mask, bitmask);
 			} else if (stream == 2) {
-				rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 16-23", 0xff0000, bitmask);
+				rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 16-23", IeFields.McsSetRxBitmask16To23Mask, bitmask);
 			} else {
-				rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 24-31", 0xff000000, bitmask);
+				rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 24-31", IeFields.McsSetRxBitmask24To31Mask, bitmask);
 			}
 		}
 
@@ -101,7 +101,7 @@ public partial class InfoElement {
 		// raise max, but only after the loop that used max has already run.
 		uint _32 = BitConverter.ToUInt32(Data, offset);
 		if ((_32 & 0x1ffffe) != 0) {
-			if ((_32 & 0x1fff80) == 0)
+			if ((_32 & IeFields.McsSetRxBitmask39To52Mask) == 0)
 				max = Math.Max(1, max);
 			else
 				max = Math.Max(2, max);
@@ -111,23 +111,23 @@ public partial class InfoElement {
 		bitmask = BitConverter.ToUInt32(Data, offset);
 		offset += 2;
 
-		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bit 32", 0x1, bitmask);
-		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 33-38", 0x7e, bitmask);
-		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 39-52", 0x1fff80, bitmask);
+		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bit 32", IeFields.McsSetRxBitmask32Mask, bitmask);
+		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 33-38", IeFields.McsSetRxBitmask33To38Mask, bitmask);
+		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 39-52", IeFields.McsSetRxBitmask39To52Mask, bitmask);
 
-		if ((BitConverter.ToUInt32(Data, offset) & 0x1fffffe0) != 0)
+		if ((BitConverter.ToUInt32(Data, offset) & IeFields.McsSetRxBitmask53To76Mask) != 0)
 			max = Math.Max(3, max);
 
 		bitmask = BitConverter.ToUInt32(Data, offset);
 		offset += 4;
 
-		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 53-76", 0x1fffffe0, bitmask);
+		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 53-76", IeFields.McsSetRxBitmask53To76Mask, bitmask);
 
 		// The low 10 bits carry the highest supported data rate.
 		ushort _16 = BitConverter.ToUInt16(Data, offset);
 		offset += 2;
 
-		rx.AddDecimalBitfieldWith16BitMask("Rx Highest Supported Data Rate", 0x3ff, _16);
+		rx.AddDecimalBitfieldWith16BitMask("Rx Highest Supported Data Rate", IeFields.McsSetHighestDataRateMask, _16);
 
 		// Tx Supported MCS Set
 		_16 = Data[offset];
@@ -135,10 +135,10 @@ public partial class InfoElement {
 		// select one to four streams.
 		offset++;
 
-		supported.AddBoolBitfieldWith16BitMask("Tx MCS Set Defined", 0x0001, _16, "Defined", "Not defined");
-		supported.AddBoolBitfieldWith16BitMask("Tx Rx MCS Set Not Equal", 0x0002, _16, "Not equal", "Equal");
-		supported.AddValueBitfieldWith16BitMask("Tx Maximum Number of Spatial Streams Supported", 0x000c, _16, maximums);
-		supported.AddBoolBitfieldWith16BitMask("Tx Unequal Modulation Supported", 0x0010, _16, "Supported", "Not supported");
+		supported.AddBoolBitfieldWith16BitMask("Tx MCS Set Defined", IeFields.McsSetTxMcsSetDefinedMask, _16, "Defined", "Not defined");
+		supported.AddBoolBitfieldWith16BitMask("Tx Rx MCS Set Not Equal", IeFields.McsSetTxRxMcsSetNotEqualMask, _16, "Not equal", "Equal");
+		supported.AddValueBitfieldWith16BitMask("Tx Maximum Number of Spatial Streams Supported", IeFields.McsSetMaxSpatialStreamsMask, _16, maximums);
+		supported.AddBoolBitfieldWith16BitMask("Tx Unequal Modulation Supported", IeFields.McsSetUnequalModulationMask, _16, "Supported", "Not supported");
 		// Keeps the returned offset at the full 16-byte length even though these bytes are not
 		// decoded.
 		offset += 3; // Skip 3 bytes of tx information

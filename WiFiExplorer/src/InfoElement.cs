@@ -621,10 +621,10 @@ namespace WiFiExplorer
 
             var bitmapControlField = field.AddSubfield("Bitmap Control", $"0x{dtimBitmapControl:X2}", "", null, null, InfoElementFieldOption.None);
             bitmapControlField.AddBitfieldWith8BitMask(
-                name: "Multicast", mask: 0x01, dtimBitmapControl, "", "dot11.tim.multicast"
+                name: "Multicast", mask: IeFields.TimMulticastMask, dtimBitmapControl, "", "dot11.tim.multicast"
             );
             bitmapControlField.AddBitfieldWith8BitMask(
-                name: "Bitmap Offset", mask: 0xFE, dtimBitmapControl, "", "dot11.tim.bitmap_offset"
+                name: "Bitmap Offset", mask: IeFields.TimBitmapOffsetMask, dtimBitmapControl, "", "dot11.tim.bitmap_offset"
             );
 
             // The three reads above throw on elements shorter than 3 bytes, so this subtraction
@@ -632,7 +632,7 @@ namespace WiFiExplorer
             uint shortlength = (uint)(Length - 3);
             // Bit 0 (Multicast) is masked off, so the offset keeps its in-place bit positions
             // rather than being shifted down. A control byte of 0x05 gives 4.
-            uint offset = (uint)(dtimBitmapControl & 0xFE);
+            uint offset = (uint)(dtimBitmapControl & IeFields.TimBitmapOffsetMask);
 
             if (shortlength > 0) {
                 field.AddSubfield("Partial Virtual Bitmap", BitConverter.ToString(Data, index, (int)shortlength).Replace("-", ""), "", null, null, InfoElementFieldOption.None);
@@ -660,7 +660,7 @@ namespace WiFiExplorer
                 if (associationIDs.Count > 0) {
                     // Bit 0 of the bitmap control chooses Multicast or Unicast. This note is only
                     // added when at least one association ID bit is set.
-                    notes.Add(((dtimBitmapControl & (1 << 0)) != 0) ? "Multicast" : "Unicast");
+                    notes.Add(((dtimBitmapControl & IeFields.TimMulticastMask) != 0) ? "Multicast" : "Unicast");
                     notes.Add($"Association ID{((associationIDs.Count > 1) ? "s" : "")}: {string.Join(", ", associationIDs)}");
                 }
             }
@@ -910,7 +910,7 @@ namespace WiFiExplorer
             var erpInfoField = field.AddSubfield("ERP Flags", $"0x{erpInfo:X2}", "", null, null, InfoElementFieldOption.None);
 
             erpInfoField.AddBoolBitfieldWith8BitMask(
-                name: "Non ERP Present", mask: 0x01, erpInfo, trueString: "A non-ERP station is associated to the BSS",
+                name: "Non ERP Present", mask: IeFields.ErpNonErpPresentMask, erpInfo, trueString: "A non-ERP station is associated to the BSS",
                 falseString: "Not set", "dot11.erp.non_erp_present", "", ""
             );
             // These checks test the same bits as the masks passed above, so each note appears
@@ -918,19 +918,19 @@ namespace WiFiExplorer
             if (((erpInfo >> 0) & 0x01) != 0) notes.Add("Non-ERP Stations Present");
 
             erpInfoField.AddBoolBitfieldWith8BitMask(
-                name: "Use Protection", mask: 0x02, erpInfo, trueString: "Set",
+                name: "Use Protection", mask: IeFields.ErpUseProtectionMask, erpInfo, trueString: "Set",
                 falseString: "Not set", "dot11.erp.use_protection", "", ""
             );
             if (((erpInfo >> 1) & 0x01) != 0) notes.Add("Use Protection Set");
 
             erpInfoField.AddBoolBitfieldWith8BitMask(
-                name: "Barker Preamble Mode", mask: 0x04, erpInfo, trueString: "At least one associated non-ERP station is not capable of using short preamble",
+                name: "Barker Preamble Mode", mask: IeFields.ErpBarkerPreambleModeMask, erpInfo, trueString: "At least one associated non-ERP station is not capable of using short preamble",
                 falseString: "Not set", "dot11.erp.barker_preamble_mode", "Set", "Not set"
             );
             if (((erpInfo >> 2) & 0x01) != 0) notes.Add("Barker Preamble Mode Set");
 
             // The upper five bits are shown together as one reserved value.
-            erpInfoField.AddBitfieldWith8BitMask(name: "Reserved", mask: 0xF8, erpInfo, "", null, options: InfoElementFieldOption.None);
+            erpInfoField.AddBitfieldWith8BitMask(name: "Reserved", mask: IeFields.ErpReservedMask, erpInfo, "", null, options: InfoElementFieldOption.None);
 
             return "dot11.erp";
         }
