@@ -126,9 +126,9 @@ namespace WiFiExplorer
 
                 // The out value is null when no label was produced, so only decoded widths are
                 // added as notes, marked "(6 GHz)" to tell them apart from the EHT width note.
-                controlField.AddValueBitfieldWith8BitMask("Channel Width", IeFields.HeOper6GhzChannelWidthMask, control, opChanWidth, out string val, "dot11.ext.he_oper.6ghz_oper_info.control.ch_width");
-                if (val != null)
-                    notes.Add(val + " (6 GHz)");
+                controlField.AddValueBitfieldWith8BitMask("Channel Width", IeFields.HeOper6GhzChannelWidthMask, control, opChanWidth, out string widthLabel, "dot11.ext.he_oper.6ghz_oper_info.control.ch_width");
+                if (widthLabel != null)
+                    notes.Add(widthLabel + " (6 GHz)");
                 controlField.AddBoolBitfieldWith8BitMask("Duplicate Beacon", IeFields.HeOper6GhzDuplicateBeaconMask, control, "Yes", "No", "dot11.ext.he_oper.6ghz_oper_info.control.6hgz_duplicate_beacon");
                 
                 // Bits 3 to 6 of the control byte are decoded as Regulatory Info only when the
@@ -137,7 +137,7 @@ namespace WiFiExplorer
                 if (Band == Band.Band6GHz)
                 {
                     // Codes missing from this table, such as 4 to 6 and 9 to 15, add no note
-                    // because val2 then stays null.
+                    // because regulatoryInfoLabel then stays null.
                     Dictionary<int, string> regInfo = new Dictionary<int, string>()
                     {
                         { 0, "Indoor AP" },
@@ -149,9 +149,9 @@ namespace WiFiExplorer
                     };
                     // The mask 0x78 takes bits 3 to 6; a control byte of 0x0A gives width code 2
                     // (80 MHz) and regulatory code 1 (Standard Power AP).
-                    controlField.AddValueBitfieldWith8BitMask("Regulatory Info", IeFields.HeOper6GhzRegulatoryInfoMask, control, regInfo, out string val2, "dot11.ext.he_oper.6ghz_oper_info.control.regulatory_info");
-                    if (val2 != null)
-                        notes.Add(val2);
+                    controlField.AddValueBitfieldWith8BitMask("Regulatory Info", IeFields.HeOper6GhzRegulatoryInfoMask, control, regInfo, out string regulatoryInfoLabel, "dot11.ext.he_oper.6ghz_oper_info.control.regulatory_info");
+                    if (regulatoryInfoLabel != null)
+                        notes.Add(regulatoryInfoLabel);
                 }
                 else
                     controlField.AddBitfieldWith8BitMask("Reserved", 0x78, control);
@@ -269,8 +269,8 @@ namespace WiFiExplorer
 
             byte bssidCount = Data[i++];
             field.AddSubfield("BSSID Count", bssidCount, "", "dot11.ext.multiple_bssid_config.bssid_count");
-            byte beaconTransFreq = Data[i++];
-            field.AddSubfield("Full Set Rx Periodicity", beaconTransFreq, (beaconTransFreq == 1) ? "beacon frame" : "beacon frames", "dot11.ext.multiple_bssid_config.full_set_rx_periodicity");
+            byte fullSetRxPeriodicity = Data[i++];
+            field.AddSubfield("Full Set Rx Periodicity", fullSetRxPeriodicity, (fullSetRxPeriodicity == 1) ? "beacon frame" : "beacon frames", "dot11.ext.multiple_bssid_config.full_set_rx_periodicity");
             // The trailing two bytes are optional, so they are read only while i is still below
             // Length. The comparison assumes Length counts from the same base as i, which starts
             // at 1 after the ID byte.

@@ -99,9 +99,9 @@ public partial class InfoElement {
 
 		// This 32-bit peek overlaps the following bytes but only moves offset by 2. Its bits can
 		// raise max, but only after the loop that used max has already run.
-		uint _32 = BitConverter.ToUInt32(Data, offset);
-		if ((_32 & 0x1ffffe) != 0) {
-			if ((_32 & IeFields.McsSetRxBitmask39To52Mask) == 0)
+		uint upperBitmask = BitConverter.ToUInt32(Data, offset);
+		if ((upperBitmask & 0x1ffffe) != 0) {
+			if ((upperBitmask & IeFields.McsSetRxBitmask39To52Mask) == 0)
 				max = Math.Max(1, max);
 			else
 				max = Math.Max(2, max);
@@ -124,21 +124,21 @@ public partial class InfoElement {
 		rx.AddBitfieldWith32BitMask("Rx MCS Bitmask Bits 53-76", IeFields.McsSetRxBitmask53To76Mask, bitmask);
 
 		// The low 10 bits carry the highest supported data rate.
-		ushort _16 = BitConverter.ToUInt16(Data, offset);
+		ushort word = BitConverter.ToUInt16(Data, offset);
 		offset += 2;
 
-		rx.AddDecimalBitfieldWith16BitMask("Rx Highest Supported Data Rate", IeFields.McsSetHighestDataRateMask, _16);
+		rx.AddDecimalBitfieldWith16BitMask("Rx Highest Supported Data Rate", IeFields.McsSetHighestDataRateMask, word);
 
 		// Tx Supported MCS Set
-		_16 = Data[offset];
+		word = Data[offset];
 		// This byte holds the Tx flags. The 0x000c pair maps through maximums, so values 0-3
 		// select one to four streams.
 		offset++;
 
-		supported.AddBoolBitfieldWith16BitMask("Tx MCS Set Defined", IeFields.McsSetTxMcsSetDefinedMask, _16, "Defined", "Not defined");
-		supported.AddBoolBitfieldWith16BitMask("Tx Rx MCS Set Not Equal", IeFields.McsSetTxRxMcsSetNotEqualMask, _16, "Not equal", "Equal");
-		supported.AddValueBitfieldWith16BitMask("Tx Maximum Number of Spatial Streams Supported", IeFields.McsSetMaxSpatialStreamsMask, _16, maximums);
-		supported.AddBoolBitfieldWith16BitMask("Tx Unequal Modulation Supported", IeFields.McsSetUnequalModulationMask, _16, "Supported", "Not supported");
+		supported.AddBoolBitfieldWith16BitMask("Tx MCS Set Defined", IeFields.McsSetTxMcsSetDefinedMask, word, "Defined", "Not defined");
+		supported.AddBoolBitfieldWith16BitMask("Tx Rx MCS Set Not Equal", IeFields.McsSetTxRxMcsSetNotEqualMask, word, "Not equal", "Equal");
+		supported.AddValueBitfieldWith16BitMask("Tx Maximum Number of Spatial Streams Supported", IeFields.McsSetMaxSpatialStreamsMask, word, maximums);
+		supported.AddBoolBitfieldWith16BitMask("Tx Unequal Modulation Supported", IeFields.McsSetUnequalModulationMask, word, "Supported", "Not supported");
 		// Keeps the returned offset at the full 16-byte length even though these bytes are not
 		// decoded.
 		offset += 3; // Skip 3 bytes of tx information

@@ -157,11 +157,11 @@ namespace WiFiExplorer
         /// </summary>
         private static string ParseVendor(byte[] ieData)
         {
-            const int macLength = 3;
+            const int ouiLength = 3;
 
-            if (ieData.Length >= macLength) {
-                string macAddress = BitConverter.ToString(ieData, 0, macLength).Replace("-", ":");
-                return VendorDatabase.SharedDatabase.VendorForBSSID(macAddress, null);
+            if (ieData.Length >= ouiLength) {
+                string oui = BitConverter.ToString(ieData, 0, ouiLength).Replace("-", ":");
+                return VendorDatabase.SharedDatabase.VendorForBSSID(oui, null);
             }
             else {
                 return null;
