@@ -632,7 +632,7 @@ namespace WiFiExplorer
             uint shortlength = (uint)(Length - 3);
             // Bit 0 (Multicast) is masked off, so the offset keeps its in-place bit positions
             // rather than being shifted down. A control byte of 0x05 gives 4.
-            uint offset = (uint)(dtimBitmapControl & IeFields.TimBitmapOffsetMask);
+            int offset = dtimBitmapControl & IeFields.TimBitmapOffsetMask;
 
             if (shortlength > 0) {
                 field.AddSubfield("Partial Virtual Bitmap", BitConverter.ToString(Data, index, (int)shortlength).Replace("-", ""), "", null, null, InfoElementFieldOption.None);
@@ -648,7 +648,7 @@ namespace WiFiExplorer
                             // + 8 × byte index + bit index. For example, a control byte of 0x04
                             // gives a masked offset of 4, and bit 3 of bitmap byte 1 gives 8×4 +
                             // 8×1 + 3 = 43.
-                            int associationID = ((8 * (int)offset) + (8 * i) + j);
+                            int associationID = ((8 * offset) + (8 * i) + j);
                             field.AddSubfield("Association ID", associationID, $"(0x{associationID:X2})", "dot11.tim.aid", null, InfoElementFieldOption.None);
                             associationIDs.Add(associationID);
                             continue;
