@@ -9,12 +9,12 @@ namespace WiFiExplorer
         /// HE Operation: its parameters tell where the 6 GHz operation information and its
         /// primary channel are.
         /// </summary>
-        HE6GhzBandCapability = 36,
+        HeOperation = 36,
 
         /// <summary>
         /// Non-Inheritance: the element IDs and extension IDs a nontransmitted profile does not
         /// inherit.
         /// </summary>
-        MultipleBssidConfiguration = 56
+        NonInheritance = 56
     }
 }

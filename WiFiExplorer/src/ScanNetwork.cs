@@ -341,7 +341,7 @@ namespace WiFiExplorer
                         {
                             // The 6 GHz element needs at least 5 bytes: the extension ID plus a
                             // 32-bit field read as little endian.
-                            if (ieLength >= 5 && ieData[offset + 2] == (int)IeeeElementId.HE6GhzBandCapability)
+                            if (ieLength >= 5 && ieData[offset + 2] == (int)IeeeElementId.HeOperation)
                             {
                                 uint heCap = BitConverter.ToUInt32(ieData, offset + 3);
                                 bool rx4096 = (heCap & (1 << 14)) != 0;
@@ -486,9 +486,9 @@ namespace WiFiExplorer
                         switch ((IeTypes)ieType)
                         {
                             case IeTypes.ElementIdExtension:
-                                // The Multiple BSSID configuration lists element IDs and extension
+                                // The Non-Inheritance element lists element IDs and extension
                                 // IDs that the profile wants removed from the inherited set.
-                                if ((subelement[offset] & 0xFF) == (int)IeeeElementId.MultipleBssidConfiguration)
+                                if ((subelement[offset] & 0xFF) == (int)IeeeElementId.NonInheritance)
                                 {
                                     int elementIdExtensionOffset = offset + 1;
                                     var count = subelement[elementIdExtensionOffset] & 0xFF;
