@@ -116,7 +116,7 @@ namespace WiFiExplorer
             {
                 double y;
                 string textString;
-                if (Properties.Settings.Default.Units == 1)
+                if (Properties.Settings.Default.Units == Constants.UnitsPercentage)
                 {
                     y = rect.Bottom - (height * (i * 25 / 100d));
                     textString = $"{i * 25}%";

@@ -99,7 +99,7 @@ namespace WiFiExplorer
             var frequency = bssNetwork.Frequency / 1000;
 
             // Capability bit 4 is the Privacy bit; this is only a first guess at security.
-            var securityMode = (bssNetwork.Capabilities & (1 << 4)) != 0 ? SecurityMode.Wep : SecurityMode.Open;
+            var securityMode = (bssNetwork.Capabilities & IeFields.CapabilityPrivacyMask) != 0 ? SecurityMode.Wep : SecurityMode.Open;
 
             var scanNetwork = new ScanNetwork(seen, bssNetwork.Bssid, string.Empty, bssNetwork.Timestamp,
                 bssNetwork.Rssi, 0, frequency, FrequencyToChannel(frequency), ChannelWidth.Unknown,

@@ -273,7 +273,7 @@ namespace WiFiExplorer
             offset += 2;
 
             // Capability bit 4 is the Privacy bit; this is only a first guess at security.
-            SecurityMode securityMode = (capabilityInformation & (1 << 4)) != 0 ? SecurityMode.Wep : SecurityMode.Open;
+            SecurityMode securityMode = (capabilityInformation & IeFields.CapabilityPrivacyMask) != 0 ? SecurityMode.Wep : SecurityMode.Open;
 
             // A fixed part without any elements is rejected.
             if (offset >= packetLength)
@@ -344,22 +344,22 @@ namespace WiFiExplorer
                             if (ieLength >= 5 && ieData[offset + 2] == (int)IeeeElementId.HeOperation)
                             {
                                 uint heCap = BitConverter.ToUInt32(ieData, offset + 3);
-                                bool rx4096 = (heCap & (1 << 14)) != 0;
-                                bool rx8192 = (heCap & (1 << 15)) != 0;
-                                bool rxPART = (heCap & (1 << 17)) != 0;
+                                bool vhtOperationInfoPresent = (heCap & IeFields.HeOperVhtOperationInfoPresentMask) != 0;
+                                bool coHostedBss = (heCap & IeFields.HeOperCoHostedBssMask) != 0;
+                                bool sixGhzOperationInfoPresent = (heCap & IeFields.HeOper6GhzOperationInfoPresentMask) != 0;
                                 // The channel byte position depends on which optional fields bits
                                 // 14 and 15 say are present; with neither it sits 9 bytes after
                                 // the element start, with both 13.
                                 int lenOpt = 9;
-                                if (rx4096)
+                                if (vhtOperationInfoPresent)
                                 {
                                     lenOpt += 3;
                                 }
-                                if (rx8192)
+                                if (coHostedBss)
                                 {
                                     ++lenOpt;
                                 }
-                                if (rxPART && offset + lenOpt < elementEnd)
+                                if (sixGhzOperationInfoPresent && offset + lenOpt < elementEnd)
                                 {
                                     frequency = ChannelToFrequency(ieData[offset + lenOpt], Band.Band6GHz);
                                 }
@@ -546,7 +546,7 @@ namespace WiFiExplorer
                         {
                             // Extension elements (ID 255) are matched by their extension ID in
                             // byte 2, other elements by ID.
-                            if (txByte[0] == 255 && txByte.Length >= 3)
+                            if (txByte[0] == (int)IeTypes.ElementIdExtension && txByte.Length >= 3)
                             {
                                 if (!ntIndexExt.Contains(txByte[2]))
                                 {
@@ -580,7 +580,7 @@ namespace WiFiExplorer
                                     {
                                         return false;
                                     }
-                                    return thisTxBytes[0] == nonTxBytes[0] && (thisTxBytes[0] != 255 || thisTxLength < 3 || nonTxLength < 3 || thisTxBytes[2] == nonTxBytes[2]);
+                                    return thisTxBytes[0] == nonTxBytes[0] && (thisTxBytes[0] != (int)IeTypes.ElementIdExtension || thisTxLength < 3 || nonTxLength < 3 || thisTxBytes[2] == nonTxBytes[2]);
                                 }
 
                                 var matching = payload.FindIndex(CompareBytes);

@@ -215,7 +215,7 @@ namespace WiFiExplorer
 			// A capture replaces the whole session, while CSV imports append to it.
 			Results.Clear();
 
-			var interval = 10;
+			var interval = Constants.ScanIntervalSeconds;
 			var timestamp = DateTime.UtcNow;
 			// If the file holds no radiotap packet, this snapshot, stamped with the current time,
 			// is still added as the only and empty entry.

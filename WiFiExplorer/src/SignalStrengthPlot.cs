@@ -183,7 +183,7 @@ namespace WiFiExplorer
                     break;
                 }
 
-                if (units == 1)
+                if (units == Constants.UnitsPercentage)
                 {
                     // In percent mode height is the share of the drawable height; in dBm mode the
                     // normalized value is spread over a 90-unit range.
@@ -251,7 +251,7 @@ namespace WiFiExplorer
             double timeInterval = rect.Width / this.TimeInterval.TotalSeconds;
             double tS = Math.Abs((dataPoint.SeenTime - ReferenceDateTime).TotalSeconds);
             x = rect.Right - (tS * timeInterval);
-            if (units == 1)
+            if (units == Constants.UnitsPercentage)
             {
                 y = rect.Bottom - ((rect.Height - this.MarginTop) * (Units.DbmToPercentage(dataPoint.Rssi) / 100d));
             }
@@ -281,7 +281,7 @@ namespace WiFiExplorer
 
             // Signal label
             string textString;
-            if (units == 1)
+            if (units == Constants.UnitsPercentage)
             {
                 textString = $"{Units.DbmToPercentage(dataPoint.Rssi)}%";
             }
@@ -290,7 +290,7 @@ namespace WiFiExplorer
                 textString = $"{dataPoint.Rssi} dBm";
             }
             // -120 dBm is shown as "No Data" in either unit mode.
-            if (dataPoint.Rssi == -120)
+            if (dataPoint.Rssi == Constants.NoRssiData)
             {
                 textString = "No Data";
             }

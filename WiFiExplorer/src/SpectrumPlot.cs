@@ -292,7 +292,7 @@ namespace WiFiExplorer
                 double height;
 
                 // The same heights as the signal plot and the scale of Plot
-                if (units == 1)
+                if (units == Constants.UnitsPercentage)
                 {
                     height = (rect.Height - this.MarginTop) * (Units.DbmToPercentage(network.Rssi) / 100d);
                 }
