@@ -177,10 +177,10 @@ namespace WiFiExplorer
 
         private static string PathForAnnotations()
         {
-            // Despite the variable name, this is the local application data folder.
-            var documentsFolderPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
-            var bundleId = Path.Combine(documentsFolderPath, "WiFiExplorer");
-            return Path.Combine(bundleId, "annotations.csv");
+            // This is the local application data folder.
+            var localAppDataPath = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
+            var folderPath = Path.Combine(localAppDataPath, "WiFiExplorer");
+            return Path.Combine(folderPath, "annotations.csv");
         }
     }
 }

@@ -65,15 +65,15 @@ namespace WiFiExplorer {
 
         private void Load() {
 
-            List<Dictionary<string, string>> _dictionaryArray = [];
+            List<Dictionary<string, string>> dictionaries = [];
 
             string contentDirectory = System.IO.Path.Combine(System.AppDomain.CurrentDomain.BaseDirectory, "Content");
 
             try {
 
-                _dictionaryArray.LoadFromFile(System.IO.Path.Combine(contentDirectory, "dot11.net.plist"));
+                dictionaries.LoadFromFile(System.IO.Path.Combine(contentDirectory, "dot11.net.plist"));
 
-                foreach (var dictionary in _dictionaryArray) {
+                foreach (var dictionary in dictionaries) {
 
                     // Throws KeyNotFoundException if an entry lacks "availability", which abandons
                     // the rest of this file but keeps identifiers already added.
@@ -88,12 +88,12 @@ namespace WiFiExplorer {
 
             // Reuses the list for the second file; without clearing, entries from the first file
             // would be added again.
-            _dictionaryArray.Clear();
+            dictionaries.Clear();
 
             try {
 
-                _dictionaryArray.LoadFromFile(System.IO.Path.Combine(contentDirectory, "dot11.plist"));
-                _identifiers.AddRange(_dictionaryArray.Select(x => x["identifier"]).ToList());
+                dictionaries.LoadFromFile(System.IO.Path.Combine(contentDirectory, "dot11.plist"));
+                _identifiers.AddRange(dictionaries.Select(x => x["identifier"]).ToList());
 
             } catch (System.Exception ex) {
                 System.Diagnostics.Trace.Write(ex);

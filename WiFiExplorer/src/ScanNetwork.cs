@@ -434,24 +434,24 @@ namespace WiFiExplorer
                     offset += ieLength;
                 }
 
-                foreach (var moreData in multipleBssidIe)
+                foreach (var multipleBssidElement in multipleBssidIe)
                 {
                     offset = 2;
                     // The first byte after the Multiple BSSID header is the MaxBSSID Indicator:
                     // the BSSIDs share all but the low n bits of the last byte.
-                    maxIndexLength = moreData[offset++] & 0xFF;
-                    if (moreData.Length > 3)
+                    maxIndexLength = multipleBssidElement[offset++] & 0xFF;
+                    if (multipleBssidElement.Length > 3)
                     {
-                        while (offset < moreData.Length)
+                        while (offset < multipleBssidElement.Length)
                         {
-                            var ieType = moreData[offset++] & 0xFF;
-                            ieLength = moreData[offset++] & 0xFF;
+                            var ieType = multipleBssidElement[offset++] & 0xFF;
+                            ieLength = multipleBssidElement[offset++] & 0xFF;
                             // Subelement 0 holds a nontransmitted profile; a profile may continue
                             // in the next such subelement, so entries append to the last profile
                             // started.
                             if (ieType == 0)
                             {
-                                var subelements = moreData.Skip(offset).Take(ieLength).ToArray();
+                                var subelements = multipleBssidElement.Skip(offset).Take(ieLength).ToArray();
                                 int nOffset = 0;
                                 while (nOffset < ieLength)
                                 {
@@ -542,22 +542,22 @@ namespace WiFiExplorer
                     if (newBssid != null)
                     {
                         List<byte[]> payload = new List<byte[]>();
-                        foreach (var txByte in otherIe)
+                        foreach (var txElement in otherIe)
                         {
                             // Extension elements (ID 255) are matched by their extension ID in
                             // byte 2, other elements by ID.
-                            if (txByte[0] == (int)IeTypes.ElementIdExtension && txByte.Length >= 3)
+                            if (txElement[0] == (int)IeTypes.ElementIdExtension && txElement.Length >= 3)
                             {
-                                if (!ntIndexExt.Contains(txByte[2]))
+                                if (!ntIndexExt.Contains(txElement[2]))
                                 {
-                                    payload.Add(txByte);
+                                    payload.Add(txElement);
                                 }
                             }
                             else
                             {
-                                if (!ntIndex.Contains(txByte[0]))
+                                if (!ntIndex.Contains(txElement[0]))
                                 {
-                                    payload.Add(txByte);
+                                    payload.Add(txElement);
                                 }
                             }
                         }
@@ -565,10 +565,10 @@ namespace WiFiExplorer
                         // Profile elements replace an inherited element of the same kind in place;
                         // new ones go right after the last replaced or inserted element, or at the
                         // end, keeping profile order.
-                        var lastCheckTxByte = -1;
-                        foreach (var ntxByte in ntOtherIe)
+                        var lastPlacedIndex = -1;
+                        foreach (var ntElement in ntOtherIe)
                         {
-                            var nonTxBytes = ntxByte.ToArray();
+                            var nonTxBytes = ntElement.ToArray();
                             var nonTxLength = nonTxBytes.Length;
                             if (nonTxLength >= 2)
                             {
@@ -586,14 +586,14 @@ namespace WiFiExplorer
                                 var matching = payload.FindIndex(CompareBytes);
                                 if (matching >= 0)
                                 {
-                                    payload[matching] = ntxByte;
-                                    lastCheckTxByte = matching;
+                                    payload[matching] = ntElement;
+                                    lastPlacedIndex = matching;
                                 }
                                 else
                                 {
-                                    var index = lastCheckTxByte >= 0 ? lastCheckTxByte + 1 : payload.Count;
-                                    payload.Insert(index, ntxByte);
-                                    lastCheckTxByte = index;
+                                    var index = lastPlacedIndex >= 0 ? lastPlacedIndex + 1 : payload.Count;
+                                    payload.Insert(index, ntElement);
+                                    lastPlacedIndex = index;
                                 }
                             }
                         }

@@ -167,11 +167,11 @@ namespace WiFiExplorer
 						var ts = (network.Seen - DateTime.UnixEpoch);
 						var seconds = (uint)(ts.Ticks / TimeSpan.TicksPerSecond);
 						var microseconds = (uint)(ts.Ticks % TimeSpan.TicksPerSecond / 10);
-						var ie_data = ConvertScanNetworkToRadiotapPacket(network);
+						var packetData = ConvertScanNetworkToRadiotapPacket(network);
 						var packet = new PcapPacket(
 							seconds,
 							microseconds,
-							ie_data
+							packetData
 							);
 						writer.WritePacket(packet);
 					}
@@ -194,11 +194,11 @@ namespace WiFiExplorer
 						var ts = (network.Seen - DateTime.UnixEpoch);
 						var seconds = (uint)(ts.Ticks / TimeSpan.TicksPerSecond);
 						var microseconds = (uint)(ts.Ticks % TimeSpan.TicksPerSecond / 10);
-						var ie_data = ConvertScanNetworkToRadiotapPacket(network);
+						var packetData = ConvertScanNetworkToRadiotapPacket(network);
 						var packet = new PcapPacket(
 							seconds,
 							microseconds,
-							ie_data
+							packetData
 							);
 						writer.WritePacket(packet);
 					}
@@ -406,12 +406,12 @@ namespace WiFiExplorer
 				{
 					// All rows of one file form a single snapshot stamped with the first row's
 					// time.
-					var timestamp = new ScanResults(networks.First().Seen);
+					var results = new ScanResults(networks.First().Seen);
 					foreach (var network in networks)
 					{
-						timestamp.Add(network);
+						results.Add(network);
 					}
-					Results.Add(timestamp);
+					Results.Add(results);
 
 					return true;
 				}
@@ -497,12 +497,12 @@ namespace WiFiExplorer
 
 				if (networks.Count > 0)
 				{
-					var timestamp = new ScanResults(networks.First().Seen);
+					var results = new ScanResults(networks.First().Seen);
 					foreach (var network in networks)
 					{
-						timestamp.Add(network);
+						results.Add(network);
 					}
-					Results.Add(timestamp);
+					Results.Add(results);
 
 					return true;
 				}
@@ -592,12 +592,12 @@ namespace WiFiExplorer
 
 				if (networks.Count > 0)
 				{
-					var timestamp = new ScanResults(networks.First().Seen);
+					var results = new ScanResults(networks.First().Seen);
 					foreach (var network in networks)
 					{
-						timestamp.Add(network);
+						results.Add(network);
 					}
-					Results.Add(timestamp);
+					Results.Add(results);
 					return true;
 				}
 				else

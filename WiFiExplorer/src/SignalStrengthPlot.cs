@@ -90,7 +90,7 @@ namespace WiFiExplorer
             var plotRect = this.RectForPlot();
             // Pixels per second across the plot; with a 600 px plot and 300 s, each second is 2
             // px.
-            double timeInterval = plotRect.Width / this.TimeInterval.TotalSeconds;
+            double pixelsPerSecond = plotRect.Width / this.TimeInterval.TotalSeconds;
 
             if (!plotRect.Contains(point))
             {
@@ -107,7 +107,7 @@ namespace WiFiExplorer
                 // Age is taken as an absolute value, so points stamped after ReferenceDateTime are
                 // placed as if they were older.
                 double tS = Math.Abs((dataPoint.SeenTime - ReferenceDateTime).TotalSeconds);
-                var x = plotRect.Right - (tS * timeInterval);
+                var x = plotRect.Right - (tS * pixelsPerSecond);
 
                 // A pointer more than 20 px left of the first point lies before all data, so the
                 // marker is cleared.
@@ -164,7 +164,7 @@ namespace WiFiExplorer
         {
             int units = Properties.Settings.Default.Units;
             SignalDataPoint markerDataPoint = null;
-            double timeInterval = rect.Width / this.TimeInterval.TotalSeconds;
+            double pixelsPerSecond = rect.Width / this.TimeInterval.TotalSeconds;
             double height;
             DrawingContext dc = dv.RenderOpen();
 
@@ -176,7 +176,7 @@ namespace WiFiExplorer
             foreach (var dataPoint in this.DataPoints.AsEnumerable().Reverse())
             {
                 double tS = Math.Abs((dataPoint.SeenTime - ReferenceDateTime).TotalSeconds);
-                x = rect.Right - (tS * timeInterval);
+                x = rect.Right - (tS * pixelsPerSecond);
 
                 if (x < rect.Left)
                 {
@@ -248,9 +248,9 @@ namespace WiFiExplorer
             double x, y;
             Brush fillBrush = new SolidColorBrush(this.ForegroundColor);
             var pen = new Pen(this.Border, 1.5);
-            double timeInterval = rect.Width / this.TimeInterval.TotalSeconds;
+            double pixelsPerSecond = rect.Width / this.TimeInterval.TotalSeconds;
             double tS = Math.Abs((dataPoint.SeenTime - ReferenceDateTime).TotalSeconds);
-            x = rect.Right - (tS * timeInterval);
+            x = rect.Right - (tS * pixelsPerSecond);
             if (units == Constants.UnitsPercentage)
             {
                 y = rect.Bottom - ((rect.Height - this.MarginTop) * (Units.DbmToPercentage(dataPoint.Rssi) / 100d));
@@ -363,27 +363,27 @@ namespace WiFiExplorer
             dc.DrawText(text, new Point(x - (text.Width / 2), y));
 
             // Drawing the Time Axis
-            double hours = this.TimeInterval.TotalSeconds / 60;
-            double timeInterval = rect.Width / this.TimeInterval.TotalSeconds;
+            double minutes = this.TimeInterval.TotalSeconds / 60;
+            double pixelsPerSecond = rect.Width / this.TimeInterval.TotalSeconds;
             var markerPen = new Pen(Brushes.White, 0.5);
             // Minute ticks are aligned to whole minutes: the first tick is shifted left by the
             // reference time's seconds, e.g. 12 s at 2 px/s is 24 px.
-            x = rect.Right - (this.ReferenceDateTime.Second * timeInterval);
+            x = rect.Right - (this.ReferenceDateTime.Second * pixelsPerSecond);
 
-            // TimeInterval in minutes, not hours: 300 s gives ticks for i = 0..5.
-            for (int i = 0; i <= hours; i++)
+            // TimeInterval in minutes: 300 s gives ticks for i = 0..5.
+            for (int i = 0; i <= minutes; i++)
             {
                 // Ticks within 20 s of the right edge are skipped so they do not overlap the "Now"
                 // label.
-                if (x < rect.Right - (20 * timeInterval))
+                if (x < rect.Right - (20 * pixelsPerSecond))
                 {
                     dc.DrawLine(markerPen, new Point(x, rect.Bottom), new Point(x, rect.Bottom + 4));
                     // Each tick steps back one minute from the reference time; the label uses
                     // hours and minutes of local time, and the reference's seconds are dropped by
                     // the HH:mm format, matching the aligned position.
-                    DateTime hour = this.ReferenceDateTime.AddMinutes(i * -1).ToLocalTime();
+                    DateTime tickTime = this.ReferenceDateTime.AddMinutes(i * -1).ToLocalTime();
                     text = new FormattedText(
-                        hour.ToString("HH:mm"),
+                        tickTime.ToString("HH:mm"),
                         System.Globalization.CultureInfo.InvariantCulture,
                         FlowDirection.LeftToRight,
                         new Typeface("Helvetica"),
@@ -394,7 +394,7 @@ namespace WiFiExplorer
                     text.SetFontWeight(FontWeights.Medium);
                     dc.DrawText(text, new Point(x - (text.Width / 2), y));
                 }
-                x -= timeInterval * 60;
+                x -= pixelsPerSecond * 60;
                 if (x < rect.Left)
                 {
                     break;
