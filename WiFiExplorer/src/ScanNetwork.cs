@@ -94,7 +94,7 @@ namespace WiFiExplorer
             DeviceName = deviceName;
             BeaconInterval = beaconInterval;
             CapabilityInformation = capabilityInformation;
-            IeData = ieData ?? Array.Empty<byte>(); ;
+            IeData = ieData ?? Array.Empty<byte>();
             Transmitted = transmitted;
             CarrierBssid = carrierBssid;
         }
@@ -305,9 +305,8 @@ namespace WiFiExplorer
 
             var band = FrequencyToBand(frequency);
 
-            var scanNetwork = new ScanNetwork(seen, bssid, string.Empty, timestamp, rssi, noise, frequency, channel, ChannelWidth.Unknown, band, securityMode,
+            return new ScanNetwork(seen, bssid, string.Empty, timestamp, rssi, noise, frequency, channel, ChannelWidth.Unknown, band, securityMode,
                rate, null, 0, -1, -1, "", beaconInterval, capabilityInformation, ieData, true);
-            return scanNetwork;
         }
 
         /// <summary>

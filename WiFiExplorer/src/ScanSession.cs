@@ -747,7 +747,7 @@ namespace WiFiExplorer
 			Array.Copy(bssid, 0, Buffer, 31, 6);
 
 			// Timestamp
-			var timestamp = (ulong)network.Timestamp;
+			var timestamp = network.Timestamp;
 			// Eight bytes, least significant first, fill offsets 39 to 46.
 			for (int i = 0; i < 8; i++) Buffer[39 + i] = (byte)((timestamp >> i * 8) & 0xFF);
 
