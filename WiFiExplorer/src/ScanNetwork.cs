@@ -338,14 +338,14 @@ namespace WiFiExplorer
                         }
                     case IeTypes.ElementIdExtension:
                         {
-                            // The 6 GHz element needs at least 5 bytes: the extension ID plus a
-                            // 32-bit field read as little endian.
+                            // The HE Operation element needs at least 5 bytes: the extension ID plus
+                            // a 32-bit field read as little endian.
                             if (ieLength >= 5 && ieData[offset + 2] == (int)IeeeElementId.HeOperation)
                             {
-                                uint heCap = BitConverter.ToUInt32(ieData, offset + 3);
-                                bool vhtOperationInfoPresent = (heCap & IeFields.HeOperVhtOperationInfoPresentMask) != 0;
-                                bool coHostedBss = (heCap & IeFields.HeOperCoHostedBssMask) != 0;
-                                bool sixGhzOperationInfoPresent = (heCap & IeFields.HeOper6GhzOperationInfoPresentMask) != 0;
+                                uint heOperationParameters = BitConverter.ToUInt32(ieData, offset + 3);
+                                bool vhtOperationInfoPresent = (heOperationParameters & IeFields.HeOperVhtOperationInfoPresentMask) != 0;
+                                bool coHostedBss = (heOperationParameters & IeFields.HeOperCoHostedBssMask) != 0;
+                                bool sixGhzOperationInfoPresent = (heOperationParameters & IeFields.HeOper6GhzOperationInfoPresentMask) != 0;
                                 // The channel byte position depends on which optional fields bits
                                 // 14 and 15 say are present; with neither it sits 9 bytes after
                                 // the element start, with both 13.
